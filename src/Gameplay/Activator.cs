@@ -32,13 +32,13 @@ namespace Deadweed.Gameplay
 
         public Activator(int x, int y, int type) : base(x, y, null)
         {
-            mapBoundingBox.X = position.X + merchantMapBox.Left;
-            mapBoundingBox.Y = position.Y + merchantMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + merchantMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + merchantMapBox.Top;
             mapBoundingBox.Width = merchantMapBox.Width;
             mapBoundingBox.Height = merchantMapBox.Height;
 
-            spritePosition.X = position.X;
-            spritePosition.Y = position.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
             menuType = type;
             // The tile under the spot is blocked so that nothing walks onto it.

@@ -21,8 +21,8 @@ namespace Deadweed.Gameplay {
         private static int[] farmerMuzzleX = { 16, 33, 16, -1 };
         private static int[] farmerMuzzleY = { 31, 32, 65, 32 };
         /// <summary>
-        /// Collision box relative to the sprite origin; mapBoundingBox is rebuilt from f plus this
-        /// offset whenever f changes.
+        /// Collision box relative to the sprite origin; mapBoundingBox is rebuilt from mapPosition plus this
+        /// offset whenever mapPosition changes.
         /// </summary>
         private static Rectangle rangerMapBox = new Rectangle(2, 28, 29, 31);
         /// <summary>
@@ -77,13 +77,13 @@ namespace Deadweed.Gameplay {
 
             banditType = type;
             grudge = false;
-            mapBoundingBox.X = f.X + rangerMapBox.Left;
-            mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
             mapBoundingBox.Width = rangerMapBox.Width;
             mapBoundingBox.Height = rangerMapBox.Height;
             tall = true;
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
             orientation = direction;
             muzzleX = farmerMuzzleX;
             muzzleY = farmerMuzzleY;
@@ -196,7 +196,7 @@ namespace Deadweed.Gameplay {
 
                 // Lined up and within 200 pixels on both axes, the bandit stands and fires instead
                 // of walking; 16 and 48 shift the farmer point toward the sprite origin.
-                if (CanShoot() && Math.Abs(World.GetFarmerX() - 16 - f.X) < 200 && Math.Abs(World.GetFarmerY() - 48 - f.Y) < 200) {
+                if (CanShoot() && Math.Abs(World.GetFarmerX() - 16 - mapPosition.X) < 200 && Math.Abs(World.GetFarmerY() - 48 - mapPosition.Y) < 200) {
                     offsetX = offsetY = 0.5F;
                     animation = animationFrame = 0;
                 }
@@ -272,51 +272,51 @@ namespace Deadweed.Gameplay {
             }
 
             // Update the map bounding box.
-            mapBoundingBox.X = f.X + rangerMapBox.Left;
-            mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
             // Check map borders bound for boundaries.
             if (mapBoundingBox.Top < 0) {
-                f.Y = -rangerMapBox.Top;
+                mapPosition.Y = -rangerMapBox.Top;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + rangerMapBox.Left;
-                mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32) {
-                f.Y = World.GetCurrentMap().GetHeight() * 32 - rangerMapBox.Bottom - 1;
+                mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - rangerMapBox.Bottom - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + rangerMapBox.Left;
-                mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Left < 0) {
-                f.X = -rangerMapBox.Left;
+                mapPosition.X = -rangerMapBox.Left;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + rangerMapBox.Left;
-                mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32) {
-                f.X = World.GetCurrentMap().GetWidth() * 32 - rangerMapBox.Right - 1;
+                mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - rangerMapBox.Right - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + rangerMapBox.Left;
-                mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
 
             // A grudge from an earlier hit makes the bandit chase again once it is on screen and
@@ -332,7 +332,7 @@ namespace Deadweed.Gameplay {
 
             // Layer depth follows the screen Y over a 544-pixel view so lower sprites sort in
             // front; negative values are clamped to 0.
-            float depth = (f.Y - Camera.GetPosition().Y) / 544.0F;
+            float depth = (mapPosition.Y - Camera.GetPosition().Y) / 544.0F;
             if (depth < 0.0F) {
                 depth = 0.0F;
             }
@@ -382,7 +382,7 @@ namespace Deadweed.Gameplay {
 
                 // Spawn gore.
                 for (int i = 0; i < GORE_COUNT; i++) {
-                    World.AddParticle(new Gore(f.X + 17, f.Y + 49));
+                    World.AddParticle(new Gore(mapPosition.X + 17, mapPosition.Y + 49));
                 }
 
                 // Spawn a pickup.
@@ -391,14 +391,14 @@ namespace Deadweed.Gameplay {
                         // Which of pickup kinds 1 and 2 drops depends on whether tool 9 has
                         // quantity -1.
                         if (World.GetDashboard().GetToolQuantity(9) == -1) {
-                            World.AddEnemy(new Pickup(f.X + 16, f.Y + 33, 1));
+                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 1));
                         }
                         else {
-                            World.AddEnemy(new Pickup(f.X + 16, f.Y + 33, 2));
+                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 2));
                         }
                     }
                     else {
-                        World.AddEnemy(new Pickup(f.X + 16, f.Y + 33, 5));
+                        World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 5));
                     }
                 }
 
@@ -421,16 +421,16 @@ namespace Deadweed.Gameplay {
                 if (!pursuit) {
                     pursuit = true;
                     // Face sideways on a coin flip or when the farmer is level with the feet point
-                    // (f.Y + 49); otherwise face up or down toward him.
-                    if (Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == f.Y + 49) {
-                        if (World.GetFarmerX() > f.X) {
+                    // (mapPosition.Y + 49); otherwise face up or down toward him.
+                    if (Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49) {
+                        if (World.GetFarmerX() > mapPosition.X) {
                             orientation = 1;
                         }
                         else {
                             orientation = 3;
                         }
                     }
-                    else if (World.GetFarmerY() > f.Y + 49) {
+                    else if (World.GetFarmerY() > mapPosition.Y + 49) {
                         orientation = 2;
                     }
                     else {
@@ -474,12 +474,12 @@ namespace Deadweed.Gameplay {
             do {
 
                 blocked = false;
-                f.X = Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
-                f.Y = Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
-                mapBoundingBox.X = f.X + rangerMapBox.Left;
-                mapBoundingBox.Y = f.Y + rangerMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapPosition.X = Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
+                mapPosition.Y = Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
+                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
                 // Shifting by 5 turns pixels into 32-pixel tile indices.
                 int xx = mapBoundingBox.Left >> 5;
                 int yy = mapBoundingBox.Top >> 5;
@@ -530,7 +530,7 @@ namespace Deadweed.Gameplay {
             // Face the farmer along whichever axis is within 10 pixels before firing, so the
             // bullet leaves toward him.
             if (GetMuzzleX() >= World.GetFarmerX() - 10 && GetMuzzleX() <= World.GetFarmerX() + 10) {
-                if (World.GetFarmerY() > f.Y + 49) {
+                if (World.GetFarmerY() > mapPosition.Y + 49) {
                     orientation = 2;
                 }
                 else {
@@ -538,7 +538,7 @@ namespace Deadweed.Gameplay {
                 }
             }
             else if (GetMuzzleY() >= World.GetFarmerY() - 10 && GetMuzzleY() <= World.GetFarmerY() + 10) {
-                if (World.GetFarmerX() > f.X + 16) {
+                if (World.GetFarmerX() > mapPosition.X + 16) {
                     orientation = 1;
                 }
                 else {
@@ -568,7 +568,7 @@ namespace Deadweed.Gameplay {
             int diffX = Math.Abs(World.GetFarmerX() - GetMuzzleX());
 
             if (diffY > diffX) {
-                if (World.GetFarmerY() - 48 < f.Y) {
+                if (World.GetFarmerY() - 48 < mapPosition.Y) {
                     orientation = 0;
                 }
                 else {
@@ -576,7 +576,7 @@ namespace Deadweed.Gameplay {
                 }
             }
             else {
-                if (World.GetFarmerX() - 16 < f.X) {
+                if (World.GetFarmerX() - 16 < mapPosition.X) {
                     orientation = 3;
                 }
                 else {

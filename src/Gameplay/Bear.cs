@@ -39,13 +39,13 @@ namespace Deadweed.Gameplay
         public Bear(int x, int y, int direction)
             : base(x, y, bearSprite)
         {
-            mapBoundingBox.X = f.X + bearMapBox.Left;
-            mapBoundingBox.Y = f.Y + bearMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
             mapBoundingBox.Width = bearMapBox.Width;
             mapBoundingBox.Height = bearMapBox.Height;
 
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
             orientation = direction;
 
@@ -82,7 +82,7 @@ namespace Deadweed.Gameplay
         }
 
         /// <summary>
-        /// Order matters here: movement comes first, then the bounding box is rebuilt from f, then
+        /// Order matters here: movement comes first, then the bounding box is rebuilt from mapPosition, then
         /// it is clamped to the map, and only then is pursuit tested against the corrected box.
         /// </summary>
         public override void Update(GameTime gameTime)
@@ -120,40 +120,40 @@ namespace Deadweed.Gameplay
                 // farmer, which gives the L-shaped charge.
                 switch (orientation)
                 {
-                    case Direction.UP:
-                        if (World.GetFarmerY() > f.Y + 49 || mapBoundingBox.Top <= 0)
+                    case DIRECTION_UP:
+                        if (World.GetFarmerY() > mapPosition.Y + 49 || mapBoundingBox.Top <= 0)
                         {
-                            if (World.GetFarmerX() > f.X)
-                                orientation = Direction.RIGHT;
+                            if (World.GetFarmerX() > mapPosition.X)
+                                orientation = DIRECTION_RIGHT;
                             else
-                                orientation = Direction.LEFT;
+                                orientation = DIRECTION_LEFT;
                         }
                         break;
-                    case Direction.RIGHT:
-                        if (World.GetFarmerX() < f.X + 33 || mapBoundingBox.Right + 1 >= World.GetCurrentMap().GetWidth() * 32)
+                    case DIRECTION_RIGHT:
+                        if (World.GetFarmerX() < mapPosition.X + 33 || mapBoundingBox.Right + 1 >= World.GetCurrentMap().GetWidth() * 32)
                         {
-                            if (World.GetFarmerY() > f.Y + 49)
-                                orientation = Direction.DOWN;
+                            if (World.GetFarmerY() > mapPosition.Y + 49)
+                                orientation = DIRECTION_DOWN;
                             else
-                                orientation = Direction.UP;
+                                orientation = DIRECTION_UP;
                         }
                         break;
-                    case Direction.DOWN:
-                        if (World.GetFarmerY() < f.Y + 49 || mapBoundingBox.Bottom + 1 >= World.GetCurrentMap().GetHeight() * 32)
+                    case DIRECTION_DOWN:
+                        if (World.GetFarmerY() < mapPosition.Y + 49 || mapBoundingBox.Bottom + 1 >= World.GetCurrentMap().GetHeight() * 32)
                         {
-                            if (World.GetFarmerX() > f.X)
-                                orientation = Direction.RIGHT;
+                            if (World.GetFarmerX() > mapPosition.X)
+                                orientation = DIRECTION_RIGHT;
                             else
-                                orientation = Direction.LEFT;
+                                orientation = DIRECTION_LEFT;
                         }
                         break;
-                    case Direction.LEFT:
-                        if (World.GetFarmerX() > f.X + 33 || mapBoundingBox.Left <= 0)
+                    case DIRECTION_LEFT:
+                        if (World.GetFarmerX() > mapPosition.X + 33 || mapBoundingBox.Left <= 0)
                         {
-                            if (World.GetFarmerY() > f.Y + 49)
-                                orientation = Direction.DOWN;
+                            if (World.GetFarmerY() > mapPosition.Y + 49)
+                                orientation = DIRECTION_DOWN;
                             else
-                                orientation = Direction.UP;
+                                orientation = DIRECTION_UP;
                         }
                         break;
                 }
@@ -218,93 +218,93 @@ namespace Deadweed.Gameplay
                 }
             }
 
-            // The box and sprite follow f, so they must be rebuilt after every change to f before
+            // The box and sprite follow mapPosition, so they must be rebuilt after every change to it before
             // any edge test reads them.
-            mapBoundingBox.X = f.X + bearMapBox.Left;
-            mapBoundingBox.Y = f.Y + bearMapBox.Top;
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
             //Collision detection is done outside of IsBlocked so we can reset
             //wanderDirection when colliding with an obstacle.
             if (mapBoundingBox.Top < 0)
             {
-                // With bearMapBox.Top = 2, this gives f.Y = -2, so the box top lands exactly on 0.
-                f.Y = -bearMapBox.Top;
+                // With bearMapBox.Top = 2, this gives mapPosition.Y = -2, so the box top lands exactly on 0.
+                mapPosition.Y = -bearMapBox.Top;
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + bearMapBox.Left;
-                mapBoundingBox.Y = f.Y + bearMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32)
             {
-                // bearMapBox.Bottom is 63, so f.Y = H·32 - 64 and the box bottom becomes H·32 - 1,
+                // bearMapBox.Bottom is 63, so mapPosition.Y = H·32 - 64 and the box bottom becomes H·32 - 1,
                 // the last row inside the map.
-                f.Y = World.GetCurrentMap().GetHeight() * 32 - bearMapBox.Bottom - 1;
+                mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - bearMapBox.Bottom - 1;
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + bearMapBox.Left;
-                mapBoundingBox.Y = f.Y + bearMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Left < 0)
             {
-                f.X = -bearMapBox.Left;
+                mapPosition.X = -bearMapBox.Left;
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + bearMapBox.Left;
-                mapBoundingBox.Y = f.Y + bearMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32)
             {
                 // Same as the bottom edge: the box right side ends at W·32 - 1.
-                f.X = World.GetCurrentMap().GetWidth() * 32 - bearMapBox.Right - 1;
+                mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - bearMapBox.Right - 1;
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
                 wanderDirection = -1;
-                mapBoundingBox.X = f.X + bearMapBox.Left;
-                mapBoundingBox.Y = f.Y + bearMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
             }
 
             // Pursuit starts when the farmer lies within the box's column or row, or within 100
-            // units of the point (f.X+33, f.Y+33) on both axes. It only starts while the bear is
+            // units of the point (mapPosition.X+33, mapPosition.Y+33) on both axes. It only starts while the bear is
             // on screen and the cooldown has expired.
             if (!pursuit && !OffScreen() && pursuitCooldown <= 0)
             {
                 if ((World.GetFarmerX() >= mapBoundingBox.Left && World.GetFarmerX() <= mapBoundingBox.Right) ||
                     (World.GetFarmerY() >= mapBoundingBox.Top && World.GetFarmerY() <= mapBoundingBox.Bottom) ||
-                    (Math.Abs((f.X + 33) - World.GetFarmerX()) < 100 && Math.Abs((f.Y + 33) - World.GetFarmerY()) < 100))
+                    (Math.Abs((mapPosition.X + 33) - World.GetFarmerX()) < 100 && Math.Abs((mapPosition.Y + 33) - World.GetFarmerY()) < 100))
                 {
                     pursuit = true;
-                    // When the farmer is exactly level (Y == f.Y + 49), the horizontal branch is
+                    // When the farmer is exactly level (Y == mapPosition.Y + 49), the horizontal branch is
                     // forced, because a vertical choice would have no direction to move in.
-                    if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == f.Y + 49)
+                    if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49)
                     {
-                        if (World.GetFarmerX() > f.X + 33)
-                            orientation = Direction.RIGHT;
+                        if (World.GetFarmerX() > mapPosition.X + 33)
+                            orientation = DIRECTION_RIGHT;
                         else
-                            orientation = Direction.LEFT;
+                            orientation = DIRECTION_LEFT;
                     }
                     else
                     {
-                        if (World.GetFarmerY() > f.Y + 49)
-                            orientation = Direction.DOWN;
+                        if (World.GetFarmerY() > mapPosition.Y + 49)
+                            orientation = DIRECTION_DOWN;
                         else
-                            orientation = Direction.UP;
+                            orientation = DIRECTION_UP;
                     }
                 }
             }
@@ -314,7 +314,7 @@ namespace Deadweed.Gameplay
         {
             // Draw depth grows with screen Y, so lower sprites sort differently from higher ones.
             // It is clamped at 0 for bears above the camera.
-            float depth = (f.Y - Camera.GetPosition().Y) / 544.0f;
+            float depth = (mapPosition.Y - Camera.GetPosition().Y) / 544.0f;
             if (depth < 0)
                 depth = 0;
 
@@ -346,8 +346,8 @@ namespace Deadweed.Gameplay
                 // This runs exactly once per bear, guarded by the dead flag above.
                 World.DecrementBear();
                 for (int i = 0; i < GORE_COUNT; i++)
-                    World.AddParticle(new Gore(f.X + 33, f.Y + 33));
-                World.AddEnemy(new Pickup(f.X + 33, f.Y + 33, 4));
+                    World.AddParticle(new Gore(mapPosition.X + 33, mapPosition.Y + 33));
+                World.AddEnemy(new Pickup(mapPosition.X + 33, mapPosition.Y + 33, 4));
                 dead = true;
             }
             else
@@ -363,19 +363,19 @@ namespace Deadweed.Gameplay
                 if (!pursuit)
                 {
                     pursuit = true;
-                    if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == f.Y + 49)
+                    if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49)
                     {
-                        if (World.GetFarmerX() > f.X)
-                            orientation = Direction.RIGHT;
+                        if (World.GetFarmerX() > mapPosition.X)
+                            orientation = DIRECTION_RIGHT;
                         else
-                            orientation = Direction.LEFT;
+                            orientation = DIRECTION_LEFT;
                     }
                     else
                     {
-                        if (World.GetFarmerY() > f.Y + 49)
-                            orientation = Direction.DOWN;
+                        if (World.GetFarmerY() > mapPosition.Y + 49)
+                            orientation = DIRECTION_DOWN;
                         else
-                            orientation = Direction.UP;
+                            orientation = DIRECTION_UP;
                     }
                 }
             }
@@ -411,12 +411,12 @@ namespace Deadweed.Gameplay
             do
             {
                 blocked = false;
-                f.X = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
-                f.Y = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
-                mapBoundingBox.X = f.X + bearMapBox.Left;
-                mapBoundingBox.Y = f.Y + bearMapBox.Top;
-                spritePosition.X = f.X;
-                spritePosition.Y = f.Y;
+                mapPosition.X = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
+                mapPosition.Y = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
+                mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
+                spritePosition.X = mapPosition.X;
+                spritePosition.Y = mapPosition.Y;
                 // The shift by 5 divides by 32, matching the 32 scale used for the map size. It is
                 // valid here because the drawn coordinates are positive.
                 int x = mapBoundingBox.Left >> 5;

@@ -43,8 +43,8 @@ namespace Deadweed.Gameplay
             mapBoundingBox.Width = 0;
             mapBoundingBox.Height = 0;
 
-            spritePosition.X = position.X;
-            spritePosition.Y = position.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
         }
 
         public static void LoadContent(ContentManager contentManager)
@@ -72,7 +72,7 @@ namespace Deadweed.Gameplay
         {
             // Layer depth comes from screen Y over the map height, clamped at 0 so rows above the
             // camera stay in range.
-            float sortKey = ((position.Y - Camera.GetPosition().Y - TILE_SIZE) / (ACTUAL_MAP_SIZE + TILE_SIZE));
+            float sortKey = ((mapPosition.Y - Camera.GetPosition().Y - TILE_SIZE) / (ACTUAL_MAP_SIZE + TILE_SIZE));
             if (sortKey < 0)
             {
                 sortKey = 0;
@@ -81,7 +81,7 @@ namespace Deadweed.Gameplay
 
             // The back part sits four tiles up and uses a wider divisor, so it sorts behind the
             // front.
-            sortKey = ((position.Y - Camera.GetPosition().Y - TILE_SIZE * 4) / (ACTUAL_MAP_SIZE + TILE_SIZE * 2));
+            sortKey = ((mapPosition.Y - Camera.GetPosition().Y - TILE_SIZE * 4) / (ACTUAL_MAP_SIZE + TILE_SIZE * 2));
             if (sortKey < 0)
             {
                 sortKey = 0;

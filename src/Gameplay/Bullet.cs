@@ -35,16 +35,16 @@ namespace Deadweed.Gameplay
         /// </summary>
         public Bullet(int x, int y, int direction, bool spread) : base(x, y, bulletSprite)
         {
-            f.X = x - BULLET_SIZE / 2;
-            f.Y = y + BULLET_SIZE / 2;
+            mapPosition.X = x - BULLET_SIZE / 2;
+            mapPosition.Y = y + BULLET_SIZE / 2;
 
-            mapBoundingBox.X = f.X + bulletBox.Left;
-            mapBoundingBox.Y = f.Y + bulletBox.Top;
+            mapBoundingBox.X = mapPosition.X + bulletBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + bulletBox.Top;
             mapBoundingBox.Width = bulletBox.Width;
             mapBoundingBox.Height = bulletBox.Height;
 
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
             orientation = direction;
 
@@ -79,7 +79,7 @@ namespace Deadweed.Gameplay
 
             switch (orientation)
             {
-                case NORTH:
+                case DIRECTION_UP:
                     // Fractional travel builds up in offsetY. Whole pixels are taken one at a time
                     // so a thin wall cannot be skipped in a long frame.
                     offsetY -= distance;
@@ -89,7 +89,7 @@ namespace Deadweed.Gameplay
                         // stops the bullet before it enters that row.
                         if (map.Collides(mapBoundingBox.Left, mapBoundingBox.Top - 1, mapBoundingBox.Right, mapBoundingBox.Top - 1, true, true) == 1)
                         {
-                            f.Y--;
+                            mapPosition.Y--;
                             mapBoundingBox.Y--;
                             offsetY++;
                             offsetX += spreadX;
@@ -98,14 +98,14 @@ namespace Deadweed.Gameplay
                             // keeping the fraction in offsetX.
                             while (offsetX > 1)
                             {
-                                f.X++;
+                                mapPosition.X++;
                                 mapBoundingBox.X++;
                                 offsetX--;
                             }
 
                             while (offsetX < 0)
                             {
-                                f.X--;
+                                mapPosition.X--;
                                 mapBoundingBox.X--;
                                 offsetX++;
                             }
@@ -118,27 +118,27 @@ namespace Deadweed.Gameplay
                     }
                     break;
 
-                case EAST:
+                case DIRECTION_RIGHT:
                     offsetX += distance;
                     while (offsetX > 1)
                     {
                         if (map.Collides(mapBoundingBox.Right + 1, mapBoundingBox.Top, mapBoundingBox.Right + 1, mapBoundingBox.Bottom, false, true) == 1)
                         {
-                            f.X++;
+                            mapPosition.X++;
                             mapBoundingBox.X++;
                             offsetX--;
                             offsetY += spreadX;
 
                             while (offsetY > 1)
                             {
-                                f.Y++;
+                                mapPosition.Y++;
                                 mapBoundingBox.Y++;
                                 offsetY--;
                             }
 
                             while (offsetY < 0)
                             {
-                                f.Y--;
+                                mapPosition.Y--;
                                 mapBoundingBox.Y--;
                                 offsetY++;
                             }
@@ -151,27 +151,27 @@ namespace Deadweed.Gameplay
                     }
                     break;
 
-                case SOUTH:
+                case DIRECTION_DOWN:
                     offsetY += distance;
                     while (offsetY > 1)
                     {
                         if (map.Collides(mapBoundingBox.Left, mapBoundingBox.Bottom + 1, mapBoundingBox.Right, mapBoundingBox.Bottom + 1, true, true) == 1)
                         {
-                            f.Y++;
+                            mapPosition.Y++;
                             mapBoundingBox.Y++;
                             offsetY--;
                             offsetX += spreadX;
 
                             while (offsetX > 1)
                             {
-                                f.X++;
+                                mapPosition.X++;
                                 mapBoundingBox.X++;
                                 offsetX--;
                             }
 
                             while (offsetX < 0)
                             {
-                                f.X--;
+                                mapPosition.X--;
                                 mapBoundingBox.X--;
                                 offsetX++;
                             }
@@ -184,27 +184,27 @@ namespace Deadweed.Gameplay
                     }
                     break;
 
-                case WEST:
+                case DIRECTION_LEFT:
                     offsetX -= distance;
                     while (offsetX < 0)
                     {
                         if (map.Collides(mapBoundingBox.Left - 1, mapBoundingBox.Top, mapBoundingBox.Left - 1, mapBoundingBox.Bottom, false, true) == 1)
                         {
-                            f.X--;
+                            mapPosition.X--;
                             mapBoundingBox.X--;
                             offsetX++;
                             offsetY += spreadX;
 
                             while (offsetY > 1)
                             {
-                                f.Y++;
+                                mapPosition.Y++;
                                 mapBoundingBox.Y++;
                                 offsetY--;
                             }
 
                             while (offsetY < 0)
                             {
-                                f.Y--;
+                                mapPosition.Y--;
                                 mapBoundingBox.Y--;
                                 offsetY++;
                             }
@@ -219,8 +219,8 @@ namespace Deadweed.Gameplay
             }
 
             // The sprite follows the final position even when the bullet died this frame.
-            spritePosition.X = f.X;
-            spritePosition.Y = f.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Deadweed.Gameplay
         {
             // Depth follows screen y, so lower objects draw in front. The value is kept at 0 or
             // more for the sprite layer range.
-            float layer = (f.Y - Camera.GetPosition().Y - 56) / 544f;
+            float layer = (mapPosition.Y - Camera.GetPosition().Y - 56) / 544f;
             if (layer < 0)
                 layer = 0;
             spriteBatch.Draw(agentSprite, spritePosition - Camera.GetPosition(), bulletSource, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, layer);

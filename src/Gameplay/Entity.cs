@@ -155,7 +155,7 @@ namespace Deadweed.Gameplay
                         switch (status)
                         {
                             // Run into a wall
-                            case (Map.COLLIDES_UP):
+                            case (Map.TILE_BLOCKED):
                                 // Hitting a wall resets the sub-pixel offsets and stops the walk
                                 // animation; returning false tells the caller the move was
                                 // blocked.
@@ -165,7 +165,7 @@ namespace Deadweed.Gameplay
                                 return false;
 
                             // Run into the corner of a wall to the left
-                            case (Map.COLLIDES_CORNER_UP_LEFT):
+                            case (Map.TILE_CLEAR_DOWN):
                                 // Near a corner the leftover upward motion is turned sideways so
                                 // the entity slides around it; if the sideways part would cross a
                                 // pixel, one pixel is taken left and the rest carries on upward.
@@ -184,7 +184,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Run into the corner of a wall to the right
-                            case (Map.COLLIDES_CORNER_UP_RIGHT):
+                            case (Map.TILE_CLEAR_UP):
                                 // Mirror of the left corner: e.g. offsetX 0.8, offsetY -0.5 gives
                                 // 0.2 < 0.5, so one pixel right and offsetY becomes -0.3.
                                 if (1 - offsetX > -offsetY)
@@ -202,7 +202,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Free to go up
-                            case (Map.MOVES_UP):
+                            case (Map.TILE_CLEAR):
                                 mapPosition.Y--;
                                 mapBoundingBox.Y--;
                                 offsetY++;
@@ -227,14 +227,14 @@ namespace Deadweed.Gameplay
                         switch (status)
                         {
                             // Run into a wall
-                            case (Map.COLLIDES_RIGHT):
+                            case (Map.TILE_BLOCKED):
                                 offsetX = offsetY = 0.5f;
                                 animation = STANDING_ANIMATION;
                                 animationFrame = STANDING_ANIMATION;
                                 return false;
 
                             // Run into the corner of a wall above
-                            case (Map.COLLIDES_CORNER_RIGHT_DOWN):
+                            case (Map.TILE_CLEAR_DOWN):
                                 // Upward slide along the right side of a corner; motion spent
                                 // sideways is taken from the rightward overshoot.
                                 if (offsetY > offsetX)
@@ -252,7 +252,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Run into the corner of a wall below
-                            case (Map.COLLIDES_CORNER_RIGHT_UP):
+                            case (Map.TILE_CLEAR_UP):
                                 // Downward slide around a corner below while moving right.
                                 if (1 - offsetY > offsetX)
                                 {
@@ -269,7 +269,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Free to go right
-                            case (Map.MOVES_RIGHT):
+                            case (Map.TILE_CLEAR):
                                 mapPosition.X++;
                                 mapBoundingBox.X++;
                                 offsetX--;
@@ -294,14 +294,14 @@ namespace Deadweed.Gameplay
                         switch (status)
                         {
                             // Run into a wall
-                            case (Map.COLLIDES_DOWN):
+                            case (Map.TILE_BLOCKED):
                                 offsetX = offsetY = 0.5f;
                                 animation = STANDING_ANIMATION;
                                 animationFrame = STANDING_ANIMATION;
                                 return false;
 
                             // Run into the corner of a wall to the left
-                            case (Map.COLLIDES_CORNER_DOWN_LEFT):
+                            case (Map.TILE_CLEAR_DOWN):
                                 // Sliding around a corner while moving down trades downward
                                 // overshoot for sideways motion in the same way as moving up.
                                 if (offsetX > offsetY)
@@ -319,7 +319,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Run into the corner of a wall to the right
-                            case (Map.COLLIDES_CORNER_DOWN_RIGHT):
+                            case (Map.TILE_CLEAR_UP):
                                 if (1 - offsetX > offsetY)
                                 {
                                     offsetX += offsetY;
@@ -335,7 +335,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Free to go down
-                            case (Map.MOVES_DOWN):
+                            case (Map.TILE_CLEAR):
                                 mapPosition.Y++;
                                 mapBoundingBox.Y++;
                                 offsetY--;
@@ -360,14 +360,14 @@ namespace Deadweed.Gameplay
                         switch (status)
                         {
                             // Run into a wall
-                            case (Map.COLLIDES_LEFT):
+                            case (Map.TILE_BLOCKED):
                                 offsetX = offsetY = 0.5f;
                                 animation = STANDING_ANIMATION;
                                 animationFrame = STANDING_ANIMATION;
                                 return false;
 
                             // Run into the corner of a wall above
-                            case (Map.COLLIDES_CORNER_LEFT_UP):
+                            case (Map.TILE_CLEAR_DOWN):
                                 // Corner slides when moving left mirror the rightward cases with
                                 // the sign of offsetX reversed.
                                 if (offsetY > -offsetX)
@@ -385,7 +385,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Run into the corner of a wall below
-                            case (Map.COLLIDES_CORNER_LEFT_DOWN):
+                            case (Map.TILE_CLEAR_UP):
                                 if (1 - offsetY > -offsetX)
                                 {
                                     offsetY -= offsetX;
@@ -401,7 +401,7 @@ namespace Deadweed.Gameplay
                                 break;
 
                             // Free to go left
-                            case (Map.MOVES_LEFT):
+                            case (Map.TILE_CLEAR):
                                 mapPosition.X--;
                                 mapBoundingBox.X--;
                                 offsetX++;

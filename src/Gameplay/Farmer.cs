@@ -55,15 +55,15 @@ namespace Deadweed.Gameplay
 
 		public Farmer(int x, int y, int direction) : base(x, y, farmerSprite)
 		{
-            f.X = x;
-            f.Y = y;
-            mapBoundingBox.X = f.X + farmerMapBox.Left;
-            mapBoundingBox.Y = f.Y + farmerMapBox.Top;
+            mapPosition.X = x;
+            mapPosition.Y = y;
+            mapBoundingBox.X = mapPosition.X + farmerMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + farmerMapBox.Top;
             mapBoundingBox.Width = farmerMapBox.Width;
             mapBoundingBox.Height = farmerMapBox.Height;
 
-			spritePosition.X = f.X;
-			spritePosition.Y = f.Y;
+			spritePosition.X = mapPosition.X;
+			spritePosition.Y = mapPosition.Y;
 			orientation = direction;
 
 			knockbackDirection = -1;
@@ -136,30 +136,30 @@ namespace Deadweed.Gameplay
 			//auto-walking to another map
 			if (autoWalk == 0)
 			{
-				Move(Control.UP, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
+				Move(Control.UP_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
 				//if going back to the main town, stop walking after the transition is done
 				if (Transition.GetState() == 0)
 				{
-					World.SwitchMap(-1, f.X);
+					World.SwitchMap(-1, mapPosition.X);
 				}
 				return;
 			}
 			if (autoWalk == 2)
 			{
-				Move(Control.DOWN, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
+				Move(Control.DOWN_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
 				//if going back to the main town, stop walking after the transition is done
 				if (Transition.GetState() == 0)
 				{
-					World.SwitchMap(1, f.X);
+					World.SwitchMap(1, mapPosition.X);
 				}
 				return;
 			}
             if (autoWalk == 3)
             {
-                Move(Control.LEFT, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
+                Move(Control.LEFT_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED);
                 if (Transition.GetState() == 0)
                 {
-                    World.RecordLastY(f.Y);
+                    World.RecordLastY(mapPosition.Y);
                     // 666 and 69 are passed to World.SwitchMap as markers for the left and right
                     // exits; World decides what they mean.
                     World.SwitchMap(666, 666);
@@ -169,7 +169,7 @@ namespace Deadweed.Gameplay
 
             if (autoWalk == 1)
             {
-                Move(Control.RIGHT, gameTime.ElapsedGameTime.Milliseconds * WALKING_SPEED);
+                Move(Control.RIGHT_KEY, gameTime.ElapsedGameTime.Milliseconds * WALKING_SPEED);
                 if (Transition.GetState() == 0)
                 {
                     World.SwitchMap(69, 69);
@@ -197,14 +197,14 @@ namespace Deadweed.Gameplay
 				//get player input and do stuff accordingly
 				switch (Control.GetDirection())
 				{
-					case Control.UP:
+					case Control.UP_KEY:
 						World.SetMultiplier(1);
-						orientation = Control.UP;
-						if (Move(Control.UP, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
+						orientation = Control.UP_KEY;
+						if (Move(Control.UP_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
 						{
-							if (animation == STANDING)
+							if (animation == STANDING_ANIMATION)
 							{
-								animation = WALKING;
+								animation = WALKING_ANIMATION;
 								animationFrame = 1; //game starts on frame 0, thus the next frame is 1
 								animationTime = 0f;
 							}
@@ -212,14 +212,14 @@ namespace Deadweed.Gameplay
 						//else player stays still
 						break;
 
-					case Control.RIGHT:
+					case Control.RIGHT_KEY:
 						World.SetMultiplier(1);
-						orientation = Control.RIGHT;
-						if (Move(Control.RIGHT, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
+						orientation = Control.RIGHT_KEY;
+						if (Move(Control.RIGHT_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
 						{
-							if (animation == STANDING)
+							if (animation == STANDING_ANIMATION)
 							{
-								animation = WALKING;
+								animation = WALKING_ANIMATION;
 								animationFrame = 1; //game starts on frame 0, thus the next frame is 1
 								animationTime = 0f;
 							}
@@ -227,14 +227,14 @@ namespace Deadweed.Gameplay
 						//else player stays still
 						break;
 
-					case Control.DOWN:
+					case Control.DOWN_KEY:
 						World.SetMultiplier(1);
-						orientation = Control.DOWN;
-						if (Move(Control.DOWN, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
+						orientation = Control.DOWN_KEY;
+						if (Move(Control.DOWN_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
 						{
-							if (animation == STANDING)
+							if (animation == STANDING_ANIMATION)
 							{
-								animation = WALKING;
+								animation = WALKING_ANIMATION;
 								animationFrame = 1; //game starts on frame 0, thus the next frame is 1
 								animationTime = 0f;
 							}
@@ -242,14 +242,14 @@ namespace Deadweed.Gameplay
 						//else player stays still
 						break;
 
-					case Control.LEFT:
+					case Control.LEFT_KEY:
 						World.SetMultiplier(1);
-						orientation = Control.LEFT;
-						if (Move(Control.LEFT, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
+						orientation = Control.LEFT_KEY;
+						if (Move(Control.LEFT_KEY, gameTime.ElapsedGameTime.Milliseconds*WALKING_SPEED)) //if player moves
 						{
-							if (animation == STANDING)
+							if (animation == STANDING_ANIMATION)
 							{
-								animation = WALKING;
+								animation = WALKING_ANIMATION;
 								animationFrame = 1; //game starts on frame 0, thus the next frame is 1
 								animationTime = 0f;
 							}
@@ -260,7 +260,7 @@ namespace Deadweed.Gameplay
 					case -1: //no input
 						offsetX = 0.5f;
 						offsetY = 0.5f;
-						animation = STANDING;
+						animation = STANDING_ANIMATION;
 						animationFrame = 0; //standing animation only has a single frame to show
 						break;
 
@@ -269,10 +269,10 @@ namespace Deadweed.Gameplay
 
 			//knocked back players also get here, so that they're affected by collision detection
 			//needed standard code to update position where you're stood now
-			mapBoundingBox.X = f.X + farmerMapBox.Left;
-			mapBoundingBox.Y = f.Y + farmerMapBox.Top;
-			spritePosition.X = f.X;
-			spritePosition.Y = f.Y;
+			mapBoundingBox.X = mapPosition.X + farmerMapBox.Left;
+			mapBoundingBox.Y = mapPosition.Y + farmerMapBox.Top;
+			spritePosition.X = mapPosition.X;
+			spritePosition.Y = mapPosition.Y;
 
 			//if player is off the screen, switch to a new map
 			//edge of current map = height * 32
@@ -310,7 +310,7 @@ namespace Deadweed.Gameplay
             {
                 // The depth is the screen Y divided by 544 and clamped at 0, so farther-down
                 // sprites draw on top. It matches the sort key used while fading.
-                float depth = (f.Y - Camera.GetPosition().Y) / 544f;
+                float depth = (mapPosition.Y - Camera.GetPosition().Y) / 544f;
                 if (depth < 0)
                 {
                     depth = 0;
@@ -351,7 +351,7 @@ namespace Deadweed.Gameplay
 				}
 				blinkTime = BLINK_LENGTH;
 				blink = 0;
-				animation = STANDING;
+				animation = STANDING_ANIMATION;
 
 				invulnerable = INVULNERABLE_TIME;
 
@@ -360,16 +360,16 @@ namespace Deadweed.Gameplay
 					Sound.PlaySound(12);
                     for (int i = 0; i < 14; i++ )
                     {
-                        World.AddParticle(new Gore(f.X + 17, f.Y + 48));
+                        World.AddParticle(new Gore(mapPosition.X + 17, mapPosition.Y + 48));
                     }
 					// On death the farmer is moved far off the map so nothing else can touch or
 					// hit him while the game resets.
-					f.X = -1000;
-					f.Y = -1000;
-					mapBoundingBox.X = f.X + farmerMapBox.Left;
-					mapBoundingBox.Y = f.Y + farmerMapBox.Top;
-					spritePosition.X = f.X;
-					spritePosition.Y = f.Y;
+					mapPosition.X = -1000;
+					mapPosition.Y = -1000;
+					mapBoundingBox.X = mapPosition.X + farmerMapBox.Left;
+					mapBoundingBox.Y = mapPosition.Y + farmerMapBox.Top;
+					spritePosition.X = mapPosition.X;
+					spritePosition.Y = mapPosition.Y;
 				}
 				else
 				{
@@ -387,7 +387,7 @@ namespace Deadweed.Gameplay
 			{
 				switch (orientation)
 				{
-					case UP:
+					case DIRECTION_UP:
 						if (entity.Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -402,7 +402,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case RIGHT:
+					case DIRECTION_RIGHT:
 						if (entity.Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -417,7 +417,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case DOWN:
+					case DIRECTION_DOWN:
 						if (entity.Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -432,7 +432,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case LEFT:
+					case DIRECTION_LEFT:
 						if (entity.Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -452,7 +452,7 @@ namespace Deadweed.Gameplay
 			{
 				switch (orientation)
 				{
-					case UP:
+					case DIRECTION_UP:
 						if (World.GetCurrentMap().Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -467,7 +467,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case RIGHT:
+					case DIRECTION_RIGHT:
 						if (World.GetCurrentMap().Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -482,7 +482,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case DOWN:
+					case DIRECTION_DOWN:
 						if (World.GetCurrentMap().Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -497,7 +497,7 @@ namespace Deadweed.Gameplay
 						}
 						break;
 
-					case LEFT:
+					case DIRECTION_LEFT:
 						if (World.GetCurrentMap().Activate(GetMuzzleX(), GetMuzzleY()))
 						{
 							return true;
@@ -535,11 +535,11 @@ namespace Deadweed.Gameplay
 
 		/// <summary>
 		/// The incoming x is treated as a centre; the farmer's origin goes 16 pixels to its left.
-		/// Only f.X changes here; the boxes catch up on the next Update.
+		/// Only mapPosition.X changes here; the boxes catch up on the next Update.
 		/// </summary>
 		public void SetX(int x)
 		{
-			f.X = x - 16;
+			mapPosition.X = x - 16;
 		}
 	}
 }

@@ -45,19 +45,19 @@ namespace Deadweed.Gameplay
         int blink;
 
         /// <summary>
-        /// The bounding box and sprite position must be synced from f here. Later moves only resync
+        /// The bounding box and sprite position must be synced from mapPosition here. Later moves only resync
         /// them in the panic branch of Update.
         /// </summary>
         public Merchant(int x, int y, int direction)
             : base(x, y, merchantSprite)
         {
-            this.mapBoundingBox.X = this.f.X + merchantMapBox.Left;
-            this.mapBoundingBox.Y = this.f.Y + merchantMapBox.Top;
+            this.mapBoundingBox.X = this.mapPosition.X + merchantMapBox.Left;
+            this.mapBoundingBox.Y = this.mapPosition.Y + merchantMapBox.Top;
             this.mapBoundingBox.Width = merchantMapBox.Width;
             this.mapBoundingBox.Height = merchantMapBox.Height;
 
-            this.spritePosition.X = this.f.X;
-            this.spritePosition.Y = this.f.Y;
+            this.spritePosition.X = this.mapPosition.X;
+            this.spritePosition.Y = this.mapPosition.Y;
 
             this.orientation = direction;
 
@@ -65,9 +65,9 @@ namespace Deadweed.Gameplay
             this.muzzleY = farmerMuzzleY;
 
             this.panic = false;
-            this.knockbackDirection = NONE;
+            this.knockbackDirection = NO_DIRECTION;
             this.knockbackTime = 0;
-            this.blink = NONE;
+            this.blink = NO_DIRECTION;
 
             this.tall = true;
         }
@@ -81,7 +81,7 @@ namespace Deadweed.Gameplay
         {
             // blink counts from 1 up to BLINK_COUNT, advancing every BLINK_LENGTH ms. Draw tints
             // even steps red.
-            if (this.blink > NONE)
+            if (this.blink > NO_DIRECTION)
             {
                 this.blinkTime -= gameTime.ElapsedGameTime.Milliseconds;
 
@@ -91,19 +91,19 @@ namespace Deadweed.Gameplay
                     ++this.blink;
 
                     if (this.blink > BLINK_COUNT)
-                        this.blink = NONE;
+                        this.blink = NO_DIRECTION;
                 }
             }
 
             // Knockback overrides all other behaviour and returns early, so the bounding box is
             // not resynced on those frames.
-            if (this.knockbackDirection != NONE)
+            if (this.knockbackDirection != NO_DIRECTION)
             {
                 Move(this.knockbackDirection, gameTime.ElapsedGameTime.Milliseconds * KNOCKBACK_SPEED);
                 this.knockbackTime = this.knockbackTime - gameTime.ElapsedGameTime.Milliseconds;
 
                 if (this.knockbackTime <= 0)
-                    this.knockbackDirection = NONE;
+                    this.knockbackDirection = NO_DIRECTION;
 
                 return;
             }
@@ -161,19 +161,19 @@ namespace Deadweed.Gameplay
                     {
                         // He faces the farmer horizontally on a coin flip, or always when the
                         // farmer is level with his y + 49.
-                        if (Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == this.f.Y + 49)
+                        if (Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == this.mapPosition.Y + 49)
                         {
-                            if (World.GetFarmerX() > this.f.X + 33)
-                                this.orientation = EAST;
+                            if (World.GetFarmerX() > this.mapPosition.X + 33)
+                                this.orientation = DIRECTION_RIGHT;
                             else
-                                this.orientation = WEST;
+                                this.orientation = DIRECTION_LEFT;
                         }
                         else
                         {
-                            if (World.GetFarmerY() > this.f.Y + 49)
-                                this.orientation = SOUTH;
+                            if (World.GetFarmerY() > this.mapPosition.Y + 49)
+                                this.orientation = DIRECTION_DOWN;
                             else
-                                this.orientation = NORTH;
+                                this.orientation = DIRECTION_UP;
                         }
                     }
                 }
@@ -182,19 +182,19 @@ namespace Deadweed.Gameplay
                     // The walking animation starts only when Move reports movement and he was
                     // standing.
                     if (Move(this.orientation, gameTime.ElapsedGameTime.Milliseconds * MERCHANT_WALKING_SPEED) &&
-                        this.animation == ANIMATION_STANCE)
+                        this.animation == STANDING_ANIMATION)
                     {
-                        this.animation = ANIMATION_WALKING;
+                        this.animation = WALKING_ANIMATION;
                         this.animationFrame = 1;
                         this.animationTime = 0;
                     }
                 }
 
-                this.mapBoundingBox.X = this.f.X + merchantMapBox.Left;
-                this.mapBoundingBox.Y = this.f.Y + merchantMapBox.Top;
+                this.mapBoundingBox.X = this.mapPosition.X + merchantMapBox.Left;
+                this.mapBoundingBox.Y = this.mapPosition.Y + merchantMapBox.Top;
 
-                this.spritePosition.X = this.f.X;
-                this.spritePosition.Y = this.f.Y;
+                this.spritePosition.X = this.mapPosition.X;
+                this.spritePosition.Y = this.mapPosition.Y;
 
                 // Leaving the screen or the map, even partly off screen, removes him.
                 if (OffScreen() ||
@@ -212,12 +212,12 @@ namespace Deadweed.Gameplay
         {
             // Draw depth grows with screen y so lower sprites layer in front. It is clamped at 0
             // for sprites above the camera.
-            float depth = (this.f.Y - Camera.GetPosition().Y) / 544f;
+            float depth = (this.mapPosition.Y - Camera.GetPosition().Y) / 544f;
 
             if (depth < 0f)
                 depth = 0f;
 
-            if (this.blink > NONE)
+            if (this.blink > NO_DIRECTION)
             {
                 if (blink % 2 == 0)
                     spriteBatch.Draw(this.agentSprite, this.spritePosition - Camera.GetPosition(), sources[0, 0], Color.Red, 0f, Vector2.Zero, 1f, SpriteEffects.None, depth);
@@ -249,12 +249,12 @@ namespace Deadweed.Gameplay
             World.GetDashboard().AddInfamy(50);
 
             for (int i = 0; i < 14; ++i)
-                World.AddParticle(new Gore(this.f.X + 17, this.f.Y + 49));
+                World.AddParticle(new Gore(this.mapPosition.X + 17, this.mapPosition.Y + 49));
 
-            World.AddEnemy(new Pickup(this.f.X + 16, this.f.Y + 49, Pickup.PICKUP_CASH));
+            World.AddEnemy(new Pickup(this.mapPosition.X + 16, this.mapPosition.Y + 49, Pickup.DOLLAR_PICKUP_TYPE));
 
             this.dead = true;
-            // Frees the tile RandomLocation blocked. Both use the tile one row below f, so the two
+            // Frees the tile RandomLocation blocked. Both use the tile one row below mapPosition, so the two
             // must stay in step.
             UnblockTile();
 
@@ -274,31 +274,31 @@ namespace Deadweed.Gameplay
                 overlap = false;
                 // Tile coordinates are converted to pixels below, so x lies in tiles 1..width-8
                 // and y in 4..height-4 (inclusive, if Dice.GetInt is).
-                this.f.X = Dice.GetInt(1, World.GetCurrentMap().GetWidth() - 8);
-                this.f.Y = Dice.GetInt(4, World.GetCurrentMap().GetHeight() - 4);
-                this.f.X *= 32;
-                this.f.Y *= 32;
+                this.mapPosition.X = Dice.GetInt(1, World.GetCurrentMap().GetWidth() - 8);
+                this.mapPosition.Y = Dice.GetInt(4, World.GetCurrentMap().GetHeight() - 4);
+                this.mapPosition.X *= 32;
+                this.mapPosition.Y *= 32;
 
-                this.mapBoundingBox.X = this.f.X + merchantMapBox.Left;
-                this.mapBoundingBox.Y = this.f.Y + merchantMapBox.Top;
+                this.mapBoundingBox.X = this.mapPosition.X + merchantMapBox.Left;
+                this.mapBoundingBox.Y = this.mapPosition.Y + merchantMapBox.Top;
 
-                this.spritePosition.X = this.f.X;
-                this.spritePosition.Y = this.f.Y;
+                this.spritePosition.X = this.mapPosition.X;
+                this.spritePosition.Y = this.mapPosition.Y;
 
                 // Shifting by 5 divides by 32, giving the tile under the merchant's feet one row
-                // below f.
-                if (World.GetCurrentMap().IsBlocked(this.f.X >> 5, (this.f.Y >> 5) + 1))
+                // below mapPosition.
+                if (World.GetCurrentMap().IsBlocked(this.mapPosition.X >> 5, (this.mapPosition.Y >> 5) + 1))
                     overlap = true;
             }
             while (!OffScreen() ||
                 overlap);
 
-            World.BlockTile(this.f.X >> 5, (this.f.Y >> 5) + 1, 0, true);
+            World.BlockTile(this.mapPosition.X >> 5, (this.mapPosition.Y >> 5) + 1, 0, true);
         }
 
         public void UnblockTile()
         {
-            World.BlockTile(this.f.X >> 5, (this.f.Y >> 5) + 1, 0, false);
+            World.BlockTile(this.mapPosition.X >> 5, (this.mapPosition.Y >> 5) + 1, 0, false);
         }
     }
 }

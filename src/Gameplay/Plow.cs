@@ -25,8 +25,8 @@ namespace Deadweed.Gameplay
             mapBoundingBox.Width = 0;
             mapBoundingBox.Height = 0;
 
-            spritePosition.X = boundingPosition.X - 99;
-            spritePosition.Y = boundingPosition.Y - (8 << 2);
+            spritePosition.X = mapPosition.X - 99;
+            spritePosition.Y = mapPosition.Y - (8 << 2);
 
             for (int i = x - 3; i <= x; i++)
                 World.BlockTile(i, y, 1, true);
@@ -38,9 +38,9 @@ namespace Deadweed.Gameplay
             {
                 towerType = 1;
 
-                spritePosition.X = boundingPosition.X - 55;
+                spritePosition.X = mapPosition.X - 55;
 
-                World.BlockTile((boundingPosition.X >> 5) - 3, boundingPosition.Y >> 5, 1, false);
+                World.BlockTile((mapPosition.X >> 5) - 3, mapPosition.Y >> 5, 1, false);
             }
         }
 
@@ -58,16 +58,16 @@ namespace Deadweed.Gameplay
             if (towerType == 0 && World.GetPlowGear() == 2)
             {
                 towerType = 1;
-                spritePosition.X = boundingPosition.X - 55;
+                spritePosition.X = mapPosition.X - 55;
 
-                World.BlockTile((boundingPosition.X >> 5) - 3, boundingPosition.Y >> 5, 1, false);
+                World.BlockTile((mapPosition.X >> 5) - 3, mapPosition.Y >> 5, 1, false);
             }
         }
 
         public override void Draw(SpriteBatch spriteBatch)
         {
             // Depth rises with screen Y, clamped to 0 when above the camera.
-            float parallax = (boundingPosition.Y - Camera.GetPosition().Y - 14) / 576f;
+            float parallax = (mapPosition.Y - Camera.GetPosition().Y - 14) / 576f;
             if (parallax < 0)
                 parallax = 0;
 

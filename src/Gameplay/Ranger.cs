@@ -45,7 +45,7 @@ namespace Deadweed.Gameplay
     public const int GORE_COUNT = 14;
 
     /// <summary>
-    /// Collision box relative to the sprite origin; its Top of 28 is why the clamps below set f.Y
+    /// Collision box relative to the sprite origin; its Top of 28 is why the clamps below set mapPosition.Y
     /// to -28 at the upper edge.
     /// </summary>
     private static Rectangle rangerMapBox = new Rectangle(2, 28, 29, 31);
@@ -78,16 +78,16 @@ namespace Deadweed.Gameplay
     public Ranger(int x, int y, int direction) : base(x, y, rangerSprite)
     {
       // Setup map collision box.
-      mapBoundingBox.X = f.X + rangerMapBox.Left;
-      mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+      mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+      mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
       mapBoundingBox.Width = rangerMapBox.Width;
       mapBoundingBox.Height = rangerMapBox.Height;
 
       tall = true;
 
       // Setup sprite position.
-      spritePosition.X = f.X;
-      spritePosition.Y = f.Y;
+      spritePosition.X = mapPosition.X;
+      spritePosition.Y = mapPosition.Y;
 
       orientation = direction;
 
@@ -206,7 +206,7 @@ namespace Deadweed.Gameplay
 
         // The 16 and 48 offsets compare the farmer against the sprite origin rather than the
         // muzzle.
-        if (CanShoot() && Math.Abs(World.GetFarmerX() - 16 - f.X) < 200 && Math.Abs(World.GetFarmerY() - 48 - f.Y) < 200)
+        if (CanShoot() && Math.Abs(World.GetFarmerX() - 16 - mapPosition.X) < 200 && Math.Abs(World.GetFarmerY() - 48 - mapPosition.Y) < 200)
         {
           // Standing still to shoot!
           offsetX = offsetY = 0.5F;
@@ -290,16 +290,16 @@ namespace Deadweed.Gameplay
       }
 
       // Update collision box and sprite position.
-      mapBoundingBox.X = f.X + rangerMapBox.Left;
-      mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+      mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+      mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
       
-      spritePosition.X = f.X;
-      spritePosition.Y = f.Y;
+      spritePosition.X = mapPosition.X;
+      spritePosition.Y = mapPosition.Y;
 
       // Insure bear is not touching enviornment.
       if (mapBoundingBox.Top < 0)
       {
-        f.Y = -rangerMapBox.Top;
+        mapPosition.Y = -rangerMapBox.Top;
 
         animation = 0;
         animationFrame = 0;
@@ -308,16 +308,16 @@ namespace Deadweed.Gameplay
 
         wanderDirection = -1;
 
-        mapBoundingBox.X = f.X + rangerMapBox.Left;
-        mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+        mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+        mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
 
-        spritePosition.X = f.X;
-        spritePosition.Y = f.Y;
+        spritePosition.X = mapPosition.X;
+        spritePosition.Y = mapPosition.Y;
       }
       else if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32)
       {
         // The -1 keeps Bottom strictly below the map height, which the >= test above requires.
-        f.Y = World.GetCurrentMap().GetHeight() * 32 - rangerMapBox.Bottom - 1;
+        mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - rangerMapBox.Bottom - 1;
 
         animation = 0;
         animationFrame = 0;
@@ -326,15 +326,15 @@ namespace Deadweed.Gameplay
 
         wanderDirection = -1;
 
-        mapBoundingBox.X = f.X + rangerMapBox.Left;
-        mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+        mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+        mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
 
-        spritePosition.X = f.X;
-        spritePosition.Y = f.Y;
+        spritePosition.X = mapPosition.X;
+        spritePosition.Y = mapPosition.Y;
       }
       else if (mapBoundingBox.Left < 0)
       {
-        f.X = -rangerMapBox.Left;
+        mapPosition.X = -rangerMapBox.Left;
 
         animation = 0;
         animationFrame = 0;
@@ -343,15 +343,15 @@ namespace Deadweed.Gameplay
 
         wanderDirection = -1;
 
-        mapBoundingBox.X = f.X + rangerMapBox.Left;
-        mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+        mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+        mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
 
-        spritePosition.X = f.X;
-        spritePosition.Y = f.Y;
+        spritePosition.X = mapPosition.X;
+        spritePosition.Y = mapPosition.Y;
       }
       else if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32)
       {
-        f.X = World.GetCurrentMap().GetWidth() * 32 - rangerMapBox.Right - 1;
+        mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - rangerMapBox.Right - 1;
 
         animation = 0;
         animationFrame = 0;
@@ -360,11 +360,11 @@ namespace Deadweed.Gameplay
 
         wanderDirection = -1;
 
-        mapBoundingBox.X = f.X + rangerMapBox.Left;
-        mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+        mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+        mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
 
-        spritePosition.X = f.X;
-        spritePosition.Y = f.Y;
+        spritePosition.X = mapPosition.X;
+        spritePosition.Y = mapPosition.Y;
       }
 
       // Bears will not react if offscreen.
@@ -383,7 +383,7 @@ namespace Deadweed.Gameplay
     {
       // The layer depth grows with screen Y so lower sprites draw over higher ones; 544 is taken
       // as the view height and negatives are clamped to 0.
-      float color = (f.Y - Camera.GetPosition().Y) / 544F;
+      float color = (mapPosition.Y - Camera.GetPosition().Y) / 544F;
       if (color < 0) color = 0;
 
       if (blink > -1 && blink % 2 == 0)
@@ -419,11 +419,11 @@ namespace Deadweed.Gameplay
         World.DecrementRanger();
 
         for (int i = 0; i < GORE_COUNT; i++)
-          World.AddParticle(new Gore(f.X + 17, f.Y + 49));
+          World.AddParticle(new Gore(mapPosition.X + 17, mapPosition.Y + 49));
 
         // Drops a pickup on 3 of the 5 rolls, and only while tool 9 has quantity -1.
         if (Deadweed.Main.Dice.GetInt(0, 4) > 1 && World.GetDashboard().GetToolQuantity(9) == -1)
-          World.AddEnemy(new Pickup(f.X + 16, f.Y + 33, 3));
+          World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 3));
 
         dead = true;
       }
@@ -443,17 +443,17 @@ namespace Deadweed.Gameplay
           pursuit = true;
 
           // Faces the farmer on a random axis, falling back to the horizontal axis when the farmer
-          // is level with the ranger's feet at f.Y + 49.
-          if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == f.Y + 49)
+          // is level with the ranger's feet at mapPosition.Y + 49.
+          if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49)
           {
-            if (World.GetFarmerX() > f.X)
+            if (World.GetFarmerX() > mapPosition.X)
               orientation = 1;
             else
               orientation = 3;
           }
           else
           {
-            if (World.GetFarmerY() > f.Y + 49)
+            if (World.GetFarmerY() > mapPosition.Y + 49)
               orientation = 2;
             else
               orientation = 0;
@@ -493,16 +493,16 @@ namespace Deadweed.Gameplay
         terrainConflict = false;
 
         // The range leaves room for the sprite at the right and bottom edges.
-        f.X = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
-        f.Y = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
+        mapPosition.X = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
+        mapPosition.Y = Deadweed.Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
 
         // Setup map collision box.
-        mapBoundingBox.X = f.X + rangerMapBox.Left;
-        mapBoundingBox.Y = f.Y + rangerMapBox.Top;
+        mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
+        mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
 
         // Setup sprite position.
-        spritePosition.X = f.X;
-        spritePosition.Y = f.Y;
+        spritePosition.X = mapPosition.X;
+        spritePosition.Y = mapPosition.Y;
 
         // Shifting by 5 divides by the 32-pixel tile size.
         int x = mapBoundingBox.Left >> 5;
@@ -550,7 +550,7 @@ namespace Deadweed.Gameplay
       if (GetMuzzleX() >= World.GetFarmerX() - 10 && GetMuzzleX() <= World.GetFarmerX() + 10)
       {
         // Aiming vertically.
-        if (World.GetFarmerY() > f.Y + 49)
+        if (World.GetFarmerY() > mapPosition.Y + 49)
           orientation = 2;
         else
           orientation = 0;
@@ -558,7 +558,7 @@ namespace Deadweed.Gameplay
       else if (GetMuzzleY() >= World.GetFarmerY() - 10 && GetMuzzleY() <= World.GetFarmerY() + 10)
       {
         // Aiming horizontally.
-        if (World.GetFarmerX() > f.X + 16)
+        if (World.GetFarmerX() > mapPosition.X + 16)
           orientation = 1;
         else
           orientation = 3;
@@ -589,7 +589,7 @@ namespace Deadweed.Gameplay
       if (verticalDistance > horizontalDistance)
       {
         // North and South.
-        if (World.GetFarmerY() - 48 < f.Y)
+        if (World.GetFarmerY() - 48 < mapPosition.Y)
           orientation = 0;
         else
           orientation = 2;
@@ -597,7 +597,7 @@ namespace Deadweed.Gameplay
       else
       {
         // East and West.
-        if (World.GetFarmerX() - 16 < f.X)
+        if (World.GetFarmerX() - 16 < mapPosition.X)
           orientation = 3;
         else
           orientation = 1;

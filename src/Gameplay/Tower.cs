@@ -23,8 +23,8 @@ namespace Deadweed.Gameplay
             mapBoundingBox.Width = 0;
             mapBoundingBox.Height = 0;
 
-            spritePosition.X = boundingPosition.X - (40 << 2);
-            spritePosition.Y = boundingPosition.Y - 229;
+            spritePosition.X = mapPosition.X - (40 << 2);
+            spritePosition.Y = mapPosition.Y - 229;
 
             for (int j = y - 3; j <= y; j++)
             {
@@ -48,8 +48,8 @@ namespace Deadweed.Gameplay
             if (towerType == 0)
             {
                 towerType = 1;
-                spritePosition.X = boundingPosition.X - (40 << 2);
-                spritePosition.Y = boundingPosition.Y - 229;
+                spritePosition.X = mapPosition.X - (40 << 2);
+                spritePosition.Y = mapPosition.Y - 229;
             }
         }
 

@@ -38,13 +38,13 @@ namespace Deadweed.Gameplay
         {
             // The vehicle always starts as a sack at the given position. The upgrade steps below
             // then widen it.
-            mapBoundingBox.X = position.X + sackMapBox.Left;
-            mapBoundingBox.Y = position.Y + sackMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + sackMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + sackMapBox.Top;
             mapBoundingBox.Width = sackMapBox.Width;
             mapBoundingBox.Height = sackMapBox.Height;
             
-            spritePosition.X = position.X;
-            spritePosition.Y = position.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
             initialX = (int)spritePosition.X;
 
             World.BlockTile(x, y, 1, true);
@@ -57,42 +57,42 @@ namespace Deadweed.Gameplay
             // step first. That gives a total shift of -96 - 32 = -128 px.
             if (vehicleType < 1 && World.GetVehicle() >= 1)
             {
-                position.X -= 96;
-                mapBoundingBox.X = position.X + carriageMapBox.Left;
-                mapBoundingBox.Y = position.Y + carriageMapBox.Top;
+                mapPosition.X -= 96;
+                mapBoundingBox.X = mapPosition.X + carriageMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + carriageMapBox.Top;
                 mapBoundingBox.Width = carriageMapBox.Width;
                 mapBoundingBox.Height = carriageMapBox.Height;
                  
-                spritePosition.X = position.X - 3;
-                spritePosition.Y = position.Y - 32;
+                spritePosition.X = mapPosition.X - 3;
+                spritePosition.Y = mapPosition.Y - 32;
                 initialX = (int)spritePosition.X;
                 
-                vehicleType = World.TYPE_HORSED_CARRIAGE;
+                vehicleType = World.CARRIAGE_VEHICLE;
                 
                 // Shifting right by 5 converts pixels to 32 px tiles. The carriage blocks three
                 // tiles.
-                World.BlockTile(position.X >> 5, position.Y >> 5, 1, true);
-                World.BlockTile( (position.X >> 5) + 1, position.Y >> 5, 1, true);
-                World.BlockTile( (position.X >> 5) + 2, position.Y >> 5, 1, true);
+                World.BlockTile(mapPosition.X >> 5, mapPosition.Y >> 5, 1, true);
+                World.BlockTile( (mapPosition.X >> 5) + 1, mapPosition.Y >> 5, 1, true);
+                World.BlockTile( (mapPosition.X >> 5) + 2, mapPosition.Y >> 5, 1, true);
             }
             
-            if (vehicleType < 2 && World.GetVehicle() == World.TYPE_TRUCK)
+            if (vehicleType < 2 && World.GetVehicle() == World.TRUCK_VEHICLE)
             {
-                position.X -= 32;
-                mapBoundingBox.X = position.X + truckMapBox.Left;
-                mapBoundingBox.Y = position.Y + truckMapBox.Top;
+                mapPosition.X -= 32;
+                mapBoundingBox.X = mapPosition.X + truckMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + truckMapBox.Top;
                 mapBoundingBox.Width = truckMapBox.Width;
                 mapBoundingBox.Height = truckMapBox.Height;
                  
-                spritePosition.X = position.X - 8;
-                spritePosition.Y = position.Y - 48;
+                spritePosition.X = mapPosition.X - 8;
+                spritePosition.Y = mapPosition.Y - 48;
                 initialX = (int)spritePosition.X;
                 
-                vehicleType = World.TYPE_TRUCK;
+                vehicleType = World.TRUCK_VEHICLE;
                 
-                World.BlockTile(position.X >> 5, position.Y >> 5, 1, true);
+                World.BlockTile(mapPosition.X >> 5, mapPosition.Y >> 5, 1, true);
                 // Sets terrain type 14 five tiles to the right of the truck's tile.
-                World.GetCurrentMap().SetTerrain( (position.X >> 5) + 5, position.Y >> 5, 14);
+                World.GetCurrentMap().SetTerrain( (mapPosition.X >> 5) + 5, mapPosition.Y >> 5, 14);
             }
         }
         
@@ -132,39 +132,39 @@ namespace Deadweed.Gameplay
             // existing one. The vehicleType guards keep each step from running twice.
             if (vehicleType < 1 && World.GetVehicle() >= 1)
             {
-                position.X -= 96;
-                mapBoundingBox.X = position.X + carriageMapBox.Left;
-                mapBoundingBox.Y = position.Y + carriageMapBox.Top;
+                mapPosition.X -= 96;
+                mapBoundingBox.X = mapPosition.X + carriageMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + carriageMapBox.Top;
                 mapBoundingBox.Width = carriageMapBox.Width;
                 mapBoundingBox.Height = carriageMapBox.Height;
                  
-                spritePosition.X = position.X - 3;
-                spritePosition.Y = position.Y - 32;
+                spritePosition.X = mapPosition.X - 3;
+                spritePosition.Y = mapPosition.Y - 32;
                 initialX = (int)spritePosition.X;
                 
-                vehicleType = World.TYPE_HORSED_CARRIAGE;
+                vehicleType = World.CARRIAGE_VEHICLE;
                 
-                World.BlockTile(position.X >> 5, position.Y >> 5, 1, true);
-                World.BlockTile( (position.X >> 5) + 1, position.Y >> 5, 1, true);
-                World.BlockTile( (position.X >> 5) + 2, position.Y >> 5, 1, true);
+                World.BlockTile(mapPosition.X >> 5, mapPosition.Y >> 5, 1, true);
+                World.BlockTile( (mapPosition.X >> 5) + 1, mapPosition.Y >> 5, 1, true);
+                World.BlockTile( (mapPosition.X >> 5) + 2, mapPosition.Y >> 5, 1, true);
             }
             
-            if (vehicleType < 2 && World.GetVehicle() == World.TYPE_TRUCK)
+            if (vehicleType < 2 && World.GetVehicle() == World.TRUCK_VEHICLE)
             {
-                position.X -= 32;
-                mapBoundingBox.X = position.X + truckMapBox.Left;
-                mapBoundingBox.Y = position.Y + truckMapBox.Top;
+                mapPosition.X -= 32;
+                mapBoundingBox.X = mapPosition.X + truckMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + truckMapBox.Top;
                 mapBoundingBox.Width = truckMapBox.Width;
                 mapBoundingBox.Height = truckMapBox.Height;
                  
-                spritePosition.X = position.X - 8;
-                spritePosition.Y = position.Y - 48;
+                spritePosition.X = mapPosition.X - 8;
+                spritePosition.Y = mapPosition.Y - 48;
                 initialX = (int)spritePosition.X;
                 
-                vehicleType = World.TYPE_TRUCK;
+                vehicleType = World.TRUCK_VEHICLE;
                 
-                World.BlockTile(position.X >> 5, position.Y >> 5, 1, true);
-                World.GetCurrentMap().SetTerrain( (position.X >> 5) + 5, position.Y >> 5, 14);
+                World.BlockTile(mapPosition.X >> 5, mapPosition.Y >> 5, 1, true);
+                World.GetCurrentMap().SetTerrain( (mapPosition.X >> 5) + 5, mapPosition.Y >> 5, 14);
             }
 
             // The vehicle is only driven while the farmer's fade is -2.
@@ -266,10 +266,10 @@ namespace Deadweed.Gameplay
         
             switch (World.GetVehicle())
             {
-                case World.TYPE_SACK:
+                case World.NO_VEHICLE:
                     // Depth is the screen-relative Y divided by 544, clamped at 0. The subtracted
                     // amount differs per vehicle to match each sprite's height offset.
-                    depth = (position.Y - Camera.GetPosition().Y - 16) / 544f;
+                    depth = (mapPosition.Y - Camera.GetPosition().Y - 16) / 544f;
                     if (depth < 0)
                     {
                         depth = 0;
@@ -278,8 +278,8 @@ namespace Deadweed.Gameplay
                     spriteBatch.Draw(Obstacle.GetSprite(), spritePosition - Camera.GetPosition(), sackSource, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
 
                     break;
-                case World.TYPE_HORSED_CARRIAGE:
-                    depth = (position.Y - Camera.GetPosition().Y - 20) / 544f;
+                case World.CARRIAGE_VEHICLE:
+                    depth = (mapPosition.Y - Camera.GetPosition().Y - 20) / 544f;
                     if (depth < 0)
                     {
                         depth = 0;
@@ -288,8 +288,8 @@ namespace Deadweed.Gameplay
                     spriteBatch.Draw(vehicleSprite[0], spritePosition - Camera.GetPosition(), carriageSource[animationFrame], Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
 
                     break;
-                case World.TYPE_TRUCK:
-                    depth = (position.Y - Camera.GetPosition().Y - 48) / 544f;
+                case World.TRUCK_VEHICLE:
+                    depth = (mapPosition.Y - Camera.GetPosition().Y - 48) / 544f;
                     if (depth < 0)
                     {
                         depth = 0;

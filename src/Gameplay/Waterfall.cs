@@ -41,8 +41,8 @@ namespace Deadweed.Gameplay
 			mapBoundingBox.Y = 0;
 			mapBoundingBox.Width = 0;
 			mapBoundingBox.Height = 0;
-			spritePosition.X = position.X - 96;
-			spritePosition.Y = position.Y - 96;
+			spritePosition.X = mapPosition.X - 96;
+			spritePosition.Y = mapPosition.Y - 96;
 			animation = 1;
 		}
 

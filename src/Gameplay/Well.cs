@@ -45,13 +45,13 @@ namespace Deadweed.Gameplay
 		{
 			// The collision box sits 32 pixels below the entity position and covers one 31x31
 			// tile.
-			mapBoundingBox.X = position.X + wellMapBox.Left;
-			mapBoundingBox.Y = position.Y + wellMapBox.Top;
+			mapBoundingBox.X = mapPosition.X + wellMapBox.Left;
+			mapBoundingBox.Y = mapPosition.Y + wellMapBox.Top;
 			mapBoundingBox.Width = wellMapBox.Width;
 			mapBoundingBox.Height = wellMapBox.Height;
 
-			spritePosition.X = position.X;
-			spritePosition.Y = position.Y;
+			spritePosition.X = mapPosition.X;
+			spritePosition.Y = mapPosition.Y;
 
 			// Blocks the tile under the well so the player cannot walk through it.
 			World.BlockTile( x, y + 1, 1, true );
@@ -74,14 +74,14 @@ namespace Deadweed.Gameplay
 		{
 			// Runs only once: after the valve gear is set, waterType becomes 2 and this branch is
 			// skipped.
-			if ( waterType == 1 && World.GetWaterGear() == World.VALVE )
+			if ( waterType == 1 && World.GetWaterGear() == World.TOWER_WATER_GEAR )
 			{
 				// The tower's base is one tile (32 px) lower than the well. The next lines block
 				// the 4x4 tile square ending at that tile, shifting by 5 to get 32-pixel tiles.
-				position.Y += 32;
+				mapPosition.Y += 32;
 
-				int	tileX = position.X >> 5,
-					tileY = position.Y >> 5;
+				int	tileX = mapPosition.X >> 5,
+					tileY = mapPosition.Y >> 5;
 
 				for ( int v = tileY - 3; v <= tileY; ++v )
 					for ( int h = tileX - 3; h <= tileX; ++h )
@@ -89,8 +89,8 @@ namespace Deadweed.Gameplay
 
 				// Offsets place the 128x229 tower sprite so its lower-right part covers the
 				// blocked square.
-				spritePosition.X = position.X - 96;
-				spritePosition.Y = position.Y - 205;
+				spritePosition.X = mapPosition.X - 96;
+				spritePosition.Y = mapPosition.Y - 205;
 				waterType = 2;
 			}
 		}
@@ -104,7 +104,7 @@ namespace Deadweed.Gameplay
 			{
 				// Depth follows screen Y so lower objects draw in front. It is clamped at 0
 				// because SpriteBatch layer depth must stay in 0..1.
-				float	zValue = ( position.Y - Camera.GetPosition().Y - 8 ) / 544.0f;
+				float	zValue = ( mapPosition.Y - Camera.GetPosition().Y - 8 ) / 544.0f;
 				if ( zValue < 0 )
 					zValue = 0;
 
@@ -116,7 +116,7 @@ namespace Deadweed.Gameplay
 			{
 				// The tower uses a larger base offset and range so its tall sprite sorts by its
 				// foot, not its top.
-				float	zValue = ( position.Y - Camera.GetPosition().Y - 140 ) / ( 128 * 4.5f );
+				float	zValue = ( mapPosition.Y - Camera.GetPosition().Y - 140 ) / ( 128 * 4.5f );
 				if ( zValue < 0 )
 					zValue = 0;
 
@@ -133,10 +133,10 @@ namespace Deadweed.Gameplay
 		{
 			// Refills only when the player clicks the well holding the bucket with fewer than 40
 			// units. A false return lets the caller keep trying other entities.
-			if ( Collides( x, y ) && World.GetDashboard().GetActiveItem() == Dashboard.BUCKET && World.GetDashboard().GetToolQuantity( Dashboard.BUCKET ) < 40 )
+			if ( Collides( x, y ) && World.GetDashboard().GetActiveItem() == Dashboard.WATER_CAN_TOOL && World.GetDashboard().GetToolQuantity( Dashboard.WATER_CAN_TOOL ) < 40 )
 			{
-				Sound.PlaySound( Sound.SFX_REFILLWATER );
-				World.GetDashboard().AddTool( Dashboard.BUCKET, 40 );
+				Sound.PlaySound( Sound.REFILL_SOUND );
+				World.GetDashboard().AddTool( Dashboard.WATER_CAN_TOOL, 40 );
 				return true;
 			}
 

@@ -22,15 +22,15 @@ namespace Deadweed.Gameplay
         public Wife(int x, int y) : base(x, y, wifeSprite)
         {
             // Set my bounding boxes
-            mapBoundingBox.X = boundingPosition.X + wifeMapBox.Left;
-            mapBoundingBox.Y = boundingPosition.Y + wifeMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + wifeMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + wifeMapBox.Top;
             mapBoundingBox.Width = wifeMapBox.Width;
             mapBoundingBox.Height = wifeMapBox.Height;
 
-            spritePosition.X = boundingPosition.X;
-            spritePosition.Y = boundingPosition.Y;
+            spritePosition.X = mapPosition.X;
+            spritePosition.Y = mapPosition.Y;
 
-            orientation = RIGHT;
+            orientation = DIRECTION_RIGHT;
             tall = true;
 
             // Married: frees tile 54,10 and blocks 9,11 instead; otherwise she stands on 54,10, so
@@ -67,13 +67,13 @@ namespace Deadweed.Gameplay
                 // Layer depth grows with screen Y, so she sorts in front of things higher up; the
                 // two states use different offsets and divisors for their different spots.
                 // Negative values are clamped to 0.
-                parallax = (boundingPosition.Y - Camera.GetPosition().Y + 128) / 864f;
+                parallax = (mapPosition.Y - Camera.GetPosition().Y + 128) / 864f;
                 if (parallax < 0)
                     parallax = 0;
             }
             else
             {
-                parallax = (boundingPosition.Y - Camera.GetPosition().Y + 96) / 800f;
+                parallax = (mapPosition.Y - Camera.GetPosition().Y + 96) / 800f;
                 if (parallax < 0)
                     parallax = 0;
             }

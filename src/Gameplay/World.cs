@@ -81,6 +81,15 @@ namespace Deadweed.Gameplay
         static int bountyType;
         static int bountyPrice;
 
+        // Bounty types, one per wanted poster and bandit sprite; TYPE_EMPTY is no bounty.
+        public const int TYPE_EMPTY = -1;
+        public const int TYPE_WALLITZ = 0;
+        public const int TYPE_MOLLOCK = 1;
+        public const int TYPE_HUGABEAR = 2;
+        public const int TYPE_SCORPERUHS = 3;
+        public const int TYPE_GHEIST = 4;
+        public const int TYPE_DEPUTY = 5;
+
         public const float DROUGHT_TIME = 2000;
         public const int NO_DROUGHT = 0;
         public const int DROUGHT_STARTING = 1;
@@ -116,6 +125,8 @@ namespace Deadweed.Gameplay
 
         static int currentMap;
         static int timeMultiplier;
+        // The time multiplier while the farmer waits at home.
+        public const int MULTIPLIER_MAX = 8;
 
         static int lastMap;
         static int lastY;
@@ -233,20 +244,20 @@ namespace Deadweed.Gameplay
 
             // Input, the dashboard clock, the maps and the farmer only advance while the farmer is
             // not dead. Bullets, enemies and the timers below still run during the death delay.
-            if (dashboard.YouAreDead() == Dashboard.DEAD_NO)
+            if (dashboard.YouAreDead() == Death.STILL_ALIVE)
             {
                 // Input is ignored while the farmer is fading, for example during a map
                 // transition.
                 if (farmer.GetFade() == 0)
                 {
-                    if (Control.GetPressed() == Control.START)
+                    if (Control.GetPressed() == Control.CANCEL_KEY)
                     {
-                        Sound.PlaySound(Sound.MENU_SELECT);
-                        Deadweed.Main.Game.SetState(Deadweed.Main.Game.SAVE);
+                        Sound.PlaySound(Sound.MENU_SOUND);
+                        Deadweed.Main.Game.SetState(Deadweed.Main.Game.MENU_STATE);
                         dashboard.BumpAll();
                         return;
                     }
-                    else if (Control.GetPressed() == Control.SHIFT || (Control.GetPressed() == Control.ACTION && !dashboard.IsItemAvailable()))
+                    else if (Control.GetPressed() == Control.USE_KEY || (Control.GetPressed() == Control.ACTION_KEY && !dashboard.IsItemAvailable()))
                     {
                         // Interacting with an entity is checked before the tool is used. The first
                         // entity that accepts the activation ends the frame.
@@ -265,7 +276,7 @@ namespace Deadweed.Gameplay
                             return;
                         }
                     }
-                    else if (Control.GetPressed() == Control.ACTION && dashboard.IsItemAvailable())
+                    else if (Control.GetPressed() == Control.ACTION_KEY && dashboard.IsItemAvailable())
                     {
                         foreach (Entity enemy in enemyList)
                         {
@@ -280,11 +291,11 @@ namespace Deadweed.Gameplay
                             return;
                         }
 
-                        if (dashboard.GetActiveItem() == Dashboard.SHOVEL)
+                        if (dashboard.GetActiveItem() == Dashboard.SHOVEL_TOOL)
                         {
                             if (map[currentMap].Dig(GetFarmerX(), GetFarmerY()))
                             {
-                                Sound.PlaySound(Sound.SHOVEL);
+                                Sound.PlaySound(Sound.PLANT_SOUND);
                                 dashboard.DelayItem(SHOVEL_DELAY);
                                 dashboard.BumpItem();
                                 particleList.Add(new Clod(GetFarmerX(), GetFarmerY()));
@@ -297,39 +308,39 @@ namespace Deadweed.Gameplay
                                 dashboard.BumpItem();
                             }
                         }
-                        else if (dashboard.GetActiveItem() == Dashboard.REVOLVER)
+                        else if (dashboard.GetActiveItem() == Dashboard.REVOLVER_TOOL)
                         {
                             // Guns never fire on map 1. They play a dry-fire sound and use no ammo
                             // or cooldown.
                             if (currentMap == 1)
                             {
-                                Sound.PlaySound(Sound.DRY_FIRE);
+                                Sound.PlaySound(Sound.CLICK_SOUND);
                                 dashboard.BumpItem();
                             }
                             else if (dashboard.HasAmmo())
                             {
-                                Sound.PlaySound(Sound.REVOLVER);
+                                Sound.PlaySound(Sound.PISTOL_SOUND);
                                 friendlyBulletList.Add(new Bullet(farmer.GetMuzzleX(), farmer.GetMuzzleY(), farmer.GetOrientation(), false));
                                 dashboard.DelayItem(REVOLVER_DELAY);
                                 dashboard.ConsumeItem();
                             }
                             else
                             {
-                                Sound.PlaySound(Sound.CANNOT);
+                                Sound.PlaySound(Sound.ERROR_SOUND);
                                 dashboard.DelayItem(REVOLVER_DELAY);
                                 dashboard.BumpItem();
                             }
                         }
-                        else if (dashboard.GetActiveItem() == Dashboard.SHOTGUN)
+                        else if (dashboard.GetActiveItem() == Dashboard.SHOTGUN_TOOL)
                         {
                             if (currentMap == 1)
                             {
-                                Sound.PlaySound(Sound.DRY_FIRE);
+                                Sound.PlaySound(Sound.CLICK_SOUND);
                                 dashboard.BumpItem();
                             }
                             else if (dashboard.HasAmmo())
                             {
-                                Sound.PlaySound(Sound.SHOTGUN);
+                                Sound.PlaySound(Sound.SHOTGUN_SOUND);
                                 // One straight pellet and two that pass true as their last
                                 // argument, so a shotgun shot costs one ammo and makes three
                                 // bullets.
@@ -341,13 +352,13 @@ namespace Deadweed.Gameplay
                             }
                             else
                             {
-                                Sound.PlaySound(Sound.CANNOT);
+                                Sound.PlaySound(Sound.ERROR_SOUND);
                                 dashboard.DelayItem(SHOTGUN_DELAY);
                                 dashboard.BumpItem();
                             }
                         }
                     }
-                    else if (Control.IsHeld(Control.ACTION) && dashboard.IsItemAvailable())
+                    else if (Control.IsHeld(Control.ACTION_KEY) && dashboard.IsItemAvailable())
                     {
                         foreach (Entity enemy in enemyList)
                         {
@@ -362,22 +373,22 @@ namespace Deadweed.Gameplay
                             return;
                         }
 
-                        if (dashboard.GetActiveItem() == Dashboard.PLOW)
+                        if (dashboard.GetActiveItem() == Dashboard.HOE_TOOL)
                         {
                             if (map[currentMap].Plow(GetFarmerX(), GetFarmerY()))
                             {
-                                Sound.PlaySound(Sound.PLOW);
+                                Sound.PlaySound(Sound.PLOW_SOUND);
                             }
                             dashboard.BumpItem();
                         }
-                        else if (dashboard.GetActiveItem() >= Dashboard.ORANGE_SEED && dashboard.GetActiveItem() <= Dashboard.WHITE_SEED)
+                        else if (dashboard.GetActiveItem() >= Dashboard.COTTON_SEED_TOOL && dashboard.GetActiveItem() <= Dashboard.WEED_SEED_TOOL)
                         {
                             // The seed index is counted from ORANGE_SEED, so the first seed type
                             // is 0. HasAmmo is checked first, so Plant is not called without
                             // seeds.
-                            if (dashboard.HasAmmo() && map[currentMap].Plant(GetFarmerX(), GetFarmerY(), dashboard.GetActiveItem() - Dashboard.ORANGE_SEED))
+                            if (dashboard.HasAmmo() && map[currentMap].Plant(GetFarmerX(), GetFarmerY(), dashboard.GetActiveItem() - Dashboard.COTTON_SEED_TOOL))
                             {
-                                Sound.PlaySound(Sound.SEEDS);
+                                Sound.PlaySound(Sound.SOW_SOUND);
                                 dashboard.ConsumeItem();
                             }
                             else
@@ -385,19 +396,19 @@ namespace Deadweed.Gameplay
                                 dashboard.BumpItem();
                             }
                         }
-                        else if (dashboard.GetActiveItem() == Dashboard.HAND)
+                        else if (dashboard.GetActiveItem() == Dashboard.SICKLE_TOOL)
                         {
                             if (map[currentMap].Harvest(GetFarmerX(), GetFarmerY()))
                             {
-                                Sound.PlaySound(Sound.HAND);
+                                Sound.PlaySound(Sound.HARVEST_SOUND);
                             }
                             dashboard.BumpItem();
                         }
-                        else if (dashboard.GetActiveItem() == Dashboard.WATERING_CAN)
+                        else if (dashboard.GetActiveItem() == Dashboard.WATER_CAN_TOOL)
                         {
                             if (dashboard.HasAmmo() && map[currentMap].Sprinkle(GetFarmerX(), GetFarmerY()))
                             {
-                                Sound.PlaySound(Sound.SPRINKLE);
+                                Sound.PlaySound(Sound.WATER_SOUND);
                                 dashboard.ConsumeItem();
                             }
                             else
@@ -406,14 +417,14 @@ namespace Deadweed.Gameplay
                             }
                         }
                     }
-                    else if (Control.GetPressed() == Control.SWITCH_DOWN)
+                    else if (Control.GetPressed() == Control.SWITCH_DOWN_KEY)
                     {
-                        Sound.PlaySound(Sound.MENU_MOVE);
+                        Sound.PlaySound(Sound.CURSOR_SOUND);
                         dashboard.SwitchDown();
                     }
-                    else if (Control.GetPressed() == Control.SWITCH_UP)
+                    else if (Control.GetPressed() == Control.SWITCH_UP_KEY)
                     {
-                        Sound.PlaySound(Sound.MENU_MOVE);
+                        Sound.PlaySound(Sound.CURSOR_SOUND);
                         dashboard.SwitchUp();
                     }
                 }
@@ -480,7 +491,7 @@ namespace Deadweed.Gameplay
                 {
                     if (friendlyBulletList[i].Collides(enemy) && enemy.Hurt(friendlyBulletList[i].GetOrientation(), 1))
                     {
-                        Sound.PlaySound(Sound.HURT);
+                        Sound.PlaySound(Sound.HIT_SOUND);
                         friendlyBulletList.RemoveAt(i);
                         removed = true;
                         break;
@@ -508,7 +519,7 @@ namespace Deadweed.Gameplay
 
                     // The death delay starts at the first fatal hit. Later hostile bullets are not
                     // processed in this frame.
-                    if (dashboard.YouAreDead() == Dashboard.DEAD_KILL)
+                    if (dashboard.YouAreDead() == Death.LIFE_DEATH)
                     {
                         deathTimer = DEATH_DELAY;
                         foreach (Entity enemy in enemyList)
@@ -534,7 +545,7 @@ namespace Deadweed.Gameplay
                     farmer.Hurt(enemy.GetOrientation(), enemy.GetDamage());
                     enemy.ChillOut();
 
-                    if (dashboard.YouAreDead() == Dashboard.DEAD_KILL)
+                    if (dashboard.YouAreDead() == Death.LIFE_DEATH)
                     {
                         deathTimer = DEATH_DELAY;
                         foreach (Entity e in enemyList)
@@ -553,9 +564,9 @@ namespace Deadweed.Gameplay
                 if (scorch <= 0)
                 {
                     scorch = SCORCH_TIME;
-                    farmer.Hurt(Orientation.NONE, 1);
+                    farmer.Hurt(Entity.NO_DIRECTION, 1);
 
-                    if (dashboard.YouAreDead() == Dashboard.DEAD_KILL)
+                    if (dashboard.YouAreDead() == Death.LIFE_DEATH)
                     {
                         deathTimer = DEATH_DELAY;
                         foreach (Entity enemy in enemyList)
@@ -589,20 +600,20 @@ namespace Deadweed.Gameplay
                     hostileBulletList.Add(new Train(2048, (int)Camera.GetPosition().Y));
                     if (whistleTime <= 0)
                     {
-                        Sound.PlaySound(Sound.TRAIN_WHISTLE);
+                        Sound.PlaySound(Sound.TRAIN_SOUND);
                         whistleTime = WHISTLE_TIME;
                     }
                 }
             }
 
-            if (dashboard.YouAreDead() == Dashboard.DEAD_KILL)
+            if (dashboard.YouAreDead() == Death.LIFE_DEATH)
             {
                 // After DEATH_DELAY ms, 900, of a fatal state, the death screen replaces play.
                 deathTimer -= gameTime.ElapsedGameTime.Milliseconds;
                 if (deathTimer <= 0)
                 {
                     dashboard.FinishMoney();
-                    death = new Death(Death.CAUSE_KILL);
+                    death = new Death(Death.LIFE_DEATH);
                 }
             }
 
@@ -1080,25 +1091,25 @@ namespace Deadweed.Gameplay
             Camera.SetBounds(32 * map[currentMap].GetWidth(), 32 * map[currentMap].GetHeight());
             if (direction == 1)
             {
-                farmer = new Farmer(tileX, 0, Orientation.DOWN);
+                farmer = new Farmer(tileX, 0, Entity.DIRECTION_DOWN);
             }
             else if (direction == -1)
             {
                 // Two tiles up from the bottom row, so a farmer arriving from below stands inside
                 // the map. For a map 40 tiles high that is y = 38 * 32 = 1216.
-                farmer = new Farmer(tileX, (map[currentMap].GetHeight() - 2) * 32, Orientation.UP);
+                farmer = new Farmer(tileX, (map[currentMap].GetHeight() - 2) * 32, Entity.DIRECTION_UP);
             }
             else if (direction == 666)
             {
-                farmer = new Farmer((map[currentMap].GetWidth() - 2) * 32, (map[currentMap].GetHeight() / 2) * 32, Orientation.LEFT);
+                farmer = new Farmer((map[currentMap].GetWidth() - 2) * 32, (map[currentMap].GetHeight() / 2) * 32, Entity.DIRECTION_LEFT);
             }
             else if (direction == 69)
             {
-                farmer = new Farmer(32, lastY, Orientation.RIGHT);
+                farmer = new Farmer(32, lastY, Entity.DIRECTION_RIGHT);
             }
             else
             {
-                farmer = new Farmer(tileX, DEFAULT_FARMER_Y, Orientation.DOWN);
+                farmer = new Farmer(tileX, DEFAULT_FARMER_Y, Entity.DIRECTION_DOWN);
             }
             farmer.CenterCamera();
 
@@ -1181,12 +1192,12 @@ namespace Deadweed.Gameplay
             }
             else if (currentMap == 1)
             {
-                enemyList.Add(new Activator(45, 8, Activator.STORE_BOOKS));
-                enemyList.Add(new Activator(56, 8, Activator.BANK_BOOKS));
-                enemyList.Add(new Activator(44, 25, Activator.CLINIC_BOOKS));
-                enemyList.Add(new Activator(58, 34, Activator.JAIL_BOOKS));
-                enemyList.Add(new Activator(54, 22, Activator.HUT_BOOKS));
-                enemyList.Add(new Activator(7, 9, Activator.CAVE_BOOKS));
+                enemyList.Add(new Activator(45, 8, Activator.STORE_ACTIVATOR));
+                enemyList.Add(new Activator(56, 8, Activator.DOCTOR_ACTIVATOR));
+                enemyList.Add(new Activator(44, 25, Activator.BANK_ACTIVATOR));
+                enemyList.Add(new Activator(58, 34, Activator.STAN_ACTIVATOR));
+                enemyList.Add(new Activator(54, 22, Activator.JAIL_ACTIVATOR));
+                enemyList.Add(new Activator(7, 9, Activator.SAVE_ACTIVATOR));
 
                 // Only an affection of exactly MARRIED_AFFECTION places the wife at the farmhouse
                 // position. AddAffection caps at MARRIED_AFFECTION - 1, so reaching this value
@@ -1256,13 +1267,13 @@ namespace Deadweed.Gameplay
         public static void TaxDeath()
         {
             dashboard.FinishMoney();
-            death = new Death(Death.CAUSE_TAXES);
+            death = new Death(Death.TAX_DEATH);
         }
 
         public static void AgeDeath()
         {
             dashboard.FinishMoney();
-            death = new Death(Death.CAUSE_AGE);
+            death = new Death(Death.AGE_DEATH);
         }
 
         static void CalculateDrought()
@@ -1416,7 +1427,7 @@ namespace Deadweed.Gameplay
             {
                 // The tractor plows all of map 1 at once, and the hand plow is disabled.
                 map[1].PlowAll();
-                dashboard.DisableTool(Dashboard.PLOW);
+                dashboard.DisableTool(Dashboard.HOE_TOOL);
             }
         }
 
@@ -1432,7 +1443,7 @@ namespace Deadweed.Gameplay
             {
                 // The tower waters all of map 1, and the watering can is disabled.
                 map[1].WaterAll();
-                dashboard.DisableTool(Dashboard.WATERING_CAN);
+                dashboard.DisableTool(Dashboard.WATER_CAN_TOOL);
             }
         }
 
@@ -1476,7 +1487,7 @@ namespace Deadweed.Gameplay
 
         public static void RedeemBounty()
         {
-            Sound.PlaySound(Sound.STORE);
+            Sound.PlaySound(Sound.CASH_SOUND);
             dashboard.AddMoney(bountyPrice);
             hasBounty = false;
             // -1 marks that no bounty is set, until the next year draws a new type.

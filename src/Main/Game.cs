@@ -27,6 +27,8 @@ namespace Deadweed.Main
 		public const int EXIT_STATE = 6;
 		public const int TUTORIAL_STATE = 7;
 
+		public const float TRANSITION_LENGTH = 500f;
+
 		static GraphicsDeviceManager graphics;
 		static SpriteBatch spriteBatch;
 

@@ -114,7 +114,7 @@ namespace Deadweed.Menu
                 {
                     if (this.chosenSelection != NO_SELECTION)
                     {
-                        if (Control.GetPressed() == Control.CANCEL)
+                        if (Control.GetPressed() == Control.CANCEL_KEY)
                         {
                             Sound.PlaySound(2);
                             this.chosenSelection = NO_SELECTION;
@@ -122,8 +122,8 @@ namespace Deadweed.Menu
                             return;
                         }
 
-                        if (Control.GetPressed() == Control.ACT ||
-                            Control.GetPressed() == Control.USE)
+                        if (Control.GetPressed() == Control.ACTION_KEY ||
+                            Control.GetPressed() == Control.USE_KEY)
                         {
                             // Quantity can be 0 here, because the money and debt clamps run after
                             // the floor of 1. With 0 money, it ends at 0.
@@ -152,7 +152,7 @@ namespace Deadweed.Menu
                         }
                         else
                         {
-                            if (Control.GetPressed() == Control.RIGHT)
+                            if (Control.GetPressed() == Control.RIGHT_KEY)
                             {
                                 // Each fresh press applies one step and restarts the hold delay,
                                 // so a tap never triggers auto-repeat.
@@ -160,25 +160,25 @@ namespace Deadweed.Menu
                                 Sound.PlaySound(0);
                                 ++this.quantity;
                             }
-                            else if (Control.GetPressed() == Control.LEFT)
+                            else if (Control.GetPressed() == Control.LEFT_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
                                 Sound.PlaySound(0);
                                 --this.quantity;
                             }
-                            else if (Control.GetPressed() == Control.UP)
+                            else if (Control.GetPressed() == Control.UP_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
                                 Sound.PlaySound(0);
                                 this.quantity += 10;
                             }
-                            else if (Control.GetPressed() == Control.DOWN)
+                            else if (Control.GetPressed() == Control.DOWN_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
                                 Sound.PlaySound(0);
                                 this.quantity -= 10;
                             }
-                            else if (Control.IsHeld(Control.RIGHT))
+                            else if (Control.IsHeld(Control.RIGHT_KEY))
                             {
                                 // Once the countdown reaches zero it is not reset while the key
                                 // stays held. From then on the step repeats every frame. For
@@ -188,19 +188,19 @@ namespace Deadweed.Menu
                                 if (this.incrementDelay <= 0)
                                     ++this.quantity;
                             }
-                            else if (Control.IsHeld(Control.LEFT))
+                            else if (Control.IsHeld(Control.LEFT_KEY))
                             {
                                 this.incrementDelay = this.incrementDelay - gameTime.ElapsedGameTime.Milliseconds;
                                 if (this.incrementDelay <= 0)
                                     --this.quantity;
                             }
-                            else if (Control.IsHeld(Control.UP))
+                            else if (Control.IsHeld(Control.UP_KEY))
                             {
                                 this.incrementDelay = this.incrementDelay - gameTime.ElapsedGameTime.Milliseconds;
                                 if (this.incrementDelay <= 0)
                                     this.quantity += 10;
                             }
-                            else if (Control.IsHeld(Control.DOWN))
+                            else if (Control.IsHeld(Control.DOWN_KEY))
                             {
                                 this.incrementDelay = this.incrementDelay - gameTime.ElapsedGameTime.Milliseconds;
                                 if (this.incrementDelay <= 0)
@@ -231,15 +231,15 @@ namespace Deadweed.Menu
                             return;
                         }
 
-                        if (Control.GetPressed() == Control.CANCEL)
+                        if (Control.GetPressed() == Control.CANCEL_KEY)
                         {
                             Sound.PlaySound(2);
                             this.transitionState = TRANSITION_OUT;
                             return;
                         }
 
-                        if (Control.GetPressed() == Control.ACT ||
-                            Control.GetPressed() == Control.USE)
+                        if (Control.GetPressed() == Control.ACTION_KEY ||
+                            Control.GetPressed() == Control.USE_KEY)
                         {
                             switch (this.selection)
                             {
@@ -268,7 +268,7 @@ namespace Deadweed.Menu
                             return;
                         }
                         
-                        if (Control.GetPressed() == Control.UP)
+                        if (Control.GetPressed() == Control.UP_KEY)
                         {
                             // Selection stays within PAY_SELECTION..EXIT_SELECTION.
                             if (this.selection > PAY_SELECTION)
@@ -280,7 +280,7 @@ namespace Deadweed.Menu
                             return;
                         }
 
-                        if (Control.GetPressed() == Control.DOWN)
+                        if (Control.GetPressed() == Control.DOWN_KEY)
                         {
                             if (this.selection < EXIT_SELECTION)
                             {
@@ -293,9 +293,9 @@ namespace Deadweed.Menu
                 else
                 {
                     // With no debt left, any confirm or cancel key closes the notice.
-                    if (Control.GetPressed() == Control.CANCEL ||
-                        Control.GetPressed() == Control.ACT ||
-                        Control.GetPressed() == Control.USE)
+                    if (Control.GetPressed() == Control.CANCEL_KEY ||
+                        Control.GetPressed() == Control.ACTION_KEY ||
+                        Control.GetPressed() == Control.USE_KEY)
                     {
                         Sound.PlaySound(2);
                         this.transitionState = TRANSITION_OUT;

@@ -71,7 +71,7 @@ namespace Deadweed.Menu
 
                 if (Control.GetPressed() == Control.USE_KEY || Control.GetPressed() == Control.ACTION_KEY)
                 {
-                    Sound.PlaySound(Sound.BUTTON_1);
+                    Sound.PlaySound(Sound.DECISION_SOUND);
                     transitionState = TRANSITION_OUT;
                 }
             }

@@ -1,3 +1,5 @@
+using Deadweed.Main;
+
 namespace Deadweed.Menu
 {
 	/// <summary>
@@ -149,7 +151,7 @@ namespace Deadweed.Menu
 		{
 			// The array is sized by TYPE_MAX and indexed by bounty type. Every type returned by
 			// GetBountyType while a bounty is shown needs a texture here, or Draw gets null.
-			wantedSprite = new Microsoft.Xna.Framework.Graphics.Texture2D[Gameplay.World.TYPE_MAX];
+			wantedSprite = new Microsoft.Xna.Framework.Graphics.Texture2D[Gameplay.Bandit.BANDIT_TYPE_COUNT];
 			wantedSprite[Gameplay.World.TYPE_WALLITZ] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted0");
 			wantedSprite[Gameplay.World.TYPE_MOLLOCK] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted1");
 			wantedSprite[Gameplay.World.TYPE_HUGABEAR] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted2");
@@ -189,9 +191,9 @@ namespace Deadweed.Menu
 				}
 				// A, B and L all close the menu. Closing is also the only way to accept the
 				// bounty.
-				if (Main.Control.GetPressed() == Control.BUTTON_A || Main.Control.GetPressed() == Control.BUTTON_B || Main.Control.GetPressed() == Control.BUTTON_L)
+				if (Main.Control.GetPressed() == Control.ACTION_KEY || Main.Control.GetPressed() == Control.CANCEL_KEY || Main.Control.GetPressed() == Control.USE_KEY)
 				{
-					Main.Sound.PlaySound(Sound.MENU_BACK);
+					Main.Sound.PlaySound(Sound.CANCEL_SOUND);
 					transitionState = TRANSITION_OUT;
 					// When no bounty is left, closing only dismisses the notice.
 					if (Gameplay.World.GetBountyType() != Gameplay.World.TYPE_EMPTY)

@@ -127,12 +127,12 @@ namespace Deadweed.Menu
             }
             else if (chosenSelection != NO_SELECTION)
             {
-                if (Main.Control.GetPressed() == GameControl.CANCEL_BUTTON)
+                if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                 {
                     Main.Sound.PlaySound(2);
                     chosenSelection = NO_SELECTION;
                 }
-                else if (Main.Control.GetPressed() == GameControl.ACTION_BUTTON || Main.Control.GetPressed() == GameControl.HONK_BUTTON)
+                else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
                 {
                     // Quantity reaches zero only when the item count is zero, because the clamp
                     // below lowers it to the stock after raising it to 1.
@@ -146,14 +146,14 @@ namespace Deadweed.Menu
                                 Main.Sound.PlaySound(1);
                                 // The quantity is clamped to stock every frame before it can be
                                 // confirmed, so this never takes more than the player holds.
-                                World.GetDashboard().AddInventory(Dashboard.ITEM_WILD_FLOWER, -quantity);
+                                World.GetDashboard().AddInventory(Dashboard.FLOWER_ITEM, -quantity);
                                 World.AddAffection(quantity);
                                 gaveSomething = true;
                             break;
                         
                             case 1:
                                 Main.Sound.PlaySound(1);
-                                World.GetDashboard().AddInventory(Dashboard.ITEM_ROSE, -quantity);
+                                World.GetDashboard().AddInventory(Dashboard.ROSE_ITEM, -quantity);
                                 // Each rose is worth two wildflowers. For example, 5 roses add 10
                                 // affection.
                                 World.AddAffection(quantity*2);
@@ -172,27 +172,27 @@ namespace Deadweed.Menu
                 }
                 else
                 {
-                    if (Main.Control.GetPressed() == GameControl.RIGHT_DIRECTION)
+                    if (Main.Control.GetPressed() == Main.Control.RIGHT_KEY)
                     {
                         Main.Sound.PlaySound(0);
                         quantity++;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.LEFT_DIRECTION)
+                    else if (Main.Control.GetPressed() == Main.Control.LEFT_KEY)
                     {
                         Main.Sound.PlaySound(0);
                         quantity--;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.UP_DIRECTION)
+                    else if (Main.Control.GetPressed() == Main.Control.UP_KEY)
                     {
                         Main.Sound.PlaySound(0);
                         quantity += 10;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.DOWN_DIRECTION)
+                    else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY)
                     {
                         Main.Sound.PlaySound(0);
                         quantity -= 10;
                     }
-                    else if (Main.Control.IsHeld(GameControl.RIGHT_DIRECTION))
+                    else if (Main.Control.IsHeld(Main.Control.RIGHT_KEY))
                     {
                         incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
                         if (incrementDelay <= 0)
@@ -200,7 +200,7 @@ namespace Deadweed.Menu
                             quantity++;
                         }
                     }
-                    else if (Main.Control.IsHeld(GameControl.LEFT_DIRECTION))
+                    else if (Main.Control.IsHeld(Main.Control.LEFT_KEY))
                     {
                         incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
                         if (incrementDelay <= 0)
@@ -208,7 +208,7 @@ namespace Deadweed.Menu
                             quantity--;
                         }
                     }
-                    else if (Main.Control.IsHeld(GameControl.UP_DIRECTION))
+                    else if (Main.Control.IsHeld(Main.Control.UP_KEY))
                     {
                         incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
                         if (incrementDelay <= 0)
@@ -216,7 +216,7 @@ namespace Deadweed.Menu
                             quantity += 10;
                         }
                     }
-                    else if (Main.Control.IsHeld(GameControl.DOWN_DIRECTION))
+                    else if (Main.Control.IsHeld(Main.Control.DOWN_KEY))
                     {
                         incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
                         if (incrementDelay <= 0)
@@ -234,22 +234,22 @@ namespace Deadweed.Menu
                     // 3.
                     if (quantity < 1)
                         quantity = 1;
-                    if (chosenSelection == 0 && quantity > World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER))
-                        quantity = World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER);
-                    if (chosenSelection == 1 && quantity > World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE))
-                        quantity = World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE);
+                    if (chosenSelection == 0 && quantity > World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM))
+                        quantity = World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM);
+                    if (chosenSelection == 1 && quantity > World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM))
+                        quantity = World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM);
                 }
             }
             else
             {
                 if (alreadyMarried)
                 {
-                    if (Main.Control.GetPressed() == GameControl.CANCEL_BUTTON)
+                    if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                     {
                         Main.Sound.PlaySound(2);
                         transitionState = TRANSITION_OUT;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.ACTION_BUTTON || Main.Control.GetPressed() == GameControl.HONK_BUTTON)
+                    else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
                     {
                         switch (selection)
                         {
@@ -273,12 +273,12 @@ namespace Deadweed.Menu
                                 break;
                         }
                     }
-                    else if (Main.Control.GetPressed() == GameControl.UP_DIRECTION && selection > SELECTION1)
+                    else if (Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION1)
                     {
                         Main.Sound.PlaySound(0);
                         selection--;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.DOWN_DIRECTION && selection < SELECTION2)
+                    else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION2)
                     {
                         // When married only SELECTION1 and SELECTION2 exist, so the pointer is
                         // kept between those rows.
@@ -288,17 +288,17 @@ namespace Deadweed.Menu
                 }
                 else
                 {
-                    if (Main.Control.GetPressed() == GameControl.CANCEL_BUTTON)
+                    if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                     {
                         Main.Sound.PlaySound(2);
                         transitionState = TRANSITION_OUT;
                     }
-                    else if (Main.Control.GetPressed() == GameControl.ACTION_BUTTON || Main.Control.GetPressed() == GameControl.HONK_BUTTON)
+                    else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
                     {
                         switch(selection)
                         {
                             case SELECTION1:
-                                if (World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER) > 0)
+                                if (World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM) > 0)
                                 {
                                     Main.Sound.PlaySound(1);
                                     chosenSelection = 0;
@@ -319,10 +319,10 @@ namespace Deadweed.Menu
                                 }
                                 else if (World.GetAffection() == 99)
                                 {
-                                    if (World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WEDDING_RING) > 0)
+                                    if (World.GetDashboard().GetItemQuantity(Dashboard.RING_ITEM) > 0)
                                     {
                                         Main.Sound.PlaySound(1);
-                                        World.GetDashboard().AddInventory(Dashboard.ITEM_WEDDING_RING, -1);
+                                        World.GetDashboard().AddInventory(Dashboard.RING_ITEM, -1);
                                         World.SetAffection(100);
                                         // Moves the pointer to the Exit row, which is row 3 in the
                                         // acceptance text.
@@ -335,7 +335,7 @@ namespace Deadweed.Menu
                                 }
                                 else
                                 {
-                                    if (World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE) > 0)
+                                    if (World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM) > 0)
                                     {
                                         Main.Sound.PlaySound(1);
                                         chosenSelection = 1;
@@ -352,22 +352,22 @@ namespace Deadweed.Menu
                                 break;
                         }
                     }
-                    else if (World.GetAffection() == 99 && Main.Control.GetPressed() == GameControl.UP_DIRECTION && selection > SELECTION2)
+                    else if (World.GetAffection() == 99 && Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION2)
                     {
                         Main.Sound.PlaySound(0);
                         selection--;
                     }
-                    else if (World.GetAffection() == 99 && Main.Control.GetPressed() == GameControl.DOWN_DIRECTION && selection < SELECTION3)
+                    else if (World.GetAffection() == 99 && Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION3)
                     {
                         Main.Sound.PlaySound(0);
                         selection++;
                     }
-                    else if (World.GetAffection() < 99 && Main.Control.GetPressed() == GameControl.UP_DIRECTION && selection > SELECTION1)
+                    else if (World.GetAffection() < 99 && Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION1)
                     {
                         Main.Sound.PlaySound(0);
                         selection--;
                     }
-                    else if (World.GetAffection() < 99 && Main.Control.GetPressed() == GameControl.DOWN_DIRECTION && selection < SELECTION3)
+                    else if (World.GetAffection() < 99 && Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION3)
                     {
                         Main.Sound.PlaySound(0);
                         selection++;
@@ -443,8 +443,8 @@ namespace Deadweed.Menu
                         {
                             DrawTextbox(spriteBatch, MAIN_WINDOW_X, MAIN_WINDOW_Y, MAIN_WINDOW_WIDTH, 15, 0.75f);
                             Main.Text.DrawText(spriteBatch, "That's so sweet of you!", MAIN_WINDOW_X, MAIN_WINDOW_Y, 0);
-                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
-                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
                             Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
                         }
                         else if (World.GetAffection() == 99)
@@ -475,22 +475,22 @@ namespace Deadweed.Menu
                         if (initialAffectionLevel < 33)
                         {
                             Main.Text.DrawText(spriteBatch, "Hi there, mysterious stranger.", MAIN_WINDOW_X, MAIN_WINDOW_Y, 0);
-                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
-                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
                             Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
                         }
                         else if (initialAffectionLevel < 66)
                         {
                             Main.Text.DrawText(spriteBatch, "Oh, hello again. How's your day?", MAIN_WINDOW_X, MAIN_WINDOW_Y, 0);
-                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
-                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
                             Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
                         }
                         else if (initialAffectionLevel < 99)
                         {
                             Main.Text.DrawText(spriteBatch, "Hey there handsome...", MAIN_WINDOW_X, MAIN_WINDOW_Y, 0);
-                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_WILD_FLOWER).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
-                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ITEM_ROSE).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+                            Main.Text.DrawText(spriteBatch, "Give wildflowers (you have " + World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+                            Main.Text.DrawText(spriteBatch, "Give roses (you have " + World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
                             Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
                         }
                         else

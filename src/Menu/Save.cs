@@ -114,46 +114,46 @@ namespace Deadweed.Menu
 				}
 
 				// check for button press
-				if ( Control.GetPressed() == Control.EXIT )
+				if ( Control.GetPressed() == Control.CANCEL_KEY )
 				{
 					// return to gameplay
-					Sound.PlaySound( Sound.SFX_MENUCANCEL );
+					Sound.PlaySound( Sound.CANCEL_SOUND );
 					transitionState = TRANSITION_OUT;
 				}
-				else if ( Control.GetPressed() == Control.ACCEPT || Control.GetPressed() == Control.ACCEPT2 )
+				else if ( Control.GetPressed() == Control.ACTION_KEY || Control.GetPressed() == Control.USE_KEY )
 				{
 					// button pressed
 					switch ( selection )
 					{
 						case SAVE_SELECTION:
-							Sound.PlaySound( Sound.SFX_MENUACCEPT );
+							Sound.PlaySound( Sound.DECISION_SOUND );
 							World.SaveGame();
 							transitionState = TRANSITION_OUT;
 							break;
 
 						case WAIT_SELECTION:
-							Sound.PlaySound( Sound.SFX_MENUACCEPT );
+							Sound.PlaySound( Sound.DECISION_SOUND );
 							// Wait sets the time multiplier to its maximum and closes the menu.
 							World.SetMultiplier( World.MULTIPLIER_MAX );
 							transitionState = TRANSITION_OUT;
 							break;
 
 						case EXIT_SELECTION:
-							Sound.PlaySound( Sound.SFX_MENUCANCEL );
+							Sound.PlaySound( Sound.CANCEL_SOUND );
 							transitionState = TRANSITION_OUT;
 							break;
 					}
 				}
-				else if ( Control.GetPressed() == Control.UP && selection > SAVE_SELECTION )
+				else if ( Control.GetPressed() == Control.UP_KEY && selection > SAVE_SELECTION )
 				{
 					// move selection
-					Sound.PlaySound( Sound.SFX_MENUSELECT );
+					Sound.PlaySound( Sound.CURSOR_SOUND );
 					--selection;
 				}
-				else if ( Control.GetPressed() == Control.DOWN && selection < EXIT_SELECTION )
+				else if ( Control.GetPressed() == Control.DOWN_KEY && selection < EXIT_SELECTION )
 				{
 					// move selection
-					Sound.PlaySound( Sound.SFX_MENUSELECT );
+					Sound.PlaySound( Sound.CURSOR_SOUND );
 					++selection;
 				}
 			}

@@ -68,27 +68,27 @@ namespace Deadweed.Menu
             // treated as menu navigation.
             if (binding != NOT_BINDING)
             {
-                if (Control.GetPressed() == Control.PRESS_CANCEL)
+                if (Control.GetPressed() == Control.CANCEL_KEY)
                 {
-                    Sound.PlaySound(Sound.CLICK_BAD);
+                    Sound.PlaySound(Sound.CANCEL_SOUND);
                     binding = NOT_BINDING;
                         return;
                 }
                 
                 Keys key = Control.GetPressedKey();
-                if (key != Control.NO_KEY)
+                if (key != Keys.Zoom)
                 {
                     // When SetKey refuses the key, capture stays open and the player can try
                     // another key or cancel.
                     if (Control.SetKey(binding, key))
                     {
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         binding = NOT_BINDING;
                         return;
                     }
                     else
                     {
-                        Sound.PlaySound(Sound.CLICK_BAD);
+                        Sound.PlaySound(Sound.CANCEL_SOUND);
                     }
                     
                 }
@@ -98,29 +98,29 @@ namespace Deadweed.Menu
             }
             
             // Activate a Button if Pressed
-            if(Control.GetPressed() == Control.PRESS_ACTION || 
-                    Control.GetPressed() == Control.PRESS_ACTION_ALTERNATE)
+            if(Control.GetPressed() == Control.ACTION_KEY || 
+                    Control.GetPressed() == Control.USE_KEY)
             {
                 switch (selection)
                 {
                     case FULLSCREEN_SELECTION:
                         Game.SetFullscreen(!Game.IsFullscreen());
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         break;
                     case ENABLE_SOUND_SELECTION:
                         Sound.SetMuteSound(!Sound.GetMuteSound());
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         break;
                     case ENABLE_MUSIC_SELECTION:
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         Sound.SetMuteMusic(!Sound.GetMuteMusic());
                         break;
                     case HIDE_HUD_SELECTION:
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         Dashboard.HideHUD(!Dashboard.IsHideHUD());
                         break;
                     default:
-                        Sound.PlaySound(Sound.CLICK_GOOD);
+                        Sound.PlaySound(Sound.DECISION_SOUND);
                         // Turns the row into a control index, e.g. ACTION_KEY_SELECTION (8) minus
                         // 4 gives control 4.
                         binding = selection - UP_KEY_SELECTION;
@@ -129,9 +129,9 @@ namespace Deadweed.Menu
             }
 
             // Close menu with cancel
-            else if(Control.GetPressed() == Control.PRESS_CANCEL)
+            else if(Control.GetPressed() == Control.CANCEL_KEY)
             {
-                Sound.PlaySound(Sound.CLICK_BAD);
+                Sound.PlaySound(Sound.CANCEL_SOUND);
                 // Settings are saved only on leaving the menu, so toggles made here are in effect
                 // at once but reach the file only after cancel.
                 SaveSettings();
@@ -139,14 +139,14 @@ namespace Deadweed.Menu
             }
 
             // Move Selection Pointer
-            else if(Control.GetPressed() == Control.PRESS_UP && selection > FULLSCREEN_SELECTION)
+            else if(Control.GetPressed() == Control.UP_KEY && selection > FULLSCREEN_SELECTION)
             {
-                Sound.PlaySound(Sound.SELECTOR_MOVE);
+                Sound.PlaySound(Sound.CURSOR_SOUND);
                 selection--;
             }
-            else if(Control.GetPressed() == Control.PRESS_DOWN && selection < TOOL_SELECTION)
+            else if(Control.GetPressed() == Control.DOWN_KEY && selection < TOOL_SELECTION)
             {
-                Sound.PlaySound(Sound.SELECTOR_MOVE);
+                Sound.PlaySound(Sound.CURSOR_SOUND);
                 selection++;
             }
         }

@@ -77,7 +77,7 @@ namespace Deadweed.Menu
                     if (transitionState == TRANSITION_OUT)
                         active = false;
                     else
-                        Sound.PlaySound(Sound.MESSAGE_1 + Dice.GetInt(0, 2));
+                        Sound.PlaySound(Sound.VOICE1_SOUND + Dice.GetInt(0, 2));
 
                     transitionTime = 0;
                     transitionState = NO_TRANSITION;
@@ -96,7 +96,7 @@ namespace Deadweed.Menu
                 // Cancel leaves the shop from any selection, the same as choosing Exit.
                 if (Control.GetPressed() == Control.CANCEL_KEY)
                 {
-                    Sound.PlaySound(Sound.BUTTON_2);
+                    Sound.PlaySound(Sound.CANCEL_SOUND);
                     transitionState = TRANSITION_OUT;
                     return;
                 }
@@ -115,27 +115,27 @@ namespace Deadweed.Menu
                                 case 0:
                                     if (World.GetDashboard().GetMoney() >= HORSE_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetPlowGear(1);
                                         World.GetDashboard().AddMoney(-HORSE_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 case 1:
                                     if (World.GetDashboard().GetMoney() >= TRACTOR_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetPlowGear(2);
                                         World.GetDashboard().AddMoney(-TRACTOR_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 // Top tier already owned, so the only response is the failure
                                 // sound.
                                 case 2:
-                                    Sound.PlaySound(Sound.FAILURE);
+                                    Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                             }
                             break;
@@ -145,25 +145,25 @@ namespace Deadweed.Menu
                                 case 0:
                                     if (World.GetDashboard().GetMoney() >= WELL_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetWaterGear(1);
                                         World.GetDashboard().AddMoney(-WELL_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 case 1:
                                     if (World.GetDashboard().GetMoney() >= TOWER_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetWaterGear(2);
                                         World.GetDashboard().AddMoney(-TOWER_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 case 2:
-                                    Sound.PlaySound(Sound.FAILURE);
+                                    Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                             }
                             break;
@@ -173,30 +173,30 @@ namespace Deadweed.Menu
                                 case 0:
                                     if (World.GetDashboard().GetMoney() >= CARRIAGE_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetVehicle(1);
                                         World.GetDashboard().AddMoney(-CARRIAGE_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 case 1:
                                     if (World.GetDashboard().GetMoney() >= TRUCK_COST)
                                     {
-                                        Sound.PlaySound(Sound.PURCHASE);
+                                        Sound.PlaySound(Sound.CASH_SOUND);
                                         World.SetVehicle(2);
                                         World.GetDashboard().AddMoney(-TRUCK_COST);
                                     }
                                     else
-                                        Sound.PlaySound(Sound.FAILURE);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                                 case 2:
-                                    Sound.PlaySound(Sound.FAILURE);
+                                    Sound.PlaySound(Sound.ERROR_SOUND);
                                     break;
                             }
                             break;
                         case EXIT_SELECTION:
-                            Sound.PlaySound(Sound.BUTTON_2);
+                            Sound.PlaySound(Sound.CANCEL_SOUND);
                             transitionState = TRANSITION_OUT;
                             break;
                     }
@@ -291,7 +291,7 @@ namespace Deadweed.Menu
 
                 // The pointer sits beside the selected line, moving one line-height per selection
                 // step.
-                Widget.DrawPointer(spriteBatch, MAIN_WINDOW_X + 4, MAIN_WINDOW_X + selection * UNITS_IN_A_LINE);
+                Widget.DrawPointer(spriteBatch, MAIN_WINDOW_X + 4, MAIN_WINDOW_X + selection * Text.FONT_HEIGHT);
             }
         }
 

@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 
 using Deadweed.Main;
+using Game = Deadweed.Main.Game;
 using Deadweed.Gameplay;
 
 namespace Deadweed.Menu
@@ -110,7 +111,7 @@ namespace Deadweed.Menu
 					{
 						// Closing returns to gameplay. The item delay of 150 appears to keep the
 						// key that closed the menu from also using the active tool.
-						Game.SetState( Game.STATE_GAMEPLAY );
+						Game.SetState( Game.GAME_STATE );
 						World.GetDashboard().DelayItem( 150 );
 					}
 
@@ -127,7 +128,7 @@ namespace Deadweed.Menu
 			base.Update( gameTime );
 
 			// check for chosen inventory window
-			if ( chosenSelection != NO_SELECTION && Transition.GetState() == Transition.NONE )
+			if ( chosenSelection != NO_SELECTION && Transition.GetState() == Transition.IDLE )
 			{
 				// chosen a secondary window (inventory)
 				switch (chosenSelection)
@@ -157,7 +158,7 @@ namespace Deadweed.Menu
 
 					case SAVE_AND_QUIT_SELECTION:
 						// exit gameplay
-						Game.SetState( Game.STATE_TITLE );
+						Game.SetState( Game.TITLE_STATE );
 						break;
 				}
 
@@ -167,34 +168,34 @@ namespace Deadweed.Menu
 				{
 					case TOOLS_SELECTION:
 						// A failed switch plays the invalid sound and keeps the window open.
-						if ( Control.GetPressed() == Control.ACCEPT || Control.GetPressed() == Control.ACCEPT2 )
+						if ( Control.GetPressed() == Control.ACTION_KEY || Control.GetPressed() == Control.USE_KEY )
 						{
 							// active selected tool
 							if ( World.GetDashboard().SwitchItem( toolSelection ) )
 							{
-								Sound.PlaySound( Sound.SFX_MENUACCEPT );
+								Sound.PlaySound( Sound.DECISION_SOUND );
 							}
 							else
 							{
-								Sound.PlaySound( Sound.SFX_INVALID );
+								Sound.PlaySound( Sound.ERROR_SOUND );
 							}
 						}
-						else if ( Control.GetPressed() == Control.EXIT )
+						else if ( Control.GetPressed() == Control.CANCEL_KEY )
 						{
 							// deactivate inventory window
-							Sound.PlaySound( Sound.SFX_MENUCANCEL );
+							Sound.PlaySound( Sound.CANCEL_SOUND );
 							chosenSelection = NO_SELECTION;
 						}
-						else if ( Control.GetPressed() == Control.UP && toolSelection > 0 )
+						else if ( Control.GetPressed() == Control.UP_KEY && toolSelection > 0 )
 						{
 							// move selection
-							Sound.PlaySound( Sound.SFX_MENUSELECT );
+							Sound.PlaySound( Sound.CURSOR_SOUND );
 							--toolSelection;
 						}
-						else if ( Control.GetPressed() == Control.DOWN && toolSelection < World.GetDashboard().GetToolCount() - 1 )
+						else if ( Control.GetPressed() == Control.DOWN_KEY && toolSelection < World.GetDashboard().GetToolCount() - 1 )
 						{
 							// move selection
-							Sound.PlaySound( Sound.SFX_MENUSELECT );
+							Sound.PlaySound( Sound.CURSOR_SOUND );
 							++toolSelection;
 						}
 						break;
@@ -205,7 +206,7 @@ namespace Deadweed.Menu
 			}
 
 			// check for input
-			if ( Control.GetPressed() == Control.ACCEPT || Control.GetPressed() == Control.ACCEPT2 )
+			if ( Control.GetPressed() == Control.ACTION_KEY || Control.GetPressed() == Control.USE_KEY )
 			{
 				// button pressed
 				switch ( selection )
@@ -216,14 +217,14 @@ namespace Deadweed.Menu
 
 					case SETTINGS_SELECTION:
 						// show window
-						Sound.PlaySound( Sound.SFX_MENUACCEPT );
+						Sound.PlaySound( Sound.DECISION_SOUND );
 						gameSettings.Activate();
 						chosenSelection = SETTINGS_SELECTION;
 						break;
 
 					case TOOLS_SELECTION:
 						// show window
-						Sound.PlaySound( Sound.SFX_MENUACCEPT );
+						Sound.PlaySound( Sound.DECISION_SOUND );
 						// Each time the tools window opens, the cursor goes back to the first
 						// tool.
 						chosenSelection = TOOLS_SELECTION;
@@ -231,29 +232,29 @@ namespace Deadweed.Menu
 						break;
 
 					case SAVE_AND_QUIT_SELECTION:
-						Sound.PlaySound( Sound.SFX_MENUACCEPT );
+						Sound.PlaySound( Sound.DECISION_SOUND );
 						Transition.FadeOut( 500 );
 						Sound.FadeOut();
 						chosenSelection = SAVE_AND_QUIT_SELECTION;
 						break;
 				}
 			}
-			else if ( Control.GetPressed() == Control.EXIT )
+			else if ( Control.GetPressed() == Control.CANCEL_KEY )
 			{
 				// resume game
-				Sound.PlaySound( Sound.SFX_MENUCANCEL );
+				Sound.PlaySound( Sound.CANCEL_SOUND );
 				chosenSelection = RESUME_SELECTION;
 			}
-			else if ( Control.GetPressed() == Control.UP && selection > ITEMS_SELECTION )
+			else if ( Control.GetPressed() == Control.UP_KEY && selection > ITEMS_SELECTION )
 			{
 				// move selection
-				Sound.PlaySound( Sound.SFX_MENUSELECT );
+				Sound.PlaySound( Sound.CURSOR_SOUND );
 				--selection;
 			}
-			else if ( Control.GetPressed() == Control.DOWN && selection < SAVE_AND_QUIT_SELECTION )
+			else if ( Control.GetPressed() == Control.DOWN_KEY && selection < SAVE_AND_QUIT_SELECTION )
 			{
 				// move selection
-				Sound.PlaySound( Sound.SFX_MENUSELECT );
+				Sound.PlaySound( Sound.CURSOR_SOUND );
 				++selection;
 			}
 		}

@@ -1,3 +1,5 @@
+using Deadweed.Main;
+
 namespace Deadweed.Menu
 {
 	/// <summary>
@@ -221,7 +223,7 @@ namespace Deadweed.Menu
 					}
 					else
 					{
-						Main.Sound.PlaySound(Sound.STORE_INDEX + Main.Dice.GetInt(0, 2));
+						Main.Sound.PlaySound(Sound.VOICE1_SOUND + Main.Dice.GetInt(0, 2));
 					}
 					transitionTime = 0;
 					transitionState = NO_TRANSITION;
@@ -232,18 +234,18 @@ namespace Deadweed.Menu
 			else if (chosenSelection != NO_SELECTION)
 			{
 				// While a quantity dialog is open, B only closes the dialog and charges nothing.
-				if (Main.Control.GetPressed() == Control.BUTTON_B)
+				if (Main.Control.GetPressed() == Control.CANCEL_KEY)
 				{
-					Main.Sound.PlaySound(Sound.MENU_BACK);
+					Main.Sound.PlaySound(Sound.CANCEL_SOUND);
 					chosenSelection = NO_SELECTION;
 				}
-				else if (Main.Control.GetPressed() == Control.BUTTON_L || Main.Control.GetPressed() == Control.BUTTON_A)
+				else if (Main.Control.GetPressed() == Control.USE_KEY || Main.Control.GetPressed() == Control.ACTION_KEY)
 				{
 					// The clamps below can drop quantity to 0 when money runs short. Confirming
 					// then plays the deny sound and the dialog stays open.
 					if (quantity == 0)
 					{
-						Main.Sound.PlaySound(Sound.MENU_DENY);
+						Main.Sound.PlaySound(Sound.ERROR_SOUND);
 						return;
 					}
 					// Items and money change together here. Limits were already enforced by the
@@ -252,21 +254,21 @@ namespace Deadweed.Menu
 					{
 						case COTTON_SELECTION:
 							{
-							Gameplay.World.GetDashboard().AddTool(Gameplay.Instrument.COTTON_SEED, quantity);
+							Gameplay.World.GetDashboard().AddTool(Gameplay.Dashboard.COTTON_SEED_TOOL, quantity);
 							Gameplay.World.GetDashboard().AddMoney(quantity * -COTTON_SEED_COST);
 							}
 							break;
 
 						case CORN_SELECTION:
 							{
-							Gameplay.World.GetDashboard().AddTool(Gameplay.Instrument.CORN_SEED, quantity);
+							Gameplay.World.GetDashboard().AddTool(Gameplay.Dashboard.CORN_SEED_TOOL, quantity);
 							Gameplay.World.GetDashboard().AddMoney(quantity * -CORN_SEED_COST);
 							}
 							break;
 
 						case ROSE_SELECTION:
 							{
-							Gameplay.World.GetDashboard().AddTool(Gameplay.Instrument.ROSE_SEED, quantity);
+							Gameplay.World.GetDashboard().AddTool(Gameplay.Dashboard.ROSE_SEED_TOOL, quantity);
 							Gameplay.World.GetDashboard().AddMoney(quantity * -ROSE_SEED_COST);
 							}
 							break;
@@ -275,46 +277,46 @@ namespace Deadweed.Menu
 							{
 							// A BULLET count of -1 means that tool is not held, so ammunition goes
 							// to the shotgun instead. The same rule picks the count shown in Draw.
-							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) != -1)
+							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) != -1)
 							{
-								Gameplay.World.GetDashboard().AddTool(Gameplay.Instrument.BULLET, quantity);
+								Gameplay.World.GetDashboard().AddTool(Gameplay.Dashboard.REVOLVER_TOOL, quantity);
 							}
 							else
 							{
-								Gameplay.World.GetDashboard().AddTool(Gameplay.Instrument.SHOTGUN_BULLET, quantity);
+								Gameplay.World.GetDashboard().AddTool(Gameplay.Dashboard.SHOTGUN_TOOL, quantity);
 							}
 							Gameplay.World.GetDashboard().AddMoney(quantity * -BULLET_COST);
 							}
 							break;
 					}
-					Main.Sound.PlaySound(Sound.MENU_ACCEPT);
+					Main.Sound.PlaySound(Sound.CASH_SOUND);
 					chosenSelection = NO_SELECTION;
 				}
 				else
 				{
 					// A fresh press changes the quantity at once. The held branches only apply
 					// from the following frames.
-					if (Main.Control.GetPressed() == Control.BUTTON_RIGHT)
+					if (Main.Control.GetPressed() == Control.RIGHT_KEY)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						quantity += 1;
 					}
-					else if (Main.Control.GetPressed() == Control.BUTTON_LEFT)
+					else if (Main.Control.GetPressed() == Control.LEFT_KEY)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						quantity -= 1;
 					}
-					else if (Main.Control.GetPressed() == Control.BUTTON_UP)
+					else if (Main.Control.GetPressed() == Control.UP_KEY)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						quantity += 10;
 					}
-					else if (Main.Control.GetPressed() == Control.BUTTON_DOWN)
+					else if (Main.Control.GetPressed() == Control.DOWN_KEY)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						quantity -= 10;
 					}
-					else if (Main.Control.IsHeld(Control.BUTTON_RIGHT))
+					else if (Main.Control.IsHeld(Control.RIGHT_KEY))
 					{
 						// After INCREMENT_DELAY milliseconds of holding, the quantity changes
 						// every frame until the button is released. For example, 800 ms at about
@@ -325,7 +327,7 @@ namespace Deadweed.Menu
 							quantity += 1;
 						}
 					}
-					else if (Main.Control.IsHeld(Control.BUTTON_LEFT))
+					else if (Main.Control.IsHeld(Control.LEFT_KEY))
 					{
 						incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
 						if (incrementDelay <= 0)
@@ -333,7 +335,7 @@ namespace Deadweed.Menu
 							quantity -= 1;
 						}
 					}
-					else if (Main.Control.IsHeld(Control.BUTTON_UP))
+					else if (Main.Control.IsHeld(Control.UP_KEY))
 					{
 						incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
 						if (incrementDelay <= 0)
@@ -341,7 +343,7 @@ namespace Deadweed.Menu
 							quantity += 10;
 						}
 					}
-					else if (Main.Control.IsHeld(Control.BUTTON_DOWN))
+					else if (Main.Control.IsHeld(Control.DOWN_KEY))
 					{
 						incrementDelay -= gameTime.ElapsedGameTime.Milliseconds;
 						if (incrementDelay <= 0)
@@ -364,9 +366,9 @@ namespace Deadweed.Menu
 					}
 					// Capacity depends on the current vehicle. The buyable amount is that limit
 					// minus what is already carried.
-					if (chosenSelection == COTTON_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.COTTON_SEED))
+					if (chosenSelection == COTTON_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.COTTON_SEED_TOOL))
 					{
-						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.COTTON_SEED);
+						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.COTTON_SEED_TOOL);
 					}
 					if (chosenSelection == COTTON_SELECTION && quantity * COTTON_SEED_COST > Gameplay.World.GetDashboard().GetMoney())
 					{
@@ -374,17 +376,17 @@ namespace Deadweed.Menu
 						// each gives 3.
 						quantity = Gameplay.World.GetDashboard().GetMoney() / COTTON_SEED_COST;
 					}
-					if (chosenSelection == CORN_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.CORN_SEED))
+					if (chosenSelection == CORN_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.CORN_SEED_TOOL))
 					{
-						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.CORN_SEED);
+						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.CORN_SEED_TOOL);
 					}
 					if (chosenSelection == CORN_SELECTION && quantity * CORN_SEED_COST > Gameplay.World.GetDashboard().GetMoney())
 					{
 						quantity = Gameplay.World.GetDashboard().GetMoney() / CORN_SEED_COST;
 					}
-					if (chosenSelection == ROSE_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.ROSE_SEED))
+					if (chosenSelection == ROSE_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.ROSE_SEED_TOOL))
 					{
-						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.ROSE_SEED);
+						quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.ROSE_SEED_TOOL);
 					}
 					if (chosenSelection == ROSE_SELECTION && quantity * ROSE_SEED_COST > Gameplay.World.GetDashboard().GetMoney())
 					{
@@ -392,11 +394,11 @@ namespace Deadweed.Menu
 					}
 					// The bullet limits use whichever ammunition type is held, matching the
 					// purchase branch above.
-					if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) != -1)
+					if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) != -1)
 					{
-						if (chosenSelection == BULLET_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET))
+						if (chosenSelection == BULLET_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL))
 						{
-							quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET);
+							quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL);
 						}
 						if (chosenSelection == BULLET_SELECTION && quantity * BULLET_COST > Gameplay.World.GetDashboard().GetMoney())
 						{
@@ -406,9 +408,9 @@ namespace Deadweed.Menu
 					}
 					else
 					{
-						if (chosenSelection == BULLET_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOTGUN_BULLET))
+						if (chosenSelection == BULLET_SELECTION && quantity > Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOTGUN_TOOL))
 						{
-							quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOTGUN_BULLET);
+							quantity = Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] - Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOTGUN_TOOL);
 						}
 						if (chosenSelection == BULLET_SELECTION && quantity * BULLET_COST > Gameplay.World.GetDashboard().GetMoney())
 						{
@@ -427,12 +429,12 @@ namespace Deadweed.Menu
 					inputDelay -= gameTime.ElapsedGameTime.Milliseconds;
 					return;
 				}
-				if (Main.Control.GetPressed() == Control.BUTTON_B)
+				if (Main.Control.GetPressed() == Control.CANCEL_KEY)
 				{
-					Main.Sound.PlaySound(Sound.MENU_BACK);
+					Main.Sound.PlaySound(Sound.CANCEL_SOUND);
 					transitionState = TRANSITION_OUT;
 				}
-				else if (Main.Control.GetPressed() == Control.BUTTON_L || Main.Control.GetPressed() == Control.BUTTON_A)
+				else if (Main.Control.GetPressed() == Control.USE_KEY || Main.Control.GetPressed() == Control.ACTION_KEY)
 				{
 					switch (selection)
 					{
@@ -440,45 +442,45 @@ namespace Deadweed.Menu
 							{
 							// The dialog only opens if at least one unit is affordable and there
 							// is space left. This means the first quantity of 1 is valid.
-							if (Gameplay.World.GetDashboard().GetMoney() >= COTTON_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.COTTON_SEED) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
+							if (Gameplay.World.GetDashboard().GetMoney() >= COTTON_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.COTTON_SEED_TOOL) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
 							{
-								Main.Sound.PlaySound(Sound.MENU_PURCHASE);
+								Main.Sound.PlaySound(Sound.DECISION_SOUND);
 								chosenSelection = COTTON_SELECTION;
 								quantity = 1;
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
 
 						case CORN_SELECTION:
 							{
-							if (Gameplay.World.GetDashboard().GetMoney() >= CORN_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.CORN_SEED) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
+							if (Gameplay.World.GetDashboard().GetMoney() >= CORN_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.CORN_SEED_TOOL) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
 							{
-								Main.Sound.PlaySound(Sound.MENU_PURCHASE);
+								Main.Sound.PlaySound(Sound.DECISION_SOUND);
 								chosenSelection = CORN_SELECTION;
 								quantity = 1;
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
 
 						case ROSE_SELECTION:
 							{
-							if (Gameplay.World.GetDashboard().GetMoney() >= ROSE_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.ROSE_SEED) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
+							if (Gameplay.World.GetDashboard().GetMoney() >= ROSE_SEED_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.ROSE_SEED_TOOL) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
 							{
-								Main.Sound.PlaySound(Sound.MENU_PURCHASE);
+								Main.Sound.PlaySound(Sound.DECISION_SOUND);
 								chosenSelection = ROSE_SELECTION;
 								quantity = 1;
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
@@ -487,15 +489,15 @@ namespace Deadweed.Menu
 							{
 							// Both ammunition counts must be under the limit, whichever type is
 							// held.
-							if (Gameplay.World.GetDashboard().GetMoney() >= BULLET_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOTGUN_BULLET) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
+							if (Gameplay.World.GetDashboard().GetMoney() >= BULLET_COST && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()] && Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOTGUN_TOOL) < Gameplay.Dashboard.ITEM_MAX[Gameplay.World.GetVehicle()])
 							{
-								Main.Sound.PlaySound(Sound.MENU_PURCHASE);
+								Main.Sound.PlaySound(Sound.DECISION_SOUND);
 								chosenSelection = BULLET_SELECTION;
 								quantity = 1;
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
@@ -504,15 +506,15 @@ namespace Deadweed.Menu
 							{
 							// The shovel can be bought once, while its count is still -1. It skips
 							// the quantity dialog and charges straight away.
-							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOVEL) == -1 && Gameplay.World.GetDashboard().GetMoney() >= SHOVEL_COST)
+							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOVEL_TOOL) == -1 && Gameplay.World.GetDashboard().GetMoney() >= SHOVEL_COST)
 							{
-								Main.Sound.PlaySound(Sound.MENU_ACCEPT);
+								Main.Sound.PlaySound(Sound.CASH_SOUND);
 								Gameplay.World.GetDashboard().UpgradeShovel();
 								Gameplay.World.GetDashboard().AddMoney(-SHOVEL_COST);
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
@@ -521,22 +523,22 @@ namespace Deadweed.Menu
 							{
 							// Upgrading needs the non-shotgun bullet tool, which is held while
 							// BULLET is not -1.
-							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) != -1 && Gameplay.World.GetDashboard().GetMoney() >= SHOTGUN_COST)
+							if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) != -1 && Gameplay.World.GetDashboard().GetMoney() >= SHOTGUN_COST)
 							{
-								Main.Sound.PlaySound(Sound.MENU_ACCEPT);
+								Main.Sound.PlaySound(Sound.CASH_SOUND);
 								Gameplay.World.GetDashboard().UpgradeGun();
 								Gameplay.World.GetDashboard().AddMoney(-SHOTGUN_COST);
 							}
 							else
 							{
-								Main.Sound.PlaySound(Sound.MENU_DENY);
+								Main.Sound.PlaySound(Sound.ERROR_SOUND);
 							}
 							}
 							break;
 
 						case EXIT_SELECTION:
 							{
-							Main.Sound.PlaySound(Sound.MENU_BACK);
+							Main.Sound.PlaySound(Sound.CANCEL_SOUND);
 							transitionState = TRANSITION_OUT;
 							}
 							break;
@@ -545,14 +547,14 @@ namespace Deadweed.Menu
 				else
 				{
 					// Movement stops at the first and last rows and does not wrap around.
-					if (Main.Control.GetPressed() == Control.BUTTON_UP && selection > COTTON_SELECTION)
+					if (Main.Control.GetPressed() == Control.UP_KEY && selection > COTTON_SELECTION)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						selection -= 1;
 					}
-					else if (Main.Control.GetPressed() == Control.BUTTON_DOWN && selection < EXIT_SELECTION)
+					else if (Main.Control.GetPressed() == Control.DOWN_KEY && selection < EXIT_SELECTION)
 					{
-						Main.Sound.PlaySound(Sound.MENU_MOVE);
+						Main.Sound.PlaySound(Sound.CURSOR_SOUND);
 						selection += 1;
 					}
 				}
@@ -592,18 +594,18 @@ namespace Deadweed.Menu
 			{
 				DrawTextbox(spriteBatch, MAIN_WINDOW_X, MAIN_WINDOW_Y, MAIN_WINDOW_WIDTH, MAIN_WINDOW_HEIGHT, 0.75f);
 				Main.Text.DrawText(spriteBatch, "Welcome to the general store!", MAIN_WINDOW_X, MAIN_WINDOW_Y, 0);
-				Main.Text.DrawText(spriteBatch, "Buy cotton seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.COTTON_SEED) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
-				Main.Text.DrawText(spriteBatch, "Buy corn seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.CORN_SEED) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
-				Main.Text.DrawText(spriteBatch, "Buy rose seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.ROSE_SEED) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
-				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) != -1)
+				Main.Text.DrawText(spriteBatch, "Buy cotton seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.COTTON_SEED_TOOL) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+				Main.Text.DrawText(spriteBatch, "Buy corn seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.CORN_SEED_TOOL) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+				Main.Text.DrawText(spriteBatch, "Buy rose seed (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.ROSE_SEED_TOOL) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 4);
+				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) != -1)
 				{
-					Main.Text.DrawText(spriteBatch, "Buy bullets (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.BULLET) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
+					Main.Text.DrawText(spriteBatch, "Buy bullets (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.REVOLVER_TOOL) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
 				}
 				else
 				{
-					Main.Text.DrawText(spriteBatch, "Buy bullets (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOTGUN_BULLET) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
+					Main.Text.DrawText(spriteBatch, "Buy bullets (you have " + Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOTGUN_TOOL) + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
 				}
-				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOVEL) == -1)
+				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOVEL_TOOL) == -1)
 				{
 					Main.Text.DrawText(spriteBatch, "Buy shovel ($" + SHOVEL_COST + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 6);
 				}
@@ -612,7 +614,7 @@ namespace Deadweed.Menu
 					Main.Text.DrawText(spriteBatch, "Sold out!", MAIN_WINDOW_X, MAIN_WINDOW_Y, 6);
 				}
 				// The shotgun row shows "Sold out!" once SHOTGUN_BULLET is no longer -1.
-				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Instrument.SHOTGUN_BULLET) == -1)
+				if (Gameplay.World.GetDashboard().GetToolQuantity(Gameplay.Dashboard.SHOTGUN_TOOL) == -1)
 				{
 					Main.Text.DrawText(spriteBatch, "Upgrade to shotgun ($" + SHOTGUN_COST + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 7);
 				}

@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using Deadweed.Main;
+using Game = Deadweed.Main.Game;
 
 namespace Deadweed.Menu
 {
@@ -96,16 +97,16 @@ namespace Deadweed.Menu
 			base.Update(gameTime);
 
 			// If choice has been made.
-			if (chosenSelection != NO_SELECTION && Transition.GetState() == Transition.NOT_TRANSITIONING)
+			if (chosenSelection != NO_SELECTION && Transition.GetState() == Transition.IDLE)
 			{
 				switch (chosenSelection)
 				{
 				// Start a new game of Deadweed.
 				case NEW_GAME_SELECTION:
-					Game.SetState(Game.INVENTORY_STATE);
+					Game.SetState(Game.GAME_STATE);
 					break;
 				case CONTINUE_SELECTION:
-					Game.SetState(Game.DIALOGUE_STATE);
+					Game.SetState(Game.CONTINUE_STATE);
 					break;
 				case TUTORIAL_SELECTION:
 					Game.SetState(Game.TUTORIAL_STATE);
@@ -127,13 +128,13 @@ namespace Deadweed.Menu
 			else
 			{
 				// Confirm selection.
-				if (Control.GetPressed() == Control.CONFIRM || Control.GetPressed() == Control.SUBMIT)
+				if (Control.GetPressed() == Control.ACTION_KEY || Control.GetPressed() == Control.USE_KEY)
 				{
 					switch (selection)
 					{
 					// Start a new game of Deadweed.
 					case NEW_GAME_SELECTION:
-						Sound.PlaySound(Sound.BLIP);
+						Sound.PlaySound(Sound.DECISION_SOUND);
 						Transition.FadeOut(Game.TRANSITION_LENGTH);
                         Sound.FadeOut();
 						chosenSelection = NEW_GAME_SELECTION;
@@ -142,28 +143,28 @@ namespace Deadweed.Menu
 						// Can our we continue?
 						if (canContinue)
 						{
-							Sound.PlaySound(Sound.BLIP);
+							Sound.PlaySound(Sound.DECISION_SOUND);
 							Transition.FadeOut(Game.TRANSITION_LENGTH);
                             Sound.FadeOut();
 							chosenSelection = CONTINUE_SELECTION;
 						}
 						else
-							Sound.PlaySound(Sound.BLOCKED);
+							Sound.PlaySound(Sound.ERROR_SOUND);
 						break;
 					case TUTORIAL_SELECTION:
-						Sound.PlaySound(Sound.BLIP);
+						Sound.PlaySound(Sound.DECISION_SOUND);
 						Transition.FadeOut(Game.TRANSITION_LENGTH);
 						chosenSelection = TUTORIAL_SELECTION;
 						break;
 					case SETTINGS_SELECTION:
-						Sound.PlaySound(Sound.BLIP);
+						Sound.PlaySound(Sound.DECISION_SOUND);
 						gameSettings.Activate();
 						chosenSelection = SETTINGS_SELECTION;
 						break;
 					case CREDITS_SELECTION:
 						break;
 					case EXIT_GAME_SELECTION:
-						Sound.PlaySound(Sound.BLIP);
+						Sound.PlaySound(Sound.DECISION_SOUND);
 						Transition.FadeOut(Game.TRANSITION_LENGTH);
                         Sound.FadeOut();
 						chosenSelection = EXIT_GAME_SELECTION;
@@ -171,15 +172,15 @@ namespace Deadweed.Menu
 					}
 				}
 				// Move cursor up.
-				else if (Control.GetPressed() == Control.UP && selection > NEW_GAME_SELECTION)
+				else if (Control.GetPressed() == Control.UP_KEY && selection > NEW_GAME_SELECTION)
 				{
-					Sound.PlaySound(Sound.BLOOP);
+					Sound.PlaySound(Sound.CURSOR_SOUND);
 					selection--;
 				}
 				// Move cursor down.
-				else if (Control.GetPressed() == Control.DOWN && selection < EXIT_GAME_SELECTION)
+				else if (Control.GetPressed() == Control.DOWN_KEY && selection < EXIT_GAME_SELECTION)
 				{
-					Sound.PlaySound(Sound.BLOOP);
+					Sound.PlaySound(Sound.CURSOR_SOUND);
 					selection++;
 				}
 			}

@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 
 using Deadweed.Main;
+using Game = Deadweed.Main.Game;
 
 namespace Deadweed.Menu
 {
@@ -66,31 +67,31 @@ namespace Deadweed.Menu
 			base.Update( gameTime );
 
 			// check for termination
-			if ( !active && Transition.GetState() == Transition.NONE )
+			if ( !active && Transition.GetState() == Transition.IDLE )
 			{
 				// Checked before input, so no page turns once the exit fade has started.
-				Game.SetState( Game.STATE_TITLE );
+				Game.SetState( Game.TITLE_STATE );
 				return;
 			}
 
 			// check for input
-			if ( Control.GetPressed() == Control.EXIT )
+			if ( Control.GetPressed() == Control.CANCEL_KEY )
 			{
 				// terminate tutorial
-				Sound.PlaySound( Sound.SFX_MENUCANCEL );
+				Sound.PlaySound( Sound.CANCEL_SOUND );
 				Transition.FadeOut( 500 );
 				active = false;
 			}
-			else if ( Control.GetPressed() == Control.LEFT && currentScreen > 0 )
+			else if ( Control.GetPressed() == Control.LEFT_KEY && currentScreen > 0 )
 			{
 				// load a previous screen
-				Sound.PlaySound( Sound.SFX_MENUSELECT );
+				Sound.PlaySound( Sound.CURSOR_SOUND );
 				--currentScreen;
 			}
-			else if ( Control.GetPressed() == Control.RIGHT && currentScreen < SCREEN_COUNT - 1 )
+			else if ( Control.GetPressed() == Control.RIGHT_KEY && currentScreen < SCREEN_COUNT - 1 )
 			{
 				// load the next screen
-				Sound.PlaySound( Sound.SFX_MENUSELECT );
+				Sound.PlaySound( Sound.CURSOR_SOUND );
 				++currentScreen;
 			}
 		}
@@ -110,8 +111,8 @@ namespace Deadweed.Menu
 				case 0:
 					Text.DrawCenteredText( spriteBatch, "-Basic Controls & Concepts-", 0, 160 * 4, 0, 0 );
 
-					Text.DrawText( spriteBatch, "Switch between tools with " + Control.GetKeyName( Control.PREV_TOOL ) + " and " + Control.GetKeyName( Control.NEXT_TOOL ), -4, 0, 2 );
-					Text.DrawText( spriteBatch, "Use tools or activate objects with " + Control.GetKeyName( Control.ACCEPT ), -4, 0, 3 );
+					Text.DrawText( spriteBatch, "Switch between tools with " + Control.GetKeyName( Control.SWITCH_DOWN_KEY ) + " and " + Control.GetKeyName( Control.SWITCH_UP_KEY ), -4, 0, 2 );
+					Text.DrawText( spriteBatch, "Use tools or activate objects with " + Control.GetKeyName( Control.ACTION_KEY ), -4, 0, 3 );
 					Text.DrawText( spriteBatch, "The objective is to pay off the debt on your farm. Interest will be", -4, 0, 5 );
 					Text.DrawText( spriteBatch, "charged annually based on remaining debt. The game ends when you", -4, 0, 6 );
 					Text.DrawText( spriteBatch, "run out of life or exceed your debt limit, or after 30 years pass by.", -4, 0, 7 );
@@ -170,12 +171,12 @@ namespace Deadweed.Menu
 			// Page arrows show only when LEFT/RIGHT would actually move, matching the bounds in
 			// Update.
 			if ( currentScreen > 0 )
-				Text.DrawText( spriteBatch, "Previous Page: " + Control.GetKeyName( Control.LEFT ), 0, 111 * 4, 0 );
+				Text.DrawText( spriteBatch, "Previous Page: " + Control.GetKeyName( Control.LEFT_KEY ), 0, 111 * 4, 0 );
 
-			Text.DrawCenteredText( spriteBatch, "Main Menu: " + Control.GetKeyName( Control.EXIT ), 0, 160 * 4, 111 * 4, 0 );
+			Text.DrawCenteredText( spriteBatch, "Main Menu: " + Control.GetKeyName( Control.CANCEL_KEY ), 0, 160 * 4, 111 * 4, 0 );
 
 			if ( currentScreen < SCREEN_COUNT - 1 )
-				Text.DrawRightAlignedText( spriteBatch, "Next Page: " + Control.GetKeyName( Control.RIGHT ), 160 * 4, 111 * 4, 0 );
+				Text.DrawRightAlignedText( spriteBatch, "Next Page: " + Control.GetKeyName( Control.RIGHT_KEY ), 160 * 4, 111 * 4, 0 );
 
 			Text.SetColor( Color.White );
 		}

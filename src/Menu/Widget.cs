@@ -20,6 +20,9 @@ namespace Deadweed.Menu
 		private const int POINTER_FRAMES = 3;
 		private const int POINTER_FRAME_LENGTH = 500;
 
+		protected const int SCALING_FACTOR = 4;
+		protected const float PANE_TRANSPARENCY = 0.75f;
+
 		/// <summary>
 		/// These stay null until LoadContent runs, so LoadContent must be called before any Draw
 		/// method here.
