@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using Game = Deadweed.Main.Game;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Deadweed.Tests
+{
+    /// <summary>Starts the game as Program does, in a fresh working directory, and plays it frame by frame.</summary>
+    static class Play
+    {
+        public static Game Start()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "deadweed-" + Guid.NewGuid().ToString("N"));
+            CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content"), Path.Combine(dir, "Content"));
+            Directory.SetCurrentDirectory(dir);
+            foreach (Keys key in Enum.GetValues(typeof(Keys)))
+                Keyboard.SetKey(key, false);
+            SoundEffect.Played.Clear();
+            Game game = new Game();
+            // The title fades in for 500 ms, and takes no keys until it has.
+            game.Frames(31);
+            return game;
+        }
+
+        static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string folder in Directory.GetDirectories(from))
+                CopyFolder(folder, Path.Combine(to, Path.GetFileName(folder)));
+        }
+
+        public static void Frames(this Game game, int count)
+        {
+            for (int i = 0; i < count; i++)
+                game.Tick();
+        }
+
+        /// <summary>Holds the key for one frame, then lets it go for one.</summary>
+        public static void Press(this Game game, Keys key, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Keyboard.SetKey(key, true);
+                game.Tick();
+                Keyboard.SetKey(key, false);
+                game.Tick();
+            }
+        }
+
+        /// <summary>The strings drawn in the last frame.</summary>
+        public static List<string> Shown()
+        {
+            return SpriteBatch.DrawnStrings.Select(s => s.Text).ToList();
+        }
+
+        public static DrawnString ShownAs(string text)
+        {
+            return SpriteBatch.DrawnStrings.Last(s => s.Text == text);
+        }
+
+        /// <summary>A private field of the game's own state, read as it stands.</summary>
+        public static T State<T>(object owner, string field)
+        {
+            Type type = owner as Type ?? owner.GetType();
+            FieldInfo info = null;
+            for (; info == null && type != null; type = type.BaseType)
+                info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance);
+            return (T)info.GetValue(owner is Type ? null : owner);
+        }
+    }
+}
