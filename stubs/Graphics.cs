@@ -210,19 +210,28 @@ namespace Microsoft.Xna.Framework.Graphics
 
         private static void Paint(Canvas g, Texture2D texture, RectangleF dest, Rectangle src, Color color)
         {
+            // Nothing of a zero-sized sprite shows, and drawing it would break the canvas.
+            if (dest.Width <= 0 || dest.Height <= 0 || src.Width <= 0 || src.Height <= 0)
+                return;
             PointF[] area = { dest.Location, new PointF(dest.Right, dest.Top), new PointF(dest.Left, dest.Bottom) };
             System.Drawing.Rectangle from = new System.Drawing.Rectangle(src.X, src.Y, src.Width, src.Height);
+            if (color == Color.White)
+            {
+                g.DrawImage(texture.Bitmap, area, from, GraphicsUnit.Pixel);
+                return;
+            }
             ColorMatrix tint = new ColorMatrix();
             tint.Matrix00 = color.R / 255f;
             tint.Matrix11 = color.G / 255f;
             tint.Matrix22 = color.B / 255f;
             tint.Matrix33 = color.A / 255f;
+            // A tinted draw is slow in proportion to the whole image, so only the source part is
+            // tinted.
+            using (Bitmap part = texture.Bitmap.Clone(from, PixelFormat.Format32bppArgb))
             using (ImageAttributes attributes = new ImageAttributes())
             {
                 attributes.SetColorMatrix(tint);
-                // Keeps a stretched source rectangle from blending with the pixels around it.
-                attributes.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
-                g.DrawImage(texture.Bitmap, area, from, GraphicsUnit.Pixel, attributes);
+                g.DrawImage(part, area, new System.Drawing.Rectangle(0, 0, from.Width, from.Height), GraphicsUnit.Pixel, attributes);
             }
         }
 

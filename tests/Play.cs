@@ -57,6 +57,31 @@ namespace Deadweed.Tests
             }
         }
 
+        /// <summary>Holds the key until done says so, for at most the given frames.</summary>
+        public static void Walk(this Game game, Keys key, Func<bool> done, int frames = 2000)
+        {
+            Keyboard.SetKey(key, true);
+            for (int i = 0; i < frames && !done(); i++)
+                game.Tick();
+            Keyboard.SetKey(key, false);
+            game.Tick();
+        }
+
+        /// <summary>Chooses New Game on the title and, unless told not to, closes the opening story.</summary>
+        public static Game NewGame(bool closeIntro = true)
+        {
+            Game game = Start();
+            game.Press(Keys.Space);
+            // The title fades out, the farm fades in, and the story takes no keys for 380 ms.
+            game.Frames(90);
+            if (closeIntro)
+            {
+                game.Press(Keys.Space);
+                game.Frames(15);
+            }
+            return game;
+        }
+
         /// <summary>The strings drawn in the last frame.</summary>
         public static List<string> Shown()
         {
