@@ -21,6 +21,14 @@ namespace Deadweed.Tests
             string dir = Path.Combine(Path.GetTempPath(), "deadweed-" + Guid.NewGuid().ToString("N"));
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content"), Path.Combine(dir, "Content"));
             Directory.SetCurrentDirectory(dir);
+            // The key bindings are set once per process, when Control is first used.
+            typeof(Deadweed.Main.Control).TypeInitializer.Invoke(null, null);
+            return Restart();
+        }
+
+        /// <summary>Starts the program again in the same working directory.</summary>
+        public static Game Restart()
+        {
             foreach (Keys key in Enum.GetValues(typeof(Keys)))
                 Keyboard.SetKey(key, false);
             SoundEffect.Played.Clear();
@@ -96,11 +104,21 @@ namespace Deadweed.Tests
         /// <summary>A private field of the game's own state, read as it stands.</summary>
         public static T State<T>(object owner, string field)
         {
-            Type type = owner as Type ?? owner.GetType();
+            return (T)Field(owner, field).GetValue(owner is Type ? null : owner);
+        }
+
+        /// <summary>Sets a private field, to set up a case that would take long to play.</summary>
+        public static void Set(object owner, string field, object value)
+        {
+            Field(owner, field).SetValue(owner is Type ? null : owner, value);
+        }
+
+        static FieldInfo Field(object owner, string field)
+        {
             FieldInfo info = null;
-            for (; info == null && type != null; type = type.BaseType)
+            for (Type type = owner as Type ?? owner.GetType(); info == null; type = type.BaseType)
                 info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance);
-            return (T)info.GetValue(owner is Type ? null : owner);
+            return info;
         }
     }
 }
