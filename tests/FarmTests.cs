@@ -29,13 +29,6 @@ namespace Deadweed.Tests
             return Play.State<Obstacle>(TileAt(x, y), "obstacle");
         }
 
-        /// <summary>Walks right, then down, until the farmer's feet are on the tile.</summary>
-        static void WalkTo(Game game, int x, int y)
-        {
-            game.Walk(x * 32 > World.GetFarmerX() ? Keys.Right : Keys.Left, () => World.GetFarmerX() >> 5 == x);
-            game.Walk(y * 32 > World.GetFarmerY() ? Keys.Down : Keys.Up, () => World.GetFarmerY() >> 5 == y);
-        }
-
         /// <summary>Selects the tool with A or S, as the player does.</summary>
         static void Choose(Game game, int tool)
         {
@@ -73,13 +66,13 @@ namespace Deadweed.Tests
         {
             Game game = Play.NewGame();
             World.GetCurrentMap().SetTerrain(21, 13, Tile.PARCHED_SOIL_TERRAIN);
-            WalkTo(game, 20, 13);
+            game.WalkTo(20, 13);
             Use(game);
             Assert.Equal(Tile.FARM_TERRAIN, TileAt(20, 13).GetBaseType());
-            WalkTo(game, 21, 13);
+            game.WalkTo(21, 13);
             Use(game);
             Assert.Equal(Tile.PARCHED_FARM_TERRAIN, TileAt(21, 13).GetBaseType());
-            WalkTo(game, 17, 13);
+            game.WalkTo(17, 13);
             Use(game);
             Assert.Equal(Tile.GRASS_TERRAIN, TileAt(17, 13).GetBaseType());
         }
@@ -88,7 +81,7 @@ namespace Deadweed.Tests
         public void SeedsGoOnlyIntoTheirOwnGround()
         {
             Game game = Play.NewGame();
-            WalkTo(game, 20, 13);
+            game.WalkTo(20, 13);
             Use(game);
             Choose(game, Dashboard.COTTON_SEED_TOOL);
             Use(game);
@@ -108,10 +101,10 @@ namespace Deadweed.Tests
             // The last seed is sown; the empty tool then sows nothing.
             Dashboard.AddTool(Dashboard.COTTON_SEED_TOOL, -38);
             farm.Plow(22 * 32, 13 * 32);
-            WalkTo(game, 21, 13);
+            game.WalkTo(21, 13);
             Use(game);
             Assert.Equal(0, Dashboard.GetToolQuantity(Dashboard.COTTON_SEED_TOOL));
-            WalkTo(game, 22, 13);
+            game.WalkTo(22, 13);
             Use(game);
             Assert.Null(ObstacleAt(22, 13));
 
@@ -152,7 +145,7 @@ namespace Deadweed.Tests
             farm.Plow(21 * 32, 13 * 32);
             farm.Plant(21 * 32, 13 * 32, Obstacle.CORN_TYPE);
             Choose(game, Dashboard.SICKLE_TOOL);
-            WalkTo(game, 20, 13);
+            game.WalkTo(20, 13);
             Use(game);
             Assert.NotNull(ObstacleAt(20, 13));
 
@@ -164,7 +157,7 @@ namespace Deadweed.Tests
 
             Dashboard.AddInventory(Dashboard.CORN_ITEM, 99);
             Play.Set(ObstacleAt(21, 13), "growthLevel", 3);
-            WalkTo(game, 21, 13);
+            game.WalkTo(21, 13);
             Use(game);
             Assert.NotNull(ObstacleAt(21, 13));
             Assert.Equal(100, Dashboard.GetItemQuantity(Dashboard.CORN_ITEM));
@@ -176,12 +169,12 @@ namespace Deadweed.Tests
             Game game = Play.NewGame();
             World.GetCurrentMap().SetTerrain(7, 14, Tile.PARCHED_SOIL_TERRAIN);
             Choose(game, Dashboard.WATER_CAN_TOOL);
-            WalkTo(game, 7, 14);
+            game.WalkTo(7, 14);
             Use(game);
             Assert.Equal(Tile.SOIL_TERRAIN, TileAt(7, 14).GetBaseType());
             Assert.Equal(39, Dashboard.GetToolQuantity(Dashboard.WATER_CAN_TOOL));
 
-            WalkTo(game, 4, 16);
+            game.WalkTo(4, 16);
             game.Walk(Keys.Left, () => false, 10);
             game.Press(Keys.Space);
             Assert.Equal(40, Dashboard.GetToolQuantity(Dashboard.WATER_CAN_TOOL));
@@ -214,13 +207,14 @@ namespace Deadweed.Tests
             Dice.randomSeed = new HighDice();
             Dashboard.UpgradeShovel();
             Choose(game, Dashboard.SHOVEL_TOOL);
-            WalkTo(game, 10, 14);
+            game.WalkTo(10, 14);
             Dig(game);
             game.Frames(60);
             Assert.True(ObstacleAt(10, 14).HasDig());
             Assert.Equal(510, Dashboard.GetMoney());
 
-            WalkTo(game, 15, 19);
+            game.WalkTo(10, 19);
+            game.WalkTo(15, 19);
             Dig(game);
             game.Frames(60);
             Assert.Equal(4, Dashboard.GetInfamy());

@@ -6,6 +6,7 @@ using System.Reflection;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Deadweed.Gameplay;
 using Xunit;
 using Game = Deadweed.Main.Game;
 
@@ -21,8 +22,18 @@ namespace Deadweed.Tests
             string dir = Path.Combine(Path.GetTempPath(), "deadweed-" + Guid.NewGuid().ToString("N"));
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content"), Path.Combine(dir, "Content"));
             Directory.SetCurrentDirectory(dir);
-            // The key bindings are set once per process, when Control is first used.
-            typeof(Deadweed.Main.Control).TypeInitializer.Invoke(null, null);
+            // The game keeps its state in statics: each test starts it as a fresh process would,
+            // with every static cleared and the static initializers run again.
+            foreach (Type type in typeof(Game).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                    continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!field.IsLiteral)
+                        field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
+                if (type.TypeInitializer != null)
+                    type.TypeInitializer.Invoke(null, null);
+            }
             return Restart();
         }
 
@@ -73,6 +84,23 @@ namespace Deadweed.Tests
                 game.Tick();
             Keyboard.SetKey(key, false);
             game.Tick();
+        }
+
+        /// <summary>Walks along the row, then the column, until the farmer's feet are in the middle of the tile.</summary>
+        public static void WalkTo(this Game game, int x, int y)
+        {
+            int feet = 32 * x + 16;
+            if (World.GetFarmerX() < feet - 4)
+                game.Walk(Keys.Right, () => World.GetFarmerX() >= feet - 4);
+            else if (World.GetFarmerX() > feet + 4)
+                game.Walk(Keys.Left, () => World.GetFarmerX() <= feet + 4);
+            feet = 32 * y + 16;
+            if (World.GetFarmerY() < feet - 4)
+                game.Walk(Keys.Down, () => World.GetFarmerY() >= feet - 4);
+            else if (World.GetFarmerY() > feet + 4)
+                game.Walk(Keys.Up, () => World.GetFarmerY() <= feet + 4);
+            Assert.Equal(x, World.GetFarmerX() >> 5);
+            Assert.Equal(y, World.GetFarmerY() >> 5);
         }
 
         /// <summary>Chooses New Game on the title and, unless told not to, closes the opening story.</summary>
