@@ -11,12 +11,6 @@ namespace Deadweed.Tests
     /// <summary>Tools, plowing, planting, growing, harvesting, watering, digging and drought.</summary>
     public class FarmTests
     {
-        /// <summary>Dice that always roll their highest value.</summary>
-        class HighDice : Random
-        {
-            public override int Next(int maxValue) { return maxValue - 1; }
-        }
-
         static Dashboard Dashboard { get { return World.GetDashboard(); } }
 
         static Tile TileAt(int x, int y)

@@ -13,15 +13,7 @@ namespace Deadweed.Tests
     /// <summary>Guns, bears, rangers, bandits, the merchant and pickups.</summary>
     public class ParkTests
     {
-        /// <summary>Dice that always roll their highest value.</summary>
-        class HighDice : Random
-        {
-            public override int Next(int maxValue) { return maxValue - 1; }
-        }
-
         static Dashboard Dashboard { get { return World.GetDashboard(); } }
-
-        static List<Entity> Entities { get { return Play.State<List<Entity>>(typeof(World), "enemyList"); } }
 
         static List<Entity> Shots(string list) { return Play.State<List<Entity>>(typeof(World), list); }
 
@@ -36,7 +28,7 @@ namespace Deadweed.Tests
                 World.SwitchMap(-1, 21 * 32);
                 game.Frames(35);
             }
-            Entities.Clear();
+            Play.Entities.Clear();
             Dice.randomSeed = new HighDice();
             game.WalkTo(21, 60);
             return game;
@@ -118,7 +110,7 @@ namespace Deadweed.Tests
             Dashboard.AddInfamy(300);
             World.SwitchMap(-1, 21 * 32);
             game.Frames(35);
-            Assert.Contains(Entities, e => e is Ranger);
+            Assert.Contains(Play.Entities, e => e is Ranger);
 
             EnterPark(game);
             game.Press(Keys.A);
@@ -135,6 +127,10 @@ namespace Deadweed.Tests
             game.Walk(Keys.Up, () => Dashboard.GetToolQuantity(Dashboard.SHOTGUN_TOOL) != Dashboard.UNAVAILABLE_USES, 200);
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.REVOLVER_TOOL));
             Assert.Equal(revolver - 3, Dashboard.GetToolQuantity(Dashboard.SHOTGUN_TOOL));
+
+            // The desert has its rangers too, half as many.
+            World.SwitchMap(666, 666);
+            Assert.Equal(2, Play.Entities.Count(e => e is Ranger));
         }
 
         [Fact]
@@ -146,7 +142,7 @@ namespace Deadweed.Tests
             int reward = World.GetBountyPrice();
             World.SwitchMap(-1, 21 * 32);
             game.Frames(35);
-            Assert.Contains(Entities, e => e is Bandit && Play.State<int>(e, "banditType") == wanted);
+            Assert.Contains(Play.Entities, e => e is Bandit && Play.State<int>(e, "banditType") == wanted);
 
             EnterPark(game);
             game.Press(Keys.A);
@@ -174,7 +170,7 @@ namespace Deadweed.Tests
             Play.Set(typeof(World), "merchantStart", now);
             Play.Set(typeof(World), "merchantEnd", now + 100000);
             game.Frames(2);
-            Merchant merchant = (Merchant)Entities.Single(e => e is Merchant);
+            Merchant merchant = (Merchant)Play.Entities.Single(e => e is Merchant);
 
             // He stands at tile (59, 65); the farmer walks along that row until he bumps into him.
             game.WalkTo(21, 65);
@@ -225,7 +221,7 @@ namespace Deadweed.Tests
             Assert.Equal(1, Dashboard.GetItemQuantity(Dashboard.RING_ITEM));
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.REVOLVER_TOOL));
             Assert.Equal(6 + 5 + 5, Dashboard.GetToolQuantity(Dashboard.SHOTGUN_TOOL));
-            Assert.DoesNotContain(Entities, e => e is Pickup);
+            Assert.DoesNotContain(Play.Entities, e => e is Pickup);
         }
     }
 }

@@ -14,6 +14,12 @@ using Game = Deadweed.Main.Game;
 
 namespace Deadweed.Tests
 {
+    /// <summary>Dice that always roll their highest value, so the game's random choices are fixed.</summary>
+    class HighDice : Random
+    {
+        public override int Next(int maxValue) { return maxValue - 1; }
+    }
+
     /// <summary>Starts the game as Program does, in a fresh working directory, and plays it frame by frame.</summary>
     static class Play
     {
@@ -117,6 +123,9 @@ namespace Deadweed.Tests
             }
             return game;
         }
+
+        /// <summary>The entities on the current map: enemies, pickups, doors and the like.</summary>
+        public static List<Entity> Entities { get { return State<List<Entity>>(typeof(World), "enemyList"); } }
 
         /// <summary>The strings drawn in the last frame.</summary>
         public static List<string> Shown()

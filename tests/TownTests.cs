@@ -14,8 +14,6 @@ namespace Deadweed.Tests
     {
         static Dashboard Dashboard { get { return World.GetDashboard(); } }
 
-        static List<Entity> Entities { get { return Play.State<List<Entity>>(typeof(World), "enemyList"); } }
-
         /// <summary>Walks up to whatever stands above the farmer, then talks to it with Enter.</summary>
         static void Knock(Game game)
         {
@@ -153,7 +151,7 @@ namespace Deadweed.Tests
             Dashboard.AddMoney(10000);
             Choose(game);
             Assert.Equal(World.HORSE_PLOW_GEAR, World.GetPlowGear());
-            Assert.Contains(Entities, e => e is Plow);
+            Assert.Contains(Play.Entities, e => e is Plow);
             Choose(game);
             Assert.Equal(World.TRACTOR_PLOW_GEAR, World.GetPlowGear());
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.HOE_TOOL));
@@ -161,7 +159,7 @@ namespace Deadweed.Tests
 
             game.Press(Keys.Down);
             Choose(game);
-            Assert.Contains(Entities, e => e is Well);
+            Assert.Contains(Play.Entities, e => e is Well);
             Choose(game);
             Assert.Equal(World.TOWER_WATER_GEAR, World.GetWaterGear());
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.WATER_CAN_TOOL));
@@ -194,7 +192,7 @@ namespace Deadweed.Tests
             game.WalkTo(50, 13);
             game.WalkTo(21, 13);
             game.Walk(Keys.Up, () => World.GetCurrentMapType() == Map.PARK_MAP);
-            Assert.Contains(Entities, e => e is Bandit && Play.State<int>(e, "banditType") == wanted);
+            Assert.Contains(Play.Entities, e => e is Bandit && Play.State<int>(e, "banditType") == wanted);
         }
 
         [Fact]
