@@ -68,9 +68,6 @@ namespace Microsoft.Xna.Framework
         protected virtual void Update(GameTime gameTime) { }
         protected virtual void Draw(GameTime gameTime) { }
 
-        /// <summary>True once Exit has been called.</summary>
-        public bool IsExiting { get { return exiting; } }
-
         public void Exit() { exiting = true; }
 
         /// <summary>Runs one frame of 1/60 s: one Update and one Draw, initializing first if needed.</summary>

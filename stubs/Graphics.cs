@@ -129,7 +129,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public struct DrawnString
     {
         public string Text;
-        public Vector2 Position;
         public Color Color;
     }
 
@@ -237,7 +236,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void DrawString(SpriteFont font, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            DrawnStrings.Add(new DrawnString { Text = text, Position = position, Color = color });
+            DrawnStrings.Add(new DrawnString { Text = text, Color = color });
             PointF at = new PointF(position.X - origin.X * scale, position.Y - origin.Y * scale);
             Queue(layerDepth, g =>
             {
