@@ -105,8 +105,7 @@ namespace Microsoft.Xna.Framework
         private void Present(System.Drawing.Graphics g)
         {
             if (GraphicsDevice != null)
-                lock (GraphicsDevice.BackBuffer)
-                    g.DrawImage(GraphicsDevice.BackBuffer, Window.Form.ClientRectangle);
+                g.DrawImage(GraphicsDevice.BackBuffer, Window.Form.ClientRectangle);
         }
 
         public void Dispose()
