@@ -15,12 +15,19 @@ namespace Deadweed.Tests
 
         static Tile TileAt(int x, int y)
         {
-            return Play.State<Tile[,]>(World.GetCurrentMap(), "tile")[x, y];
+            return Play.TileAt(Map.TOWN_MAP, x, y);
         }
 
         static Obstacle ObstacleAt(int x, int y)
         {
             return Play.State<Obstacle>(TileAt(x, y), "obstacle");
+        }
+
+        /// <summary>Plows a farm tile and plants the crop in it.</summary>
+        static void Sow(int x, int y, int crop)
+        {
+            World.GetCurrentMap().Plow(x * 32, y * 32);
+            World.GetCurrentMap().Plant(x * 32, y * 32, crop);
         }
 
         /// <summary>Selects the tool with A or S, as the player does.</summary>
@@ -112,12 +119,9 @@ namespace Deadweed.Tests
         public void CropsGrowInStagesAndSlowerOnTiredSoil()
         {
             Game game = Play.NewGame();
-            Map farm = World.GetCurrentMap();
-            farm.Plow(20 * 32, 13 * 32);
-            farm.Plow(22 * 32, 13 * 32);
             Play.State<int[]>(TileAt(22, 13), "fertility")[Obstacle.CORN_TYPE] = 0;
-            farm.Plant(20 * 32, 13 * 32, Obstacle.CORN_TYPE);
-            farm.Plant(22 * 32, 13 * 32, Obstacle.CORN_TYPE);
+            Sow(20, 13, Obstacle.CORN_TYPE);
+            Sow(22, 13, Obstacle.CORN_TYPE);
 
             // A first stage of corn takes 27 s (±7%) on rested soil, 42.5 s more on tired soil.
             World.SetMultiplier(8);
@@ -133,11 +137,8 @@ namespace Deadweed.Tests
         public void TheSickleHarvestsRipeCropsUpToTheCap()
         {
             Game game = Play.NewGame();
-            Map farm = World.GetCurrentMap();
-            farm.Plow(20 * 32, 13 * 32);
-            farm.Plant(20 * 32, 13 * 32, Obstacle.CORN_TYPE);
-            farm.Plow(21 * 32, 13 * 32);
-            farm.Plant(21 * 32, 13 * 32, Obstacle.CORN_TYPE);
+            Sow(20, 13, Obstacle.CORN_TYPE);
+            Sow(21, 13, Obstacle.CORN_TYPE);
             Choose(game, Dashboard.SICKLE_TOOL);
             game.WalkTo(20, 13);
             Use(game);
@@ -219,11 +220,8 @@ namespace Deadweed.Tests
         public void ADroughtParchesTheFarmDriesTheRiverAndLetsOnlyCornGrow()
         {
             Game game = Play.NewGame();
-            Map farm = World.GetCurrentMap();
-            farm.Plow(20 * 32, 13 * 32);
-            farm.Plant(20 * 32, 13 * 32, Obstacle.CORN_TYPE);
-            farm.Plow(21 * 32, 13 * 32);
-            farm.Plant(21 * 32, 13 * 32, Obstacle.COTTON_TYPE);
+            Sow(20, 13, Obstacle.CORN_TYPE);
+            Sow(21, 13, Obstacle.COTTON_TYPE);
             int now = Dashboard.GetTime();
             Play.Set(typeof(World), "droughtStart", now);
             Play.Set(typeof(World), "droughtEnd", now + 30000);

@@ -17,11 +17,6 @@ namespace Deadweed.Tests
     {
         static int ControlState { get { return Play.State<int>(typeof(Game), "controlState"); } }
 
-        static Tile TileAt(int map, int x, int y)
-        {
-            return Play.State<Tile[,]>(Play.State<Map[]>(typeof(World), "map")[map], "tile")[x, y];
-        }
-
         /// <summary>Walks up to the house door and opens it.</summary>
         static void OpenHouse(Game game)
         {
@@ -61,9 +56,9 @@ namespace Deadweed.Tests
             Assert.Equal(12, dashboard.GetItemQuantity(Dashboard.CORN_ITEM));
             Assert.Equal(25, dashboard.GetToolQuantity(Dashboard.CORN_SEED_TOOL));
             Assert.Equal(1923, dashboard.GetYear());
-            Assert.Equal(8, TileAt(0, 20, 30).GetBaseType());
-            Assert.Equal(3, TileAt(1, 20, 15).GetBaseType());
-            Assert.True(Play.State<Obstacle>(TileAt(1, 20, 15), "obstacle").HasPlant());
+            Assert.Equal(8, Play.TileAt(0, 20, 30).GetBaseType());
+            Assert.Equal(3, Play.TileAt(1, 20, 15).GetBaseType());
+            Assert.True(Play.State<Obstacle>(Play.TileAt(1, 20, 15), "obstacle").HasPlant());
             Assert.Equal(Map.TOWN_MAP, World.GetCurrentMapType());
             Assert.Equal(new Vector2(224, 384), World.GetFarmer().GetPosition());
         }
@@ -221,7 +216,7 @@ namespace Deadweed.Tests
             Game game = Play.NewGame();
             World.GetDashboard().AddInventory(Dashboard.COTTON_ITEM, 7);
             World.GetDashboard().AddInventory(Dashboard.WEED_ITEM, 2);
-            Play.State<int[]>(TileAt(1, 20, 15), "fertility")[Dashboard.COTTON_ITEM] = 50;
+            Play.State<int[]>(Play.TileAt(1, 20, 15), "fertility")[Dashboard.COTTON_ITEM] = 50;
             EndTheYear(game);
             Assert.Contains("-Annual Summary-", Play.Shown());
             Assert.Contains("Current debt: $15000", Play.Shown());
@@ -235,7 +230,7 @@ namespace Deadweed.Tests
             Assert.Equal(1921, dashboard.GetYear());
             Assert.Equal(0, dashboard.GetItemQuantity(Dashboard.COTTON_ITEM));
             Assert.Equal(2, dashboard.GetItemQuantity(Dashboard.WEED_ITEM));
-            Assert.Equal(70, Play.State<int[]>(TileAt(1, 20, 15), "fertility")[Dashboard.COTTON_ITEM]);
+            Assert.Equal(70, Play.State<int[]>(Play.TileAt(1, 20, 15), "fertility")[Dashboard.COTTON_ITEM]);
             Assert.DoesNotContain("-Annual Summary-", Play.Shown());
         }
 

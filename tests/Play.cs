@@ -127,6 +127,12 @@ namespace Deadweed.Tests
         /// <summary>The entities on the current map: enemies, pickups, doors and the like.</summary>
         public static List<Entity> Entities { get { return State<List<Entity>>(typeof(World), "enemyList"); } }
 
+        /// <summary>A tile of one of the three maps, by the map's number.</summary>
+        public static Tile TileAt(int map, int x, int y)
+        {
+            return State<Tile[,]>(State<Map[]>(typeof(World), "map")[map], "tile")[x, y];
+        }
+
         /// <summary>The strings drawn in the last frame.</summary>
         public static List<string> Shown()
         {

@@ -155,7 +155,7 @@ namespace Deadweed.Tests
             Choose(game);
             Assert.Equal(World.TRACTOR_PLOW_GEAR, World.GetPlowGear());
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.HOE_TOOL));
-            Assert.Equal(Tile.FARM_TERRAIN, Play.State<Tile[,]>(farm, "tile")[20, 13].GetBaseType());
+            Assert.Equal(Tile.FARM_TERRAIN, Play.TileAt(Map.TOWN_MAP, 20, 13).GetBaseType());
 
             game.Press(Keys.Down);
             Choose(game);
@@ -163,7 +163,7 @@ namespace Deadweed.Tests
             Choose(game);
             Assert.Equal(World.TOWER_WATER_GEAR, World.GetWaterGear());
             Assert.Equal(Dashboard.UNAVAILABLE_USES, Dashboard.GetToolQuantity(Dashboard.WATER_CAN_TOOL));
-            Assert.Equal(Tile.FARM_TERRAIN, Play.State<Tile[,]>(farm, "tile")[25, 13].GetBaseType());
+            Assert.Equal(Tile.FARM_TERRAIN, Play.TileAt(Map.TOWN_MAP, 25, 13).GetBaseType());
 
             game.Press(Keys.Down);
             Choose(game);
