@@ -43,6 +43,19 @@ namespace Deadweed.Tests
             Game game = Play.NewGame();
             Assert.Equal(new Vector2(0, 384 + 32 - 240), Camera.GetPosition());
 
+            // Walking down onto the sack's tile with his right side, he slides left round its
+            // corner no faster than he walks: under 3 px a frame in all.
+            game.Walk(Keys.Right, () => Farmer.X >= 360);
+            Keyboard.SetKey(Keys.Down, true);
+            for (int i = 0; i < 12; i++)
+            {
+                Vector2 before = Farmer;
+                game.Tick();
+                Assert.InRange(before.X - Farmer.X + Farmer.Y - before.Y, 0, 3);
+            }
+            Keyboard.SetKey(Keys.Down, false);
+            Assert.True(Farmer.X <= 355);
+
             // Left of the house's door column, the wall above catches the farmer's left side, and
             // he slides right into the doorway until the door itself stops him.
             game.Walk(Keys.Left, () => Farmer.X <= 212);

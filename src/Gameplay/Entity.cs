@@ -237,9 +237,9 @@ namespace Deadweed.Gameplay
                             case (Map.TILE_CLEAR_DOWN):
                                 // Upward slide along the right side of a corner; motion spent
                                 // sideways is taken from the rightward overshoot.
-                                if (offsetY > offsetX)
+                                if (offsetY > offsetX - 1)
                                 {
-                                    offsetY -= offsetX;
+                                    offsetY -= offsetX - 1;
                                     offsetX = 1;
                                 }
                                 else
@@ -254,9 +254,9 @@ namespace Deadweed.Gameplay
                             // Run into the corner of a wall below
                             case (Map.TILE_CLEAR_UP):
                                 // Downward slide around a corner below while moving right.
-                                if (1 - offsetY > offsetX)
+                                if (1 - offsetY > offsetX - 1)
                                 {
-                                    offsetY += offsetX;
+                                    offsetY += offsetX - 1;
                                     offsetX = 1;
                                 }
                                 else
@@ -304,9 +304,9 @@ namespace Deadweed.Gameplay
                             case (Map.TILE_CLEAR_DOWN):
                                 // Sliding around a corner while moving down trades downward
                                 // overshoot for sideways motion in the same way as moving up.
-                                if (offsetX > offsetY)
+                                if (offsetX > offsetY - 1)
                                 {
-                                    offsetX -= offsetY;
+                                    offsetX -= offsetY - 1;
                                     offsetY = 1;
                                 }
                                 else
@@ -320,9 +320,9 @@ namespace Deadweed.Gameplay
 
                             // Run into the corner of a wall to the right
                             case (Map.TILE_CLEAR_UP):
-                                if (1 - offsetX > offsetY)
+                                if (1 - offsetX > offsetY - 1)
                                 {
-                                    offsetX += offsetY;
+                                    offsetX += offsetY - 1;
                                     offsetY = 1;
                                 }
                                 else
