@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Deadweed.Gameplay;
@@ -111,6 +112,14 @@ namespace Deadweed.Tests
             World.SwitchMap(-1, 21 * 32);
             game.Frames(35);
             Assert.Contains(Play.Entities, e => e is Ranger);
+
+            // A ranger is placed only where every tile under his box is free: here his right side
+            // would stand on a blocked tile.
+            World.BlockTile(40, 30, Map.PARK_MAP, true);
+            Ranger placed = new Ranger(0, 0, Entity.DIRECTION_DOWN);
+            Dice.randomSeed = new ListDice(1259, 935);
+            placed.RandomLocation();
+            Assert.NotEqual(new Vector2(1260, 936), placed.GetPosition());
 
             EnterPark(game);
             game.Press(Keys.A);

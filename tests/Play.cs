@@ -20,6 +20,16 @@ namespace Deadweed.Tests
         public override int Next(int maxValue) { return maxValue - 1; }
     }
 
+    /// <summary>Dice that roll the given values first, then their highest.</summary>
+    class ListDice : HighDice
+    {
+        readonly Queue<int> rolls;
+
+        public ListDice(params int[] rolls) { this.rolls = new Queue<int>(rolls); }
+
+        public override int Next(int maxValue) { return rolls.Count > 0 ? rolls.Dequeue() : base.Next(maxValue); }
+    }
+
     /// <summary>Starts the game as Program does, in a fresh working directory, and plays it frame by frame.</summary>
     static class Play
     {

@@ -464,8 +464,8 @@ namespace Deadweed.Gameplay {
         }
 
         /// <summary>
-        /// Draws random spots until one is off screen with the two stacked tiles under the box
-        /// top-left free; ends only if such a spot exists.
+        /// Draws random spots until one is off screen with the four tiles under the box's top-left
+        /// corner free; ends only if such a spot exists.
         /// </summary>
         public override void RandomLocation() {
 
@@ -484,7 +484,8 @@ namespace Deadweed.Gameplay {
                 int xx = mapBoundingBox.Left >> 5;
                 int yy = mapBoundingBox.Top >> 5;
 
-                if (World.GetCurrentMap().IsBlocked(xx, yy) || World.GetCurrentMap().IsBlocked(xx, yy + 1)) {
+                if (World.GetCurrentMap().IsBlocked(xx, yy) || World.GetCurrentMap().IsBlocked(xx, yy + 1) ||
+                    World.GetCurrentMap().IsBlocked(xx + 1, yy) || World.GetCurrentMap().IsBlocked(xx + 1, yy + 1)) {
                     blocked = true;
                 }
 

@@ -214,7 +214,7 @@ namespace Deadweed.Gameplay
           animation = 0;
           animationFrame = 0;
         }
-        else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * BEAR_WALKING_SPEED))
+        else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * BEAR_RUNNING_SPEED))
         {
           // Player is being pursued by running bear.
           if (animation == 0)
@@ -508,7 +508,8 @@ namespace Deadweed.Gameplay
         int x = mapBoundingBox.Left >> 5;
         int y = mapBoundingBox.Top >> 5;
 
-        if (World.GetCurrentMap().IsBlocked(x, y) || World.GetCurrentMap().IsBlocked(x, y + 1))
+        if (World.GetCurrentMap().IsBlocked(x, y) || World.GetCurrentMap().IsBlocked(x, y + 1) ||
+            World.GetCurrentMap().IsBlocked(x + 1, y) || World.GetCurrentMap().IsBlocked(x + 1, y + 1))
           terrainConflict = true;
 
       } while (!OffScreen() || terrainConflict); // Don't start bear on screen.
