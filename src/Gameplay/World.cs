@@ -862,7 +862,7 @@ namespace Deadweed.Gameplay
                         (bensPosition.Y - Camera.GetPosition().Y + 244) / 736);
                 spriteBatch.Draw(houseSprite, housePosition - Camera.GetPosition(),
                         houseSource, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None,
-                        (storePosition.Y - Camera.GetPosition().Y + 400) / 864);
+                        (housePosition.Y - Camera.GetPosition().Y + 400) / 864);
                 spriteBatch.Draw(jailSprite, jailPosition - Camera.GetPosition(),
                         jailSource, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None,
                         (jailPosition.Y - Camera.GetPosition().Y + 206) / 686);
