@@ -184,14 +184,14 @@ namespace Deadweed.Menu
 			}
 			else
 			{
-				// inputDelay counts down here, but the button check below does not depend on it.
+				// No button is taken until inputDelay has counted down.
 				if (inputDelay > 0)
 				{
 					inputDelay -= gameTime.ElapsedGameTime.Milliseconds;
 				}
 				// A, B and L all close the menu. Closing is also the only way to accept the
 				// bounty.
-				if (Main.Control.GetPressed() == Control.ACTION_KEY || Main.Control.GetPressed() == Control.CANCEL_KEY || Main.Control.GetPressed() == Control.USE_KEY)
+				else if (Main.Control.GetPressed() == Control.ACTION_KEY || Main.Control.GetPressed() == Control.CANCEL_KEY || Main.Control.GetPressed() == Control.USE_KEY)
 				{
 					Main.Sound.PlaySound(Sound.CANCEL_SOUND);
 					transitionState = TRANSITION_OUT;
