@@ -504,10 +504,10 @@ namespace Deadweed.Gameplay
 
             // A span wider than 33 pixels covers more than one tile. In that case an end counts as
             // clear only if both tiles at that end are clear.
-            int tileSizeCases = 1;// 1 = less than 1 tile distance between x1 and x2 (bullets aside)
-            // 2 = greater than 1 tile distance between x1 and x2 (bullets aside)
+            int tileSizeCases = 1;// 1 = less than 1 tile distance between the two ends (bullets aside)
+            // 2 = greater than 1 tile distance between the two ends (bullets aside)
 
-            if (Math.Abs(x1 - x2) > 33)
+            if (Math.Abs(x1 - x2) > 33 || Math.Abs(y1 - y2) > 33)
                 tileSizeCases = 2;
 
             if (horizontal)
