@@ -41,11 +41,11 @@ namespace Deadweed.Gameplay
             
             if (Main.Dice.GetInt(0, 1) == 0)
             {
-                velocity = new Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MIN_VELOCITY_Y));
+                velocity = new Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
             }
             else
             {
-                velocity = new Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MIN_VELOCITY_Y));
+                velocity = new Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
             }
             
             // Gravity is 0.5 to 2.5 px per frame, added to velocity every frame.

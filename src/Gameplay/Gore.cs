@@ -60,11 +60,11 @@ namespace Deadweed.Gameplay
 			{
 				// The vertical speed is negated so the pixel starts out moving up, against the
 				// downward gravity.
-				velocity = new Microsoft.Xna.Framework.Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MIN_VELOCITY_Y));
+				velocity = new Microsoft.Xna.Framework.Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
 			}
 			else
 			{
-				velocity = new Microsoft.Xna.Framework.Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MIN_VELOCITY_Y));
+				velocity = new Microsoft.Xna.Framework.Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
 			}
 			// Halving gives gravity in half-pixel steps, from 0.5 up to MAX_GRAVITY / 2 per
 			// update.
