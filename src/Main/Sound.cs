@@ -77,6 +77,8 @@ namespace Deadweed.Main
         private static bool musicPlaying;
         private static float volume;
         private static bool fading;
+        // Taken by the fade thread and by PlayMusic, so a reset is never overwritten by a fade step.
+        private static readonly object fadeLock = new object();
         private static bool muteMusic;
         private static bool muteSound;
         private static int currentMusic;
@@ -140,11 +142,12 @@ namespace Deadweed.Main
                     {
                         // Volume stops falling once it is zero or less, so the last step can leave
                         // it slightly below zero.
-                        if (fading && volume > 0)
-                        {
-                            volume -= gameTime.ElapsedGameTime.Milliseconds * FADE_SPEED;
-                            MediaPlayer.Volume = volume;
-                        }
+                        lock (fadeLock)
+                            if (fading && volume > 0)
+                            {
+                                volume -= gameTime.ElapsedGameTime.Milliseconds * FADE_SPEED;
+                                MediaPlayer.Volume = volume;
+                            }
                     }
                 );
                 soundUpdateThread.Start();
@@ -163,11 +166,14 @@ namespace Deadweed.Main
             if (!musicPlaying && !muteMusic)
             {
                 // Playing restores full volume and clears any earlier fade.
-                MediaPlayer.Volume = volume = 1.0f;
+                lock (fadeLock)
+                {
+                    MediaPlayer.Volume = volume = 1.0f;
+                    fading = false;
+                }
                 MediaPlayer.Play(music[musicName]);
                 MediaPlayer.IsRepeating = loop;
                 musicPlaying = true;
-                fading = false;
             }
         }
 
