@@ -96,8 +96,7 @@ namespace Deadweed.Menu
             else
                 gaveSomething = false;
 
-            // Reaching 100 here grants an extra life on every dialog opened while affection is
-            // 100.
+            // Married, the dialog offers healing, so it shows the hearts as the clinic does.
             if (World.GetAffection() == 100)
                 World.GetDashboard().BumpLife();
         }
