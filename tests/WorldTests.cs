@@ -44,7 +44,7 @@ namespace Deadweed.Tests
             Assert.Equal(new Vector2(0, 384 + 32 - 240), Camera.GetPosition());
 
             // Walking down onto the sack's tile with his right side, he slides left round its
-            // corner no faster than he walks: under 3 px a frame in all.
+            // corner no faster than he walks: at most 3 px a frame in all.
             game.Walk(Keys.Right, () => Farmer.X >= 360);
             Keyboard.SetKey(Keys.Down, true);
             for (int i = 0; i < 12; i++)
