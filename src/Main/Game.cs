@@ -44,18 +44,18 @@ namespace Deadweed.Main
 		{
 			// Windowed unless Settings.cfg exists; only its first byte is read, as a boolean for
 			// full screen.
-			bool fs = false;
+			bool fullScreen = false;
 			if (File.Exists(@"Settings.cfg"))
 			{
 				BinaryReader file = new BinaryReader(File.Open(@"Settings.cfg", FileMode.Open));
-				fs = file.ReadBoolean();
+				fullScreen = file.ReadBoolean();
 				file.Close();
 			}
 			
 			graphics = new GraphicsDeviceManager(this);
 			graphics.PreferredBackBufferWidth = SCREEN_WIDTH;
 			graphics.PreferredBackBufferHeight = SCREEN_HEIGHT;
-			graphics.IsFullScreen = fs;
+			graphics.IsFullScreen = fullScreen;
 			graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
 			graphics.ApplyChanges();
 

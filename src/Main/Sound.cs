@@ -250,11 +250,11 @@ namespace Deadweed.Main
         {
             if (File.Exists("Settings.cfg"))
             {
-                // The file holds three booleans in this order: resolution, sound mute, music mute.
+                // The file starts with three booleans in this order: full screen, sound mute, music mute.
                 BinaryReader binReader = new BinaryReader(File.Open("Settings.cfg", FileMode.Open));
 
-                //Reads resolution setting
-                bool useLowRes = binReader.ReadBoolean();
+                //Reads full screen setting
+                bool fullScreen = binReader.ReadBoolean();
 
                 muteSound = binReader.ReadBoolean();
                 muteMusic = binReader.ReadBoolean();
