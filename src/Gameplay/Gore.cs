@@ -1,3 +1,7 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
 namespace Deadweed.Gameplay
 {
 	/// <summary>
@@ -21,21 +25,21 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		private const float REMAIN_TIME = 300.0f;
 
-		private static Microsoft.Xna.Framework.Graphics.Texture2D goreSprite;
-		private static Microsoft.Xna.Framework.Rectangle goreSource = new Microsoft.Xna.Framework.Rectangle(0, 0, GORE_SIZE, GORE_SIZE);
+		private static Texture2D goreSprite;
+		private static Rectangle goreSource = new Rectangle(0, 0, GORE_SIZE, GORE_SIZE);
 
 		/// <summary>
 		/// Load spritesheet.
 		/// </summary>
 		/// <param name="contentManager">The content manager holding this resource.</param>
-		public static void LoadContent(Microsoft.Xna.Framework.Content.ContentManager contentManager)
+		public static void LoadContent(ContentManager contentManager)
 		{
-			goreSprite = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Gore");
+			goreSprite = contentManager.Load<Texture2D>("Graphics/Gore");
 		}
 
-		private Microsoft.Xna.Framework.Vector2 position;
-		private Microsoft.Xna.Framework.Vector2 velocity;
-		private Microsoft.Xna.Framework.Vector2 gravity;
+		private Vector2 position;
+		private Vector2 velocity;
+		private Vector2 gravity;
 		private float destinationY;
 		private float remainTime;
 		/// <summary>
@@ -53,22 +57,22 @@ namespace Deadweed.Gameplay
 		{
 			// Shifts by half the sprite size so the sprite is centred on (x, y), e.g. (100, 100)
 			// gives a top-left corner of (92, 92).
-			position = new Microsoft.Xna.Framework.Vector2(x - GORE_SIZE / 2, y - GORE_SIZE / 2);
+			position = new Vector2(x - GORE_SIZE / 2, y - GORE_SIZE / 2);
 			// The coin flip picks left or right, so the horizontal speed can share one
 			// non-negative range for both directions.
 			if (Main.Dice.GetInt(0, 1) == 0)
 			{
 				// The vertical speed is negated so the pixel starts out moving up, against the
 				// downward gravity.
-				velocity = new Microsoft.Xna.Framework.Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
+				velocity = new Vector2(Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
 			}
 			else
 			{
-				velocity = new Microsoft.Xna.Framework.Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
+				velocity = new Vector2(-Main.Dice.GetInt(0, MAX_VELOCITY_X), -Main.Dice.GetInt(MIN_VELOCITY_Y, MAX_VELOCITY_Y));
 			}
 			// Halving gives gravity in half-pixel steps, from 0.5 up to MAX_GRAVITY / 2 per
 			// update.
-			gravity = new Microsoft.Xna.Framework.Vector2(0.0f, Main.Dice.GetInt(MIN_GRAVITY, MAX_GRAVITY) / 2.0f);
+			gravity = new Vector2(0.0f, Main.Dice.GetInt(MIN_GRAVITY, MAX_GRAVITY) / 2.0f);
 			// The landing line can sit above or below the spawn point, so blood spreads around the
 			// hit rather than only under it.
 			if (Main.Dice.GetInt(0, 1) == 0)
@@ -88,7 +92,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		/// <param name="gameTime">The time passed since last update.</param>
 		/// <returns>True if the pixel has expired, false if not.</returns>
-		public override bool Update(Microsoft.Xna.Framework.GameTime gameTime)
+		public override bool Update(GameTime gameTime)
 		{
 			// Once landed, only the fade timer counts down; true tells the caller the particle can
 			// be removed.
@@ -110,7 +114,7 @@ namespace Deadweed.Gameplay
 			if (position.Y > destinationY && velocity.Y > 0.0f)
 			{
 				// Zeroing both vectors freezes the pixel in place.
-				velocity = gravity = Microsoft.Xna.Framework.Vector2.Zero;
+				velocity = gravity = Vector2.Zero;
 				dead = true;
 			}
 			return false;
@@ -120,7 +124,7 @@ namespace Deadweed.Gameplay
 		/// Draw the particle to the screen.
 		/// </summary>
 		/// <param name="spriteBatch">The widget's physical layer.</param>
-		public override void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch)
+		public override void Draw(SpriteBatch spriteBatch)
 		{
 			// Depth follows screen height so lower pixels sort in front. For example, 32 + 272
 			// pixels below the camera gives 0.5. Only the low end is clamped.
@@ -133,11 +137,11 @@ namespace Deadweed.Gameplay
 			{
 				// Alpha falls in step with the remaining time, e.g. 150 of 300 ms left draws at
 				// half opacity.
-				spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, new Microsoft.Xna.Framework.Graphics.Color(1.0f, 1.0f, 1.0f, remainTime / REMAIN_TIME), 0.0f, Microsoft.Xna.Framework.Vector2.Zero, 1.0f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, depth);
+				spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, new Color(1.0f, 1.0f, 1.0f, remainTime / REMAIN_TIME), 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
 			}
 			else
 			{
-				spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, Microsoft.Xna.Framework.Graphics.Color.White, 0.0f, Microsoft.Xna.Framework.Vector2.Zero, 1.0f, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, depth);
+				spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
 			}
 		}
 	}

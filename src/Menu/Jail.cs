@@ -1,4 +1,7 @@
 using Deadweed.Main;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Deadweed.Menu
 {
@@ -100,12 +103,12 @@ namespace Deadweed.Menu
 		/// <summary>
 		/// The source rectangle for the actual wanted poster.
 		/// </summary>
-		private static Microsoft.Xna.Framework.Rectangle wantedSource = new Microsoft.Xna.Framework.Rectangle(0, 0, 240, 320);
+		private static Rectangle wantedSource = new Rectangle(0, 0, 240, 320);
 
 		/// <summary>
 		/// The wanted poster sprites.
 		/// </summary>
-		private static Microsoft.Xna.Framework.Graphics.Texture2D[] wantedSprite;
+		private static Texture2D[] wantedSprite;
 
 		/// <summary>
 		/// The transition status, for a gradual expansion.
@@ -147,24 +150,24 @@ namespace Deadweed.Menu
 		/// Load the wanted posters.
 		/// </summary>
 		/// <param name="contentManager">This states's resources.</param>
-		public static void LoadContent(Microsoft.Xna.Framework.Content.ContentManager contentManager)
+		public static void LoadContent(ContentManager contentManager)
 		{
 			// The array is sized by TYPE_MAX and indexed by bounty type. Every type returned by
 			// GetBountyType while a bounty is shown needs a texture here, or Draw gets null.
-			wantedSprite = new Microsoft.Xna.Framework.Graphics.Texture2D[Gameplay.Bandit.BANDIT_TYPE_COUNT];
-			wantedSprite[Gameplay.World.TYPE_WALLITZ] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted0");
-			wantedSprite[Gameplay.World.TYPE_MOLLOCK] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted1");
-			wantedSprite[Gameplay.World.TYPE_HUGABEAR] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted2");
-			wantedSprite[Gameplay.World.TYPE_SCORPERUHS] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted3");
-			wantedSprite[Gameplay.World.TYPE_GHEIST] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted4");
-			wantedSprite[Gameplay.World.TYPE_DEPUTY] = contentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Graphics/Wanted5");
+			wantedSprite = new Texture2D[Gameplay.Bandit.BANDIT_TYPE_COUNT];
+			wantedSprite[Gameplay.World.TYPE_WALLITZ] = contentManager.Load<Texture2D>("Graphics/Wanted0");
+			wantedSprite[Gameplay.World.TYPE_MOLLOCK] = contentManager.Load<Texture2D>("Graphics/Wanted1");
+			wantedSprite[Gameplay.World.TYPE_HUGABEAR] = contentManager.Load<Texture2D>("Graphics/Wanted2");
+			wantedSprite[Gameplay.World.TYPE_SCORPERUHS] = contentManager.Load<Texture2D>("Graphics/Wanted3");
+			wantedSprite[Gameplay.World.TYPE_GHEIST] = contentManager.Load<Texture2D>("Graphics/Wanted4");
+			wantedSprite[Gameplay.World.TYPE_DEPUTY] = contentManager.Load<Texture2D>("Graphics/Wanted5");
 		}
 
 		/// <summary>
 		/// Perform game logic for this frame.
 		/// </summary>
 		/// <param name="gameTime">The time passed since last update.</param>
-		public override void Update(Microsoft.Xna.Framework.GameTime gameTime)
+		public override void Update(GameTime gameTime)
 		{
 			// No input is read until the open or close transition has finished.
 			if (transitionState != NO_TRANSITION)
@@ -208,7 +211,7 @@ namespace Deadweed.Menu
 		/// Draw the textbox to the screen.
 		/// </summary>
 		/// <param name="spriteBatch">The widget's physical layer.</param>
-		public override void Draw(Microsoft.Xna.Framework.Graphics.SpriteBatch spriteBatch)
+		public override void Draw(SpriteBatch spriteBatch)
 		{
 			if (!active)
 			{
@@ -240,7 +243,7 @@ namespace Deadweed.Menu
 					DrawTextbox(spriteBatch, MAIN_WINDOW_X, MAIN_WINDOW_Y, MAIN_WINDOW_WIDTH, MAIN_WINDOW_HEIGHT, 0.75f);
 					// The poster is drawn from the window's top-left corner with a fixed 240 by
 					// 320 source, whatever the texture size.
-					spriteBatch.Draw(wantedSprite[Gameplay.World.GetBountyType()], new Microsoft.Xna.Framework.Vector2(MAIN_WINDOW_X, MAIN_WINDOW_Y), wantedSource, Microsoft.Xna.Framework.Graphics.Color.White);
+					spriteBatch.Draw(wantedSprite[Gameplay.World.GetBountyType()], new Vector2(MAIN_WINDOW_X, MAIN_WINDOW_Y), wantedSource, Color.White);
 					DrawTextbox(spriteBatch, REWARD_WINDOW_X, REWARD_WINDOW_Y, REWARD_WINDOW_WIDTH, REWARD_WINDOW_HEIGHT, 0.75f);
 					// The reward is read from the world on every frame, so it follows the current
 					// bounty.
