@@ -53,9 +53,9 @@ namespace Deadweed.Gameplay
                 // With a divisor from GetInt(2, 8), the drift is between 1/8 and 1/2 pixel in
                 // either direction.
                 if (Main.Dice.GetInt(0, 1) == 0)
-                    spreadX = (1f / ((float)(Main.Dice.GetInt(BULLET_SIZE / 2, BULLET_SIZE * 2))));
+                    spreadX = (1f / Main.Dice.GetInt(BULLET_SIZE / 2, BULLET_SIZE * 2));
                 else
-                    spreadX = (-1f / ((float)(Main.Dice.GetInt(BULLET_SIZE / 2, BULLET_SIZE * 2))));
+                    spreadX = (-1f / Main.Dice.GetInt(BULLET_SIZE / 2, BULLET_SIZE * 2));
             }
             else
                 spreadX = 0;
@@ -74,7 +74,7 @@ namespace Deadweed.Gameplay
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            float distance = (float)gameTime.ElapsedGameTime.Milliseconds * BULLET_SPEED;
+            float distance = gameTime.ElapsedGameTime.Milliseconds * BULLET_SPEED;
             Map map = World.GetCurrentMap();
 
             switch (orientation)

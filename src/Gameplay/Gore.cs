@@ -98,7 +98,7 @@ namespace Deadweed.Gameplay
 			// be removed.
 			if (dead)
 			{
-				remainTime -= (float)gameTime.ElapsedGameTime.Milliseconds;
+				remainTime -= gameTime.ElapsedGameTime.Milliseconds;
 				if (remainTime <= 0.0f)
 				{
 					return true;
@@ -128,7 +128,7 @@ namespace Deadweed.Gameplay
 		{
 			// Depth follows screen height so lower pixels sort in front. For example, 32 + 272
 			// pixels below the camera gives 0.5. Only the low end is clamped.
-			float depth = ((float)position.Y - Camera.GetPosition().Y - 32) / 544.0f;
+			float depth = (position.Y - Camera.GetPosition().Y - 32) / 544.0f;
 			if (depth < 0.0f)
 			{
 				depth = 0.0f;

@@ -287,7 +287,7 @@ namespace Deadweed.Gameplay
 				// frames and a multiplier of 4, it reaches 2000 after 8 frames.
 				this.moistureFlip += gameTime.ElapsedGameTime.Milliseconds * timeMultiplier;
 			}
-			if ((float)this.moistureFlip >= 2000f)
+			if (this.moistureFlip >= 2000f)
 			{
 				// Drought states 1 and 2 dry soil and farm ground; any other state re-wets it.
 				// Types other than these four only reset the timer.
@@ -1682,7 +1682,7 @@ namespace Deadweed.Gameplay
 				}
 				else if (World.GetPlowGear() == 1)
 				{
-					this.plowFlip = (int)(45000f * ((float)Main.Dice.GetInt(97, 103) / 100f));
+					this.plowFlip = (int)(45000f * (Main.Dice.GetInt(97, 103) / 100f));
 				}
 			}
 			return result;
@@ -1749,7 +1749,7 @@ namespace Deadweed.Gameplay
 			}
 			else if (World.GetPlowGear() == 1)
 			{
-				this.plowFlip = (int)(45000f * ((float)Main.Dice.GetInt(97, 103) / 100f));
+				this.plowFlip = (int)(45000f * (Main.Dice.GetInt(97, 103) / 100f));
 				if (this.type == 1)
 				{
 					this.SetTerrain(3, tile);

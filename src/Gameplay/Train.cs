@@ -51,7 +51,7 @@ namespace Deadweed.Gameplay
         {
             // Speed is in pixels per millisecond: at 16 ms per frame the train moves about 19
             // pixels.
-            float distance = ((float)gameTime.ElapsedGameTime.Milliseconds) * BULLET_SPEED;
+            float distance = gameTime.ElapsedGameTime.Milliseconds * BULLET_SPEED;
             Map currentMap = World.GetCurrentMap();
             switch (orientation)
             {

@@ -51,7 +51,7 @@ namespace Deadweed.Menu
             {
                 // Milliseconds is only the millisecond part of the frame time, not the total, so a
                 // frame longer than a second adds less than it lasted.
-                this.transitionTime += (float) gameTime.ElapsedGameTime.Milliseconds;
+                this.transitionTime += gameTime.ElapsedGameTime.Milliseconds;
                 // The transition ends on the first frame past TRANSITION_LENGTH. The time is reset
                 // so a later transition starts from 0.
                 if (this.transitionTime > TRANSITION_LENGTH)
@@ -136,15 +136,15 @@ namespace Deadweed.Menu
                 int yAmount;
                 if (this.transitionState == TRANSITION_IN)
                 {
-                    xAmount = (int) (((float) Doctor.MAIN_WINDOW_WIDTH) * this.transitionTime / TRANSITION_LENGTH);
-                    yAmount = (int) (((float) Doctor.MAIN_WINDOW_HEIGHT) * this.transitionTime / TRANSITION_LENGTH);
+                    xAmount = (int) (MAIN_WINDOW_WIDTH * this.transitionTime / TRANSITION_LENGTH);
+                    yAmount = (int) (MAIN_WINDOW_HEIGHT * this.transitionTime / TRANSITION_LENGTH);
                 }
                 else
                 {
                     // Closing runs the same scale backwards, from full size at 0 ms down to 0 at
                     // TRANSITION_LENGTH.
-                    xAmount = (int) (((float) Doctor.MAIN_WINDOW_WIDTH) * (1 - (this.transitionTime / TRANSITION_LENGTH)));
-                    yAmount = (int) (((float) Doctor.MAIN_WINDOW_HEIGHT) * (1 - (this.transitionTime / TRANSITION_LENGTH)));
+                    xAmount = (int) (MAIN_WINDOW_WIDTH * (1 - (this.transitionTime / TRANSITION_LENGTH)));
+                    yAmount = (int) (MAIN_WINDOW_HEIGHT * (1 - (this.transitionTime / TRANSITION_LENGTH)));
                 }
                 // The box stays anchored at its full-size bottom-right corner and grows toward the
                 // top-left, at 4 pixels per size unit. At 100 ms into opening, xAmount is 22, so x

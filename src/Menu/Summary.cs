@@ -52,7 +52,7 @@ namespace Deadweed.Menu
             // Interest is truncated to whole dollars. For example, a debt of 1234 gives 61.7,
             // which becomes 61, and newDebt is 1295. It is worked out once here, so the displayed
             // figure and the amount added later are the same.
-            interest = (int)((float)Gameplay.World.GetDashboard().GetDebt() * INTEREST_RATE);
+            interest = (int)(Gameplay.World.GetDashboard().GetDebt() * INTEREST_RATE);
             newDebt = Gameplay.World.GetDashboard().GetDebt() + interest;
         }
 
@@ -116,13 +116,13 @@ namespace Deadweed.Menu
                     // The size scales from 0 up to the full window. For example, 100 ms into the
                     // 200 ms transition the width is 22. The X position shifts by 4 per missing
                     // unit, giving 132 + 23 * 4 = 224.
-                    width = (int)((float)MAIN_WINDOW_WIDTH * transitionTime / TRANSITION_LENGTH);
-                    height = (int)((float)MAIN_WINDOW_HEIGHT * transitionTime / TRANSITION_LENGTH);
+                    width = (int)(MAIN_WINDOW_WIDTH * transitionTime / TRANSITION_LENGTH);
+                    height = (int)(MAIN_WINDOW_HEIGHT * transitionTime / TRANSITION_LENGTH);
                 }
                 else
                 {
-                    width = (int)((float)MAIN_WINDOW_WIDTH * (1f - (transitionTime / TRANSITION_LENGTH)));
-                    height = (int)((float)MAIN_WINDOW_HEIGHT * (1f - (transitionTime / TRANSITION_LENGTH)));
+                    width = (int)(MAIN_WINDOW_WIDTH * (1f - (transitionTime / TRANSITION_LENGTH)));
+                    height = (int)(MAIN_WINDOW_HEIGHT * (1f - (transitionTime / TRANSITION_LENGTH)));
                 }
                 DrawTextbox(spriteBatch, MAIN_WINDOW_X + ((MAIN_WINDOW_WIDTH - width) * 4), MAIN_WINDOW_Y + ((MAIN_WINDOW_HEIGHT - height) * 4),
                                        width, height, 0.75f);
