@@ -626,16 +626,16 @@ namespace Deadweed.Gameplay
             if (local)
             {
                 spriteBatch.Draw(itemSprite, itemPosition, itemSources[COTTON_ITEM], Color.White);
-                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[COTTON_ITEM] + ": $" + "45" + " each (you have " + inventory[COTTON_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
+                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[COTTON_ITEM] + ": $" + Menu.Market.COTTON_COST + " each (you have " + inventory[COTTON_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
                 itemPosition.Y += 24;
                 spriteBatch.Draw(itemSprite, itemPosition, itemSources[CORN_ITEM], Color.White);
-                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[CORN_ITEM] + ": $" + "30" + " each (you have " + inventory[CORN_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
+                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[CORN_ITEM] + ": $" + Menu.Market.CORN_COST + " each (you have " + inventory[CORN_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
                 itemPosition.Y += 24;
                 spriteBatch.Draw(itemSprite, itemPosition, itemSources[ROSE_ITEM], Color.White);
-                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[ROSE_ITEM] + ": $" + "20" + " each (you have " + inventory[ROSE_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
+                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[ROSE_ITEM] + ": $" + Menu.Market.ROSE_COST + " each (you have " + inventory[ROSE_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
                 itemPosition.Y += 24;
                 spriteBatch.Draw(itemSprite, itemPosition, itemSources[FLOWER_ITEM], Color.White);
-                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[FLOWER_ITEM] + ": $" + "2" + " each (you have " + inventory[FLOWER_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
+                Main.Text.DrawText(spriteBatch, ITEM_NAME_LIST[FLOWER_ITEM] + ": $" + Menu.Market.FLOWER_COST + " each (you have " + inventory[FLOWER_ITEM] + ")", (int)itemPosition.X + 24, (int)itemPosition.Y - 8, 0);
                 itemPosition.Y += 24;
             }
             else
@@ -683,7 +683,7 @@ namespace Deadweed.Gameplay
 			Main.Text.DrawText(spriteBatch, "Remaining debt: $" + debt, 220, 128, 3);
 			// Shows 5% of the current debt, cut to a whole number. For example, 15000 gives 750.
 			// The interest itself is applied through AddDebt by the caller.
-			Main.Text.DrawText(spriteBatch, "Yearly interest: $" + ((int)(debt * 0.05f)), 220, 128, 4);
+			Main.Text.DrawText(spriteBatch, "Yearly interest: $" + ((int)(debt * Menu.Summary.INTEREST_RATE)), 220, 128, 4);
 			Main.Text.DrawText(spriteBatch, "Debt limit: $" + MAXIMUM_DEBT, 220, 128, 5);
         }
 

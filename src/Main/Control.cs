@@ -156,9 +156,9 @@ namespace Deadweed.Main
         #region Settings
         public static void LoadSettings()
         {
-            if (File.Exists("Settings.cfg"))
+            if (File.Exists(Menu.Settings.SETTINGS_FILE_NAME))
             {
-                BinaryReader br = new BinaryReader(File.Open("Settings.cfg", FileMode.Open));
+                BinaryReader br = new BinaryReader(File.Open(Menu.Settings.SETTINGS_FILE_NAME, FileMode.Open));
                 
                 // Skips four leading boolean settings that are not used here.
                 br.ReadBoolean();

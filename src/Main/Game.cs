@@ -45,9 +45,9 @@ namespace Deadweed.Main
 			// Windowed unless Settings.cfg exists; only its first byte is read, as a boolean for
 			// full screen.
 			bool fullScreen = false;
-			if (File.Exists(@"Settings.cfg"))
+			if (File.Exists(Menu.Settings.SETTINGS_FILE_NAME))
 			{
-				BinaryReader file = new BinaryReader(File.Open(@"Settings.cfg", FileMode.Open));
+				BinaryReader file = new BinaryReader(File.Open(Menu.Settings.SETTINGS_FILE_NAME, FileMode.Open));
 				fullScreen = file.ReadBoolean();
 				file.Close();
 			}

@@ -248,10 +248,10 @@ namespace Deadweed.Main
 
         public static void LoadSettings()
         {
-            if (File.Exists("Settings.cfg"))
+            if (File.Exists(Menu.Settings.SETTINGS_FILE_NAME))
             {
                 // The file starts with three booleans in this order: full screen, sound mute, music mute.
-                BinaryReader binReader = new BinaryReader(File.Open("Settings.cfg", FileMode.Open));
+                BinaryReader binReader = new BinaryReader(File.Open(Menu.Settings.SETTINGS_FILE_NAME, FileMode.Open));
 
                 //Reads full screen setting
                 bool fullScreen = binReader.ReadBoolean();

@@ -321,7 +321,7 @@ namespace Deadweed.Menu
                     Text.DrawText(spriteBatch, "Remaining debt: $" + World.GetDashboard().GetDebt().ToString(), MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
                     // Shown interest is 5% of the debt, truncated. For example, a debt of 1234
                     // shows 61.
-                    Text.DrawText(spriteBatch, "Yearly interest: $" + ((int)(World.GetDashboard().GetDebt() * 0.05f)).ToString(), MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
+                    Text.DrawText(spriteBatch, "Yearly interest: $" + ((int)(World.GetDashboard().GetDebt() * Summary.INTEREST_RATE)).ToString(), MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
 
                     Text.DrawText(spriteBatch, "Make a debt payment", MAIN_WINDOW_X, MAIN_WINDOW_Y, PAY_SELECTION);
                     Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, EXIT_SELECTION);
