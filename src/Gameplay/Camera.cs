@@ -24,10 +24,10 @@ namespace Deadweed.Gameplay
         /// </summary>
         public static void SetCamera(Vector2 position)
         {
-            view.X = (int)position.X - 640 / 2;
-            view.Y = (int)position.Y - 480 / 2;
-            view.Width = 640;
-            view.Height = 480;
+            view.X = (int)position.X - Main.Game.SCREEN_WIDTH / 2;
+            view.Y = (int)position.Y - Main.Game.SCREEN_HEIGHT / 2;
+            view.Width = Main.Game.SCREEN_WIDTH;
+            view.Height = Main.Game.SCREEN_HEIGHT;
 
             // Left and top are clamped before right and bottom. On a map smaller than the screen,
             // the later checks win and the view starts at a negative position.
@@ -36,9 +36,9 @@ namespace Deadweed.Gameplay
             if (view.Y < bounds.Y)
                 view.Y = bounds.Y;
             if (view.Right > bounds.Right)
-                view.X = bounds.Right - 640;
+                view.X = bounds.Right - Main.Game.SCREEN_WIDTH;
             if (view.Bottom > bounds.Bottom)
-                view.Y = bounds.Bottom - 480;
+                view.Y = bounds.Bottom - Main.Game.SCREEN_HEIGHT;
 
             // The shift is a floor division by 32, while % keeps the sign. The two agree only for
             // a view position of zero or more.
