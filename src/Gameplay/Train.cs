@@ -12,22 +12,22 @@ namespace Deadweed.Gameplay
     /// </summary>
     class Train : Entity
     {
-        static private Rectangle bulletSource = new Rectangle(0, 0, 64, 579);
-        static private Rectangle bulletBox = new Rectangle(0, 0, 64, 579);
+        static private Rectangle trainSource = new Rectangle(0, 0, 64, 579);
+        static private Rectangle trainBox = new Rectangle(0, 0, 64, 579);
 
-        private const float BULLET_SPEED = 1.2f;
-        private static Texture2D bulletSprite;
+        private const float TRAIN_SPEED = 1.2f;
+        private static Texture2D trainSprite;
 
-        public Train(int x, int y) : base(x, y, bulletSprite)
+        public Train(int x, int y) : base(x, y, trainSprite)
         {
             mapPosition.X = x;
             // The given point marks the bottom of the 579-pixel train, so the top starts 578
             // pixels above it.
             mapPosition.Y = y - 578;
-            mapBoundingBox.X = mapPosition.X + bulletBox.Left;
-            mapBoundingBox.Y = mapPosition.Y + bulletBox.Top;
-            mapBoundingBox.Width = bulletBox.Width;
-            mapBoundingBox.Height = bulletBox.Height;
+            mapBoundingBox.X = mapPosition.X + trainBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + trainBox.Top;
+            mapBoundingBox.Width = trainBox.Width;
+            mapBoundingBox.Height = trainBox.Height;
             spritePosition.X = mapPosition.X;
             spritePosition.Y = mapPosition.Y;
             orientation = DIRECTION_DOWN;
@@ -39,8 +39,8 @@ namespace Deadweed.Gameplay
         /// <param name="contentManager">Content Manager</param>
         public static void LoadContent(ContentManager contentManager)
         {
-            // Bullet Texture
-            bulletSprite = contentManager.Load<Texture2D>("Graphics/Train");
+            // Train Texture
+            trainSprite = contentManager.Load<Texture2D>("Graphics/Train");
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace Deadweed.Gameplay
         {
             // Speed is in pixels per millisecond: at 16 ms per frame the train moves about 19
             // pixels.
-            float distance = gameTime.ElapsedGameTime.Milliseconds * BULLET_SPEED;
+            float distance = gameTime.ElapsedGameTime.Milliseconds * TRAIN_SPEED;
             Map currentMap = World.GetCurrentMap();
             switch (orientation)
             {
@@ -72,7 +72,7 @@ namespace Deadweed.Gameplay
             spritePosition.Y = mapPosition.Y;
 
             // Smoke starts at the horizontal centre of the train, 122 pixels above its top.
-            World.AddParticle(new Smoke(mapPosition.X + (Train.bulletBox.Width / 2), mapPosition.Y - 122));
+            World.AddParticle(new Smoke(mapPosition.X + (trainBox.Width / 2), mapPosition.Y - 122));
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Deadweed.Gameplay
                 layerDepth = 0;
             }
             spriteBatch.Draw(this.agentSprite, spritePosition - Camera.GetPosition(),
-                bulletSource, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, layerDepth);
+                trainSource, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, layerDepth);
         }
 
         /// <summary>
