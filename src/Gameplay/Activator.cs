@@ -27,15 +27,15 @@ namespace Deadweed.Gameplay
         /// <summary>
         /// 31 by 31 keeps the box inside a single 32-pixel tile.
         /// </summary>
-        private static Rectangle merchantMapBox = new Rectangle(0, 0, 31, 31);
+        private static Rectangle activatorMapBox = new Rectangle(0, 0, 31, 31);
         private int menuType;
 
         public Activator(int x, int y, int type) : base(x, y, null)
         {
-            mapBoundingBox.X = mapPosition.X + merchantMapBox.Left;
-            mapBoundingBox.Y = mapPosition.Y + merchantMapBox.Top;
-            mapBoundingBox.Width = merchantMapBox.Width;
-            mapBoundingBox.Height = merchantMapBox.Height;
+            mapBoundingBox.X = mapPosition.X + activatorMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + activatorMapBox.Top;
+            mapBoundingBox.Width = activatorMapBox.Width;
+            mapBoundingBox.Height = activatorMapBox.Height;
 
             spritePosition.X = mapPosition.X;
             spritePosition.Y = mapPosition.Y;

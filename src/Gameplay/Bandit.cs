@@ -24,11 +24,11 @@ namespace Deadweed.Gameplay {
         /// Collision box relative to the sprite origin; mapBoundingBox is rebuilt from mapPosition plus this
         /// offset whenever mapPosition changes.
         /// </summary>
-        private static Rectangle rangerMapBox = new Rectangle(2, 28, 29, 31);
+        private static Rectangle banditMapBox = new Rectangle(2, 28, 29, 31);
         /// <summary>
         /// Pixels per millisecond, about one pixel every 7 ms or roughly 143 pixels a second.
         /// </summary>
-        private const float BEAR_WALKING_SPEED = 0.14285715F;
+        private const float BANDIT_WALKING_SPEED = 0.14285715F;
         /// <summary>
         /// Knockback covers 2 pixels per millisecond for 15 ms, about 30 pixels per hit.
         /// </summary>
@@ -77,10 +77,10 @@ namespace Deadweed.Gameplay {
 
             banditType = type;
             grudge = false;
-            mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-            mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
-            mapBoundingBox.Width = rangerMapBox.Width;
-            mapBoundingBox.Height = rangerMapBox.Height;
+            mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
+            mapBoundingBox.Width = banditMapBox.Width;
+            mapBoundingBox.Height = banditMapBox.Height;
             tall = true;
             spritePosition.X = mapPosition.X;
             spritePosition.Y = mapPosition.Y;
@@ -201,7 +201,7 @@ namespace Deadweed.Gameplay {
                     animation = animationFrame = 0;
                 }
                 // Try to pursue farmer.
-                else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * BEAR_WALKING_SPEED)) {
+                else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * BANDIT_WALKING_SPEED)) {
                     if (animation == 0) {
                         animation = animationFrame = 1;
                         animationTime = 0.0F;
@@ -253,7 +253,7 @@ namespace Deadweed.Gameplay {
                     orientation = wanderDirection;
 
                     // Try to walk in bear's current direction.
-                    if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * BEAR_WALKING_SPEED)) {
+                    if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * BANDIT_WALKING_SPEED)) {
 
                         // Ensure walking animation.
                         if (animation == 0) {
@@ -272,49 +272,49 @@ namespace Deadweed.Gameplay {
             }
 
             // Update the map bounding box.
-            mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-            mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+            mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+            mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
             spritePosition.X = mapPosition.X;
             spritePosition.Y = mapPosition.Y;
 
             // Check map borders bound for boundaries.
             if (mapBoundingBox.Top < 0) {
-                mapPosition.Y = -rangerMapBox.Top;
+                mapPosition.Y = -banditMapBox.Top;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
                 spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32) {
-                mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - rangerMapBox.Bottom - 1;
+                mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - banditMapBox.Bottom - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
                 spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Left < 0) {
-                mapPosition.X = -rangerMapBox.Left;
+                mapPosition.X = -banditMapBox.Left;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
                 spritePosition.Y = mapPosition.Y;
             }
             else if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32) {
-                mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - rangerMapBox.Right - 1;
+                mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - banditMapBox.Right - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
                 wanderDirection = -1;
-                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
                 spritePosition.Y = mapPosition.Y;
             }
@@ -476,8 +476,8 @@ namespace Deadweed.Gameplay {
                 blocked = false;
                 mapPosition.X = Main.Dice.GetInt(1, (World.GetCurrentMap().GetWidth() - 4) * 32);
                 mapPosition.Y = Main.Dice.GetInt(1, (World.GetCurrentMap().GetHeight() - 4) * 32);
-                mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
-                mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
+                mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
+                mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
                 spritePosition.Y = mapPosition.Y;
                 // Shifting by 5 turns pixels into 32-pixel tile indices.

@@ -21,9 +21,9 @@ namespace Deadweed.Gameplay
         private const int MAX_GRAVITY = 5;
         private const float REMAIN_TIME = 200;
         
-        private static Rectangle goreSource = new Rectangle(0, 0, CLOD_SIZE, CLOD_SIZE);
+        private static Rectangle clodSource = new Rectangle(0, 0, CLOD_SIZE, CLOD_SIZE);
         //************************************************************
-        private static Texture2D goreSprite;
+        private static Texture2D clodSprite;
         
         //************************************************************
         private Vector2 position;
@@ -69,7 +69,7 @@ namespace Deadweed.Gameplay
         //*****************************************************************
         public static void LoadContent(ContentManager contentManager)
         {
-            goreSprite = contentManager.Load<Texture2D>("Graphics/Clod");
+            clodSprite = contentManager.Load<Texture2D>("Graphics/Clod");
         }
 
 
@@ -116,11 +116,11 @@ namespace Deadweed.Gameplay
             if (dead)
             {
                 // Alpha fades linearly from 1 to 0 over REMAIN_TIME. With 100 ms left it is 0.5.
-                spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, new Color(1f, 1f, 1f, remainTime / REMAIN_TIME), 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
+                spriteBatch.Draw(clodSprite, position - Camera.GetPosition(), clodSource, new Color(1f, 1f, 1f, remainTime / REMAIN_TIME), 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
             }
             else
             {
-                spriteBatch.Draw(goreSprite, position - Camera.GetPosition(), goreSource, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
+                spriteBatch.Draw(clodSprite, position - Camera.GetPosition(), clodSource, Color.White, 0, Vector2.Zero, 1.0f, SpriteEffects.None, depth);
             }
         }
     }

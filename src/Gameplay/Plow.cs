@@ -12,11 +12,11 @@ namespace Deadweed.Gameplay
     /// </summary>
     class Plow : Entity
     {
-        private static Texture2D[] towerSprite;
+        private static Texture2D[] plowSprite;
 
-        private static Rectangle[] towerSource = new Rectangle[]{new Rectangle(0, 0, 137, 16 << 2), new Rectangle(0, 0, 77, 16 << 2)};
+        private static Rectangle[] plowSource = new Rectangle[]{new Rectangle(0, 0, 137, 64), new Rectangle(0, 0, 77, 64)};
 
-        private int towerType;
+        private int plowType;
 
         public Plow(int x, int y) : base(x, y, null)
         {
@@ -31,12 +31,12 @@ namespace Deadweed.Gameplay
             for (int i = x - 3; i <= x; i++)
                 World.BlockTile(i, y, 1, true);
 
-            towerType = 0;
+            plowType = 0;
             // At plow tier 2 the narrower tractor sprite is used, shifted right, and the leftmost
             // blocked tile is freed to match its shorter width.
-            if (towerType == 0 && World.GetPlowGear() == 2)
+            if (plowType == 0 && World.GetPlowGear() == 2)
             {
-                towerType = 1;
+                plowType = 1;
 
                 spritePosition.X = mapPosition.X - 55;
 
@@ -46,18 +46,18 @@ namespace Deadweed.Gameplay
 
         public static void LoadContent(ContentManager contentManager)
         {
-            towerSprite = new Texture2D[2];
-            towerSprite[0] = contentManager.Load<Texture2D>("Graphics/Plow");
-            towerSprite[1] = contentManager.Load<Texture2D>("Graphics/Tractor");
+            plowSprite = new Texture2D[2];
+            plowSprite[0] = contentManager.Load<Texture2D>("Graphics/Plow");
+            plowSprite[1] = contentManager.Load<Texture2D>("Graphics/Tractor");
         }
 
         public override void Update(GameTime gameTime)
         {
             // Same swap as the constructor, so buying the tractor while the scene is loaded
             // updates it at once.
-            if (towerType == 0 && World.GetPlowGear() == 2)
+            if (plowType == 0 && World.GetPlowGear() == 2)
             {
-                towerType = 1;
+                plowType = 1;
                 spritePosition.X = mapPosition.X - 55;
 
                 World.BlockTile((mapPosition.X >> 5) - 3, mapPosition.Y >> 5, 1, false);
@@ -71,7 +71,7 @@ namespace Deadweed.Gameplay
             if (parallax < 0)
                 parallax = 0;
 
-            spriteBatch.Draw(towerSprite[towerType], spritePosition - Camera.GetPosition(), towerSource[towerType], Color.White, 0f, Vector2.Zero, 1f, 0, parallax);
+            spriteBatch.Draw(plowSprite[plowType], spritePosition - Camera.GetPosition(), plowSource[plowType], Color.White, 0f, Vector2.Zero, 1f, 0, parallax);
         }
     }
 }

@@ -15,8 +15,8 @@ namespace Deadweed.Gameplay
   {
     private static Texture2D rangerSprite;
 
-    private const float BEAR_WALKING_SPEED = 0.13157895F;
-    private const float BEAR_RUNNING_SPEED = 0.33333334F;
+    private const float RANGER_WALKING_SPEED = 0.13157895F;
+    private const float RANGER_RUNNING_SPEED = 0.33333334F;
 
     // Frame of damage animation.
     private const float KNOCKBACK_SPEED = 2F;
@@ -214,7 +214,7 @@ namespace Deadweed.Gameplay
           animation = 0;
           animationFrame = 0;
         }
-        else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * BEAR_RUNNING_SPEED))
+        else if (Move(orientation, gameTime.ElapsedGameTime.Milliseconds * RANGER_RUNNING_SPEED))
         {
           // Player is being pursued by running bear.
           if (animation == 0)
@@ -271,7 +271,7 @@ namespace Deadweed.Gameplay
         if (wanderDirection != -1)
         {
           orientation = wanderDirection;
-          if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * BEAR_WALKING_SPEED))
+          if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * RANGER_WALKING_SPEED))
           {
             if (animation == 0)
             {

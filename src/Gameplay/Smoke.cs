@@ -14,7 +14,7 @@ namespace Deadweed.Gameplay
 		/*
 		 *	Constants
 		 */
-		private const int	GORE_SIZE = 64;
+		private const int	SMOKE_SIZE = 64;
 
 		/// <summary>
 		/// MAX_VELOCITY_Y is unused. The vertical speed is always MIN_VELOCITY_Y, so smoke starts
@@ -32,13 +32,13 @@ namespace Deadweed.Gameplay
 		/*
 		 *	Source rectangles
 		 */
-		private static Rectangle goreSource = new Rectangle( 0, 0, GORE_SIZE, GORE_SIZE );
+		private static Rectangle smokeSource = new Rectangle( 0, 0, SMOKE_SIZE, SMOKE_SIZE );
 
 
 		/*
 		 *	Sprites
 		 */
-		private static Texture2D goreSprite;
+		private static Texture2D smokeSprite;
 
 
 		/*
@@ -55,13 +55,13 @@ namespace Deadweed.Gameplay
 
 
 		/*
-		 * Constructor for full-gore shape.
+		 * Constructor for a puff of smoke.
 		 */
 		public Smoke( int x, int y )
 			: base()
 		{
 			// Centres the 64-pixel sprite on the spawn point.
-			position = new Vector2( x - GORE_SIZE * 0.5f, y - GORE_SIZE * 0.5f );
+			position = new Vector2( x - SMOKE_SIZE * 0.5f, y - SMOKE_SIZE * 0.5f );
 
 			if ( Dice.GetInt( 0, 1 ) == 0 )
 				velocity = new Vector2( Dice.GetInt( 0, MAX_VELOCITY_X ), -Dice.GetInt( MIN_VELOCITY_Y, MIN_VELOCITY_Y ) );
@@ -81,7 +81,7 @@ namespace Deadweed.Gameplay
 		 */
 		public static void LoadContent( ContentManager contentManager )
 		{
-			goreSprite = contentManager.Load<Texture2D>( "Graphics/Smoke" );
+			smokeSprite = contentManager.Load<Texture2D>( "Graphics/Smoke" );
 		}
 
 		/*
@@ -117,12 +117,12 @@ namespace Deadweed.Gameplay
 		{
 			// draw rect
 			if ( dead )
-				spriteBatch.Draw( goreSprite, position - Camera.GetPosition(),
-					goreSource, new Color( 1, 1, 1, remainTime / REMAIN_TIME ),
+				spriteBatch.Draw( smokeSprite, position - Camera.GetPosition(),
+					smokeSource, new Color( 1, 1, 1, remainTime / REMAIN_TIME ),
 					0, Vector2.Zero, 1, SpriteEffects.None, 0.99f );
 			else
-				spriteBatch.Draw( goreSprite, position - Camera.GetPosition(),
-					goreSource, Color.White,
+				spriteBatch.Draw( smokeSprite, position - Camera.GetPosition(),
+					smokeSource, Color.White,
 					0, Vector2.Zero, 1, SpriteEffects.None, 0.99f );
 		}
 
