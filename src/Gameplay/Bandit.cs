@@ -547,7 +547,7 @@ namespace Deadweed.Gameplay {
                 }
             }
 
-            Main.Sound.PlaySound(6);
+            Main.Sound.PlaySound(Main.Sound.PISTOL_SOUND);
             World.AddHostileBullet(new Bullet(GetMuzzleX(), GetMuzzleY(), orientation, false));
             shootCooldown = Main.Dice.GetInt(MINIMUM_SHOOT, MAXIMUM_SHOOT);
 

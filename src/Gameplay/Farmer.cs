@@ -357,7 +357,7 @@ namespace Deadweed.Gameplay
 
 				if (World.GetDashboard().YouAreDead() == 2) //the character died so the game reset
 				{
-					Sound.PlaySound(12);
+					Sound.PlaySound(Sound.DEATH_SOUND);
                     for (int i = 0; i < 14; i++ )
                     {
                         World.AddParticle(new Gore(mapPosition.X + 17, mapPosition.Y + 48));
@@ -373,7 +373,7 @@ namespace Deadweed.Gameplay
 				}
 				else
 				{
-					Sound.PlaySound(13);
+					Sound.PlaySound(Sound.HURT_SOUND);
 				}
 
 				return true;

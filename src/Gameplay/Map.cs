@@ -627,7 +627,7 @@ namespace Deadweed.Gameplay
                 {
                     if (tile[(x >> 5), (y >> 5)].GetBaseType() == 5)
                     {
-                        Main.Sound.PlaySound(16);
+                        Main.Sound.PlaySound(Main.Sound.REFILL_SOUND);
                         World.GetDashboard().AddTool(6, 40);
                         return true;
                     }

@@ -125,7 +125,7 @@ namespace Deadweed.Gameplay
                     this.fightTime = Dice.GetInt(MIN_FIGHT_TIME, MAX_FIGHT_TIME);
                     this.pauseTime = Dice.GetInt(MIN_PAUSE_TIME, MAX_PAUSE_TIME);
 
-                    Sound.PlaySound(6);
+                    Sound.PlaySound(Sound.PISTOL_SOUND);
 
                     Bullet bullet;
                     int direction = 2;

@@ -178,7 +178,7 @@ namespace Deadweed.Gameplay
 			if (readyForPickup)
 			{
 				dead = true;
-				Main.Sound.PlaySound(17);
+				Main.Sound.PlaySound(Main.Sound.PICKUP_SOUND);
 				switch (pickupType)
 				{
 					case WEED_PICKUP_TYPE:

@@ -565,7 +565,7 @@ namespace Deadweed.Gameplay
           orientation = 3;
       }
 
-      Deadweed.Main.Sound.PlaySound(7);
+      Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.SHOTGUN_SOUND);
       // One false and two true bullets are fired per shot, all from the same muzzle.
       World.AddHostileBullet(new Bullet(GetMuzzleX(), GetMuzzleY(), orientation, false));
       World.AddHostileBullet(new Bullet(GetMuzzleX(), GetMuzzleY(), orientation, true));

@@ -182,7 +182,7 @@ namespace Deadweed.Gameplay
                     // the camera's left tile edge.
                     if (spritePosition.X < Camera.GetTileX() * 32 - vehicleWidth[vehicleType])
                     {
-                    	Main.Sound.PlaySound(15);
+                    	Main.Sound.PlaySound(Main.Sound.CASH_SOUND);
                         World.GetDashboard().CashIn(false);
                         autoWalk = 1;
                     }          
@@ -208,7 +208,7 @@ namespace Deadweed.Gameplay
                         // Confirm only leaves the vehicle while it is parked at its starting X.
                         if (spritePosition.X >= initialX)
                         {
-                            Main.Sound.PlaySound(2);
+                            Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                             World.GetFarmer().FadeIn();
                             World.SetMultiplier(1);
                             return;

@@ -368,7 +368,7 @@ namespace Deadweed.Main
 					if (controlState != TUTORIAL_STATE)
 					{
 						Sound.StopMusic();
-						Sound.PlayMusic(0, false);
+						Sound.PlayMusic(Sound.TITLE_MUSIC, false);
 					}
 					title = new Title();
 					break;
@@ -382,7 +382,7 @@ namespace Deadweed.Main
 					if (controlState == TITLE_STATE)
 					{
 						Sound.StopMusic();
-						Sound.PlayMusic(1, true);
+						Sound.PlayMusic(Sound.GAME_MUSIC, true);
 						NewGame();
 					}
 					break;
@@ -391,7 +391,7 @@ namespace Deadweed.Main
 					if (controlState == TITLE_STATE)
 					{
 						Sound.StopMusic();
-						Sound.PlayMusic(1, true);
+						Sound.PlayMusic(Sound.GAME_MUSIC, true);
 						title = null;
 						World.Continue();
 					}

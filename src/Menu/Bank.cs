@@ -98,7 +98,7 @@ namespace Deadweed.Menu
                     {
                         // Played only as the screen finishes opening, and only while debt remains.
                         if (World.GetDashboard().GetDebt() > 0)
-                            Sound.PlaySound(20 + Dice.GetInt(0, 2));
+                            Sound.PlaySound(Sound.VOICE1_SOUND + Dice.GetInt(0, 2));
                     }
 
                     // Reset so a later transition starts from an empty box.
@@ -116,7 +116,7 @@ namespace Deadweed.Menu
                     {
                         if (Control.GetPressed() == Control.CANCEL_KEY)
                         {
-                            Sound.PlaySound(2);
+                            Sound.PlaySound(Sound.CANCEL_SOUND);
                             this.chosenSelection = NO_SELECTION;
 
                             return;
@@ -128,10 +128,10 @@ namespace Deadweed.Menu
                             // Quantity can be 0 here, because the money and debt clamps run after
                             // the floor of 1. With 0 money, it ends at 0.
                             if (this.quantity == 0)
-                                Sound.PlaySound(8);
+                                Sound.PlaySound(Sound.ERROR_SOUND);
                             else
                             {
-                                Sound.PlaySound(15);
+                                Sound.PlaySound(Sound.CASH_SOUND);
 
                                 this.chosenSelection = NO_SELECTION;
 
@@ -142,7 +142,7 @@ namespace Deadweed.Menu
 
                                 if (World.GetDashboard().GetDebt() == 0)
                                 {
-                                    Sound.PlaySound(18);
+                                    Sound.PlaySound(Sound.VICTORY_SOUND);
 
                                     // Leaves the prompt closed. The next Update sees zero debt and
                                     // shows the paid-off notice.
@@ -157,25 +157,25 @@ namespace Deadweed.Menu
                                 // Each fresh press applies one step and restarts the hold delay,
                                 // so a tap never triggers auto-repeat.
                                 this.incrementDelay = INCREMENT_DELAY;
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 ++this.quantity;
                             }
                             else if (Control.GetPressed() == Control.LEFT_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 --this.quantity;
                             }
                             else if (Control.GetPressed() == Control.UP_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 this.quantity += 10;
                             }
                             else if (Control.GetPressed() == Control.DOWN_KEY)
                             {
                                 this.incrementDelay = INCREMENT_DELAY;
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 this.quantity -= 10;
                             }
                             else if (Control.IsHeld(Control.RIGHT_KEY))
@@ -233,7 +233,7 @@ namespace Deadweed.Menu
 
                         if (Control.GetPressed() == Control.CANCEL_KEY)
                         {
-                            Sound.PlaySound(2);
+                            Sound.PlaySound(Sound.CANCEL_SOUND);
                             this.transitionState = TRANSITION_OUT;
                             return;
                         }
@@ -248,17 +248,17 @@ namespace Deadweed.Menu
                                     // and something to pay.
                                     if (World.GetDashboard().GetMoney() > 0 && World.GetDashboard().GetDebt() > 0)
                                     {
-                                        Sound.PlaySound(1);
+                                        Sound.PlaySound(Sound.DECISION_SOUND);
                                         this.chosenSelection = PAY_SELECTION;
                                         // Every payment prompt starts at $1.
                                         this.quantity = 1;
                                     }
                                     else
-                                        Sound.PlaySound(8);
+                                        Sound.PlaySound(Sound.ERROR_SOUND);
 
                                     break;
                                 case EXIT_SELECTION:
-                                    Sound.PlaySound(2);
+                                    Sound.PlaySound(Sound.CANCEL_SOUND);
                                     this.transitionState = TRANSITION_OUT;
                                     break;
                             }
@@ -273,7 +273,7 @@ namespace Deadweed.Menu
                             // Selection stays within PAY_SELECTION..EXIT_SELECTION.
                             if (this.selection > PAY_SELECTION)
                             {
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 --this.selection;
                             }
 
@@ -284,7 +284,7 @@ namespace Deadweed.Menu
                         {
                             if (this.selection < EXIT_SELECTION)
                             {
-                                Sound.PlaySound(0);
+                                Sound.PlaySound(Sound.CURSOR_SOUND);
                                 ++this.selection;
                             }
                         }
@@ -297,7 +297,7 @@ namespace Deadweed.Menu
                         Control.GetPressed() == Control.ACTION_KEY ||
                         Control.GetPressed() == Control.USE_KEY)
                     {
-                        Sound.PlaySound(2);
+                        Sound.PlaySound(Sound.CANCEL_SOUND);
                         this.transitionState = TRANSITION_OUT;
                     }
                 }

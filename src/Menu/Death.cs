@@ -149,7 +149,7 @@ namespace Deadweed.Menu
                     // hands the exit over to the check above.
                     if (Main.Control.GetPressed() == 4 || Main.Control.GetPressed() == 8)
                     {
-                        Main.Sound.PlaySound(1);
+                        Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                         Main.Transition.FadeOut(500);
                         active = false;
                     }

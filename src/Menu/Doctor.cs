@@ -62,7 +62,7 @@ namespace Deadweed.Menu
                     }
                     else
                     {
-                        Main.Sound.PlaySound(20 + Main.Dice.GetInt(0, 2));
+                        Main.Sound.PlaySound(Main.Sound.VOICE1_SOUND + Main.Dice.GetInt(0, 2));
                     }
                     this.transitionTime = 0;
                     this.transitionState = NO_TRANSITION;
@@ -72,7 +72,7 @@ namespace Deadweed.Menu
             {
                 if (Main.Control.GetPressed() == 5)
                 {
-                    Main.Sound.PlaySound(2);
+                    Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                     this.transitionState = TRANSITION_OUT;
                 }
                 else if ((Main.Control.GetPressed() == 4) || (Main.Control.GetPressed() == 8))
@@ -84,17 +84,17 @@ namespace Deadweed.Menu
                             // otherwise nothing changes and sound 8 plays.
                             if ((World.GetDashboard().GetMoney() >= HEAL_COST) && (World.GetDashboard().GetHealth() < 3))
                             {
-                                Main.Sound.PlaySound(15);
+                                Main.Sound.PlaySound(Main.Sound.CASH_SOUND);
                                 World.GetDashboard().AddHealth(1);
                                 World.GetDashboard().AddMoney(-HEAL_COST);
                             }
                             else
                             {
-                                Main.Sound.PlaySound(8);
+                                Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                             }
                             break;
                         case EXIT_SELECTION:
-                            Main.Sound.PlaySound(2);
+                            Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                             this.transitionState = TRANSITION_OUT;
                             break;
                     }
@@ -105,7 +105,7 @@ namespace Deadweed.Menu
                     // moving past either end plays no sound.
                     if (this.selection > HEAL_SELECTION)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         --selection;
                     }
                 }
@@ -113,7 +113,7 @@ namespace Deadweed.Menu
                 {
                     if (this.selection < EXIT_SELECTION)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         ++selection;
                     }
                 }

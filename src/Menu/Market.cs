@@ -90,7 +90,7 @@ namespace Deadweed.Menu {
                 }
 
                 if (Main.Control.GetPressed() == 5) {
-                    Main.Sound.PlaySound(2);
+                    Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                     transitionState = TRANSITION_OUT;
                     return;
                 }
@@ -103,7 +103,7 @@ namespace Deadweed.Menu {
                                 World.GetDashboard().GetItemQuantity(1) +
                                 World.GetDashboard().GetItemQuantity(2) +
                                 World.GetDashboard().GetItemQuantity(4) > 0) {
-                                    Main.Sound.PlaySound(1);
+                                    Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                     World.GetFarmer().FadeOut();
                                     // A horse trip sets multiplier 4; the truck leaves the
                                     // multiplier as is.
@@ -113,7 +113,7 @@ namespace Deadweed.Menu {
                                     transitionState = TRANSITION_OUT;
                             }
                             else {
-                                Main.Sound.PlaySound(8);
+                                Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                             }
                             break;
                         case LOCAL_SELECTION:
@@ -121,25 +121,25 @@ namespace Deadweed.Menu {
                                 World.GetDashboard().GetItemQuantity(1) +
                                 World.GetDashboard().GetItemQuantity(2) +
                                 World.GetDashboard().GetItemQuantity(4) > 0) {
-                                    Main.Sound.PlaySound(15);
+                                    Main.Sound.PlaySound(Main.Sound.CASH_SOUND);
                                     World.GetDashboard().CashIn(true);
                             }
                             else {
-                                Main.Sound.PlaySound(8);
+                                Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                             }
                             break;
                         case EXIT_SELECTION:
-                            Main.Sound.PlaySound(2);
+                            Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                             transitionState = TRANSITION_OUT;
                             break;
                     }
                 }
                 else if (Main.Control.GetPressed() == 0 && ((selection > 0 && World.GetVehicle() > 0) || (selection > 1))) {
-                    Main.Sound.PlaySound(0);
+                    Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                     selection--;
                 }
                 else if (Main.Control.GetPressed() == 2 && selection < EXIT_SELECTION) {
-                    Main.Sound.PlaySound(0);
+                    Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                     selection++;
                 }
 

@@ -119,7 +119,7 @@ namespace Deadweed.Menu
                     if (transitionState == TRANSITION_OUT)
                         active = false;
                     else
-                        Main.Sound.PlaySound(23);
+                        Main.Sound.PlaySound(Main.Sound.VOICE4_SOUND);
                     transitionTime = 0;
                     transitionState = NO_TRANSITION;
                 }
@@ -128,7 +128,7 @@ namespace Deadweed.Menu
             {
                 if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                 {
-                    Main.Sound.PlaySound(2);
+                    Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                     chosenSelection = NO_SELECTION;
                 }
                 else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
@@ -136,13 +136,13 @@ namespace Deadweed.Menu
                     // Quantity reaches zero only when the item count is zero, because the clamp
                     // below lowers it to the stock after raising it to 1.
                     if (quantity == 0)
-                        Main.Sound.PlaySound(8);
+                        Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                     else
                     {
                         switch(chosenSelection)
                         {
                             case 0:
-                                Main.Sound.PlaySound(1);
+                                Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                 // The quantity is clamped to stock every frame before it can be
                                 // confirmed, so this never takes more than the player holds.
                                 World.GetDashboard().AddInventory(Dashboard.FLOWER_ITEM, -quantity);
@@ -151,7 +151,7 @@ namespace Deadweed.Menu
                             break;
                         
                             case 1:
-                                Main.Sound.PlaySound(1);
+                                Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                 World.GetDashboard().AddInventory(Dashboard.ROSE_ITEM, -quantity);
                                 // Each rose is worth two wildflowers. For example, 5 roses add 10
                                 // affection.
@@ -173,22 +173,22 @@ namespace Deadweed.Menu
                 {
                     if (Main.Control.GetPressed() == Main.Control.RIGHT_KEY)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         quantity++;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.LEFT_KEY)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         quantity--;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.UP_KEY)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         quantity += 10;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         quantity -= 10;
                     }
                     else if (Main.Control.IsHeld(Main.Control.RIGHT_KEY))
@@ -245,7 +245,7 @@ namespace Deadweed.Menu
                 {
                     if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                     {
-                        Main.Sound.PlaySound(2);
+                        Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                         transitionState = TRANSITION_OUT;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
@@ -258,30 +258,30 @@ namespace Deadweed.Menu
                                 // stays open.
                                 if (World.GetDashboard().GetHealth() < 3)
                                 {
-                                    Main.Sound.PlaySound(1);
+                                    Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                     World.GetDashboard().AddHealth(2);
                                     transitionState = TRANSITION_OUT;
                                 }
                                 else
-                                    Main.Sound.PlaySound(8);
+                                    Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                                 break;
 
                             case SELECTION2:
-                                Main.Sound.PlaySound(2);
+                                Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                                 transitionState = TRANSITION_OUT;
                                 break;
                         }
                     }
                     else if (Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION1)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection--;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION2)
                     {
                         // When married only SELECTION1 and SELECTION2 exist, so the pointer is
                         // kept between those rows.
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection++;
                     }
                 }
@@ -289,7 +289,7 @@ namespace Deadweed.Menu
                 {
                     if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                     {
-                        Main.Sound.PlaySound(2);
+                        Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                         transitionState = TRANSITION_OUT;
                     }
                     else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
@@ -299,12 +299,12 @@ namespace Deadweed.Menu
                             case SELECTION1:
                                 if (World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM) > 0)
                                 {
-                                    Main.Sound.PlaySound(1);
+                                    Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                     chosenSelection = 0;
                                     quantity = 1;
                                 }
                                 else
-                                    Main.Sound.PlaySound(8);
+                                    Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                                 break;
 
                             case SELECTION2:
@@ -313,14 +313,14 @@ namespace Deadweed.Menu
                                 // rose quantity box.
                                 if (World.GetAffection() == 100)
                                 {
-                                    Main.Sound.PlaySound(2);
+                                    Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                                     transitionState = TRANSITION_OUT;
                                 }
                                 else if (World.GetAffection() == 99)
                                 {
                                     if (World.GetDashboard().GetItemQuantity(Dashboard.RING_ITEM) > 0)
                                     {
-                                        Main.Sound.PlaySound(1);
+                                        Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                         World.GetDashboard().AddInventory(Dashboard.RING_ITEM, -1);
                                         World.SetAffection(100);
                                         // Moves the pointer to the Exit row, which is row 3 in the
@@ -330,45 +330,45 @@ namespace Deadweed.Menu
                                         gaveSomething = true;
                                     }
                                     else
-                                        Main.Sound.PlaySound(8);
+                                        Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                                 }
                                 else
                                 {
                                     if (World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM) > 0)
                                     {
-                                        Main.Sound.PlaySound(1);
+                                        Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                         chosenSelection = 1;
                                         quantity = 1;
                                     }
                                     else
-                                        Main.Sound.PlaySound(8);
+                                        Main.Sound.PlaySound(Main.Sound.ERROR_SOUND);
                                 }
                                 break;
 
                             case SELECTION3:
-                                Main.Sound.PlaySound(2);
+                                Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                                 transitionState = TRANSITION_OUT;
                                 break;
                         }
                     }
                     else if (World.GetAffection() == 99 && Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION2)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection--;
                     }
                     else if (World.GetAffection() == 99 && Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION3)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection++;
                     }
                     else if (World.GetAffection() < 99 && Main.Control.GetPressed() == Main.Control.UP_KEY && selection > SELECTION1)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection--;
                     }
                     else if (World.GetAffection() < 99 && Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < SELECTION3)
                     {
-                        Main.Sound.PlaySound(0);
+                        Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                         selection++;
                     }
                 }

@@ -203,12 +203,12 @@ namespace Deadweed.Menu
                 }
                 else if (Control.GetPressed() == Control.UP_KEY && selection > 3)
                 {
-                    Sound.PlaySound(0);
+                    Sound.PlaySound(Sound.CURSOR_SOUND);
                     selection--;
                 }
                 else if (Control.GetPressed() == Control.DOWN_KEY && selection < 6)
                 {
-                    Sound.PlaySound(0);
+                    Sound.PlaySound(Sound.CURSOR_SOUND);
                     selection++;
                 }
             }

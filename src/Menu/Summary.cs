@@ -96,7 +96,7 @@ namespace Deadweed.Menu
                 }
                 if ((Main.Control.GetPressed() == 4) || (Main.Control.GetPressed() == 8))
                 {
-                    Main.Sound.PlaySound(1);
+                    Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                     transitionState = TRANSITION_OUT;
                 }
             }

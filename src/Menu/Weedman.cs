@@ -98,7 +98,7 @@ namespace Deadweed.Menu
           else
           {
             // Plays one of three sounds, 20 to 22, when the window finishes opening.
-            Deadweed.Main.Sound.PlaySound(20 + Deadweed.Main.Dice.GetInt(0, 2));
+            Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.VOICE1_SOUND + Deadweed.Main.Dice.GetInt(0, 2));
           }
 
           transitionTime = 0;
@@ -111,7 +111,7 @@ namespace Deadweed.Menu
         if (Deadweed.Main.Control.GetPressed() == 5)
         {
           // Goback.
-          Deadweed.Main.Sound.PlaySound(2);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CANCEL_SOUND);
           chosenSelection = NO_SELECTION;
         }
         else if (Deadweed.Main.Control.GetPressed() == 4 || Deadweed.Main.Control.GetPressed() == 8)
@@ -120,7 +120,7 @@ namespace Deadweed.Menu
           if (quantity == 0)
           {
             // Invalid amount.
-            Deadweed.Main.Sound.PlaySound(8);
+            Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.ERROR_SOUND);
             return;
           }
 
@@ -139,30 +139,30 @@ namespace Deadweed.Menu
           }
 
           // Successful transaction.
-          Deadweed.Main.Sound.PlaySound(15);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CASH_SOUND);
           chosenSelection = NO_SELECTION;
         }
         else if (Deadweed.Main.Control.GetPressed() == 1)
         {
           // Increment 1
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity++;
         }
         else if (Deadweed.Main.Control.GetPressed() == 3)
         {
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity--;
         }
         else if (Deadweed.Main.Control.GetPressed() == 0)
         {
           // Increment 10+
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity += 10;
         }
         else if (Deadweed.Main.Control.GetPressed() == 2)
         {
           // Decrement 10+
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity -= 10;
         }
         else if (Deadweed.Main.Control.IsHeld(1))
@@ -228,7 +228,7 @@ namespace Deadweed.Menu
         }
         else if (Deadweed.Main.Control.GetPressed() == 5)
         {
-          Deadweed.Main.Sound.PlaySound(2);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CANCEL_SOUND);
           transitionState = TRANSITION_OUT;
         }
         else if (Deadweed.Main.Control.GetPressed() == 4 || Deadweed.Main.Control.GetPressed() == 8)
@@ -240,13 +240,13 @@ namespace Deadweed.Menu
               if (World.GetDashboard().GetMoney() >= WEED_SEED_COST && World.GetDashboard().GetToolQuantity(4) < Dashboard.ITEM_MAX[World.GetVehicle()])
               {
                 // Enough money and storage space.
-                Deadweed.Main.Sound.PlaySound(1);
+                Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.DECISION_SOUND);
                 chosenSelection = BUY_SELECTION;
                 quantity = 1;
               }
               else
               {
-                Deadweed.Main.Sound.PlaySound(8);
+                Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.ERROR_SOUND);
               }
               break;
 
@@ -255,31 +255,31 @@ namespace Deadweed.Menu
               if (World.GetDashboard().GetItemQuantity(3) > 0)
               {
                 // Player has greenery.
-                Deadweed.Main.Sound.PlaySound(1);
+                Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.DECISION_SOUND);
                 chosenSelection = SELL_SELECTION;
                 quantity = 1;
               }
               else
               {
-                Deadweed.Main.Sound.PlaySound(8);
+                Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.ERROR_SOUND);
               }
               break;
 
             case EXIT_SELECTION:
               // Goodbye.
-              Deadweed.Main.Sound.PlaySound(2);
+              Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CANCEL_SOUND);
               transitionState = TRANSITION_OUT;
               break;
           }
         }
         else if (Deadweed.Main.Control.GetPressed() == 0 && selection > BUY_SELECTION)
         {
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           selection--;
         }
         else if (Deadweed.Main.Control.GetPressed() == 2 && selection < EXIT_SELECTION)
         {
-          Deadweed.Main.Sound.PlaySound(0);
+          Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           selection++;
         }
       }
