@@ -293,11 +293,11 @@ namespace Deadweed.Gameplay
 				// Types other than these four only reset the timer.
 				if (World.GetDrought() == 2 || World.GetDrought() == 1)
 				{
-					if (this.type == 1)
+					if (this.type == SOIL_TERRAIN)
 					{
 						this.SetTerrain(2, tile);
 					}
-					else if (this.type == 3)
+					else if (this.type == FARM_TERRAIN)
 					{
 						this.SetTerrain(4, tile);
 					}
@@ -305,11 +305,11 @@ namespace Deadweed.Gameplay
 				}
 				else
 				{
-					if (this.type == 2)
+					if (this.type == PARCHED_SOIL_TERRAIN)
 					{
 						this.SetTerrain(1, tile);
 					}
-					else if (this.type == 4)
+					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
 						this.SetTerrain(3, tile);
 					}
@@ -319,16 +319,16 @@ namespace Deadweed.Gameplay
 			}
 			// Plowed ground reverts only in plow gear 1, and only while no plant stands on it. A
 			// plant pauses the countdown instead of resetting it.
-			if (this.plowFlip > 0 && World.GetPlowGear() == 1 && (this.type == 3 || this.type == 4) && (this.obstacle == null || !this.obstacle.HasPlant()))
+			if (this.plowFlip > 0 && World.GetPlowGear() == 1 && (this.type == FARM_TERRAIN || this.type == PARCHED_FARM_TERRAIN) && (this.obstacle == null || !this.obstacle.HasPlant()))
 			{
 				this.plowFlip -= gameTime.ElapsedGameTime.Milliseconds * timeMultiplier;
 				if (this.plowFlip <= 0)
 				{
-					if (this.type == 3)
+					if (this.type == FARM_TERRAIN)
 					{
 						this.SetTerrain(1, tile);
 					}
-					else if (this.type == 4)
+					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
 						this.SetTerrain(2, tile);
 					}
@@ -342,11 +342,11 @@ namespace Deadweed.Gameplay
 			}
 			// Plants grow on grass and wet farm ground. On parched farm ground only plant type 1
 			// keeps updating, and it is told the ground is parched.
-			if (this.obstacle != null && (this.type == 3 || this.type == 0))
+			if (this.obstacle != null && (this.type == FARM_TERRAIN || this.type == GRASS_TERRAIN))
 			{
 				this.obstacle.Update(gameTime, timeMultiplier, this.fertility, false);
 			}
-			else if (this.obstacle != null && this.type == 4 && this.obstacle.GetPlantType() == 1)
+			else if (this.obstacle != null && this.type == PARCHED_FARM_TERRAIN && this.obstacle.GetPlantType() == 1)
 			{
 				this.obstacle.Update(gameTime, timeMultiplier, this.fertility, true);
 			}
@@ -365,7 +365,7 @@ namespace Deadweed.Gameplay
 			}
 			// During drought river tiles skip the normal pass, because DrawAdditive cross-fades
 			// them instead.
-			if (this.type == 5 || this.type == 6)
+			if (this.type == RIVER_TERRAIN || this.type == PARCHED_RIVER_TERRAIN)
 			{
 				if (World.IsDrought())
 				{
@@ -389,7 +389,7 @@ namespace Deadweed.Gameplay
 			{
 				return;
 			}
-			if (this.type == 5 || this.type == 6)
+			if (this.type == RIVER_TERRAIN || this.type == PARCHED_RIVER_TERRAIN)
 			{
 				if (World.IsDrought())
 				{
@@ -399,7 +399,7 @@ namespace Deadweed.Gameplay
 						// A dry river uses row 5, and row - 1 (row 4) is the wet river. A wet
 						// river uses row 4, and row + 1 is the dry one. These row offsets depend
 						// on rows 4 and 5 staying adjacent in SetTerrain.
-						if (this.type == 6)
+						if (this.type == PARCHED_RIVER_TERRAIN)
 						{
 							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i], i]), new Color(1f, 1f, 1f, World.GetDroughtTime()));
 							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i] - 1, i]), new Color(1f, 1f, 1f, 1f - World.GetDroughtTime()));
@@ -461,85 +461,85 @@ namespace Deadweed.Gameplay
 			{
 			// Plain ground types do not touch the obstacle, so plants, digs and sprites added by
 			// neighbouring objects survive a ground change such as drying or plowing.
-			case 0:
+			case GRASS_TERRAIN:
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 1:
+			case SOIL_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 2:
+			case PARCHED_SOIL_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 1;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 3:
+			case FARM_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 2;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 4:
+			case PARCHED_FARM_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 3;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 5:
+			case RIVER_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 4;
 				this.blocked = true;
 				this.passBullet = true;
 				break;
-			case 6:
+			case PARCHED_RIVER_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 5;
 				this.blocked = true;
 				this.passBullet = true;
 				break;
-			case 7:
+			case ROAD_TERRAIN:
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 3;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 8:
+			case DIRT_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 9:
+			case WASTELAND_TERRAIN:
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 10:
+			case CLIFF_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 7;
 				this.blocked = true;
 				this.passBullet = true;
 				break;
-			case 11:
+			case FENCE_TERRAIN:
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 7;
 				this.blocked = true;
 				this.passBullet = false;
 				break;
-			case 12:
+			case PLANK_TERRAIN:
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 8;
 				this.blocked = false;
 				this.passBullet = true;
 				break;
-			case 13:
+			case DARK_PLANK_TERRAIN:
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 8;
 				this.blocked = false;
@@ -550,7 +550,7 @@ namespace Deadweed.Gameplay
 				// graphics but keeps the unknown number as its type.
 				switch (terrain)
 				{
-				case 99:
+				case BLANK_TERRAIN:
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 9;
 					this.blocked = true;
@@ -563,312 +563,312 @@ namespace Deadweed.Gameplay
 					this.blocked = false;
 					this.passBullet = true;
 					break;
-				case 14:
-					this.type = 0;
+				case BARREL1_TERRAIN:
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 					this.blocked = true;
 					this.passBullet = true;
 					// Every scenery case replaces the tile's obstacle outright. A sprite placed
 					// here earlier by a neighbouring object's AddSprite or AddOverSprite is lost.
-					this.obstacle = new Obstacle(5);
+					this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 					this.obstacle.SetSprite(2, 0);
 					break;
-				case 15:
-					this.type = 0;
+				case BARREL2_TERRAIN:
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 					this.blocked = true;
 					this.passBullet = true;
-					this.obstacle = new Obstacle(5);
+					this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 					this.obstacle.SetSprite(3, 0);
 					break;
-				case 16:
-					this.type = 0;
+				case CRATE1_TERRAIN:
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 					this.blocked = true;
 					this.passBullet = true;
-					this.obstacle = new Obstacle(5);
+					this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 					this.obstacle.SetSprite(4, 0);
 					break;
-				case 17:
-					this.type = 0;
+				case CRATE2_TERRAIN:
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 					this.blocked = true;
 					this.passBullet = true;
-					this.obstacle = new Obstacle(5);
+					this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 					this.obstacle.SetSprite(5, 0);
 					break;
 				}
 				break;
-			case 18:
-				this.type = 8;
+			case TOMBSTONE1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(6, 0);
 				break;
-			case 19:
-				this.type = 8;
+			case TOMBSTONE2_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(7, 0);
 				break;
-			case 20:
-				this.type = 8;
+			case TOMBSTONE3_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(8, 0);
 				break;
-			case 21:
-				this.type = 8;
+			case TOMBSTONE4_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(9, 0);
 				break;
-			case 22:
-				this.type = 8;
+			case CROSS1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(10, 0);
 				break;
-			case 23:
-				this.type = 8;
+			case CROSS2_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(11, 0);
 				break;
-			case 24:
-				this.type = 8;
+			case CROSS3_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(12, 0);
 				break;
-			case 25:
-				this.type = 9;
+			case SKULL_TERRAIN:
+				this.type = WASTELAND_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(13, 0);
 				break;
-			case 26:
+			case BIGCRATE1_TERRAIN:
 				// Multi-tile objects are anchored at their bottom-right tile and write into tiles
 				// above and to the left. The anchor therefore needs tileX and tileY at least as
 				// large as the object's width and height minus 1, or the array index throws.
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else if (tile[this.tileX, this.tileY - 1].GetTerrain() == 9)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(1, 2);
 				// The upper half is drawn by the tile above through its own obstacle, and that
 				// tile also becomes blocked.
 				tile[this.tileX, this.tileY - 1].AddSprite(1, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, true);
 				break;
-			case 27:
+			case BIGCRATE2_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else if (tile[this.tileX, this.tileY - 1].GetTerrain() == 9)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(2, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(2, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, true);
 				break;
-			case 28:
+			case BIGBARREL_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else if (tile[this.tileX, this.tileY - 1].GetTerrain() == 9)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(3, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(3, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, true);
 				break;
-			case 29:
-				this.type = 8;
+			case GRAVE1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(4, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(4, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
 				break;
-			case 30:
-				this.type = 8;
+			case GRAVE2_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(5, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(5, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
 				break;
-			case 31:
-				this.type = 8;
+			case GRAVE3_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(6, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(6, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
 				break;
-			case 32:
-				this.type = 8;
+			case GRAVE4_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(7, 2);
 				tile[this.tileX, this.tileY - 1].AddSprite(7, 1);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
 				break;
-			case 33:
+			case TRACK_TERRAIN:
 				// If the left neighbour is none of grass, plank or dirt, the type stays as set
 				// above (33) and the graphic keeps cell (0, 0).
 				if (tile[this.tileX - 1, this.tileY].GetTerrain() == 0)
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				else if (tile[this.tileX - 1, this.tileY].GetTerrain() == 12)
 				{
-					this.type = 12;
+					this.type = PLANK_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 8;
 				}
 				else if (tile[this.tileX - 1, this.tileY].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(1, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(1, 3);
 				tile[this.tileX - 1, this.tileY - 1].AddSprite(0, 3);
 				tile[this.tileX - 1, this.tileY].AddSprite(0, 4);
 				break;
-			case 34:
+			case LAMP_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8 || tile[this.tileX, this.tileY - 1].GetTerrain() == 10)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(12, 9);
 				// The upper parts go in as over-sprites, drawn by DrawOverlay, so actors walking
 				// behind the lamp are covered.
 				tile[this.tileX, this.tileY - 1].AddOverSprite(12, 8);
 				tile[this.tileX, this.tileY - 2].AddOverSprite(12, 7);
 				break;
-			case 35:
+			case ROCK1_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(5, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(5, 3);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -877,22 +877,22 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY].AddSprite(4, 4);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, false);
 				break;
-			case 36:
+			case ROCK2_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(7, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(7, 3);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -901,22 +901,22 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY].AddSprite(6, 4);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, false);
 				break;
-			case 37:
+			case ROCK3_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(9, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(9, 3);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -925,22 +925,22 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY].AddSprite(8, 4);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, false);
 				break;
-			case 38:
+			case ROCK4_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(11, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(11, 3);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -949,33 +949,33 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY].AddSprite(10, 4);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, false);
 				break;
-			case 39:
+			case HUGECRATE_TERRAIN:
 				if (tile[this.tileX, this.tileY - 1].GetTerrain() == 8)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 0;
 					this.baseGraphic.cellY = 6;
 				}
 				else if (tile[this.tileX, this.tileY - 1].GetTerrain() == 9)
 				{
-					this.type = 8;
+					this.type = DIRT_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 6;
 				}
 				else
 				{
-					this.type = 0;
+					this.type = GRASS_TERRAIN;
 					this.baseGraphic.cellX = 5;
 					this.baseGraphic.cellY = 0;
 				}
 				// These lines always overwrite the ground choice made just above, so this object
 				// sits on grass graphics whatever the tile above is.
-				this.type = 0;
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(13, 4);
 				tile[this.tileX, this.tileY - 1].AddSprite(13, 3);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -984,26 +984,26 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY].AddSprite(12, 4);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, false);
 				break;
-			case 40:
-				this.type = 0;
+			case HUGEBUSH1_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(1, 6);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(1, 5);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(0, 5);
 				tile[this.tileX - 1, this.tileY].AddSprite(0, 6);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, true);
 				break;
-			case 41:
-				this.type = 0;
+			case HUGEBUSH2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(4, 6);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(4, 5);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(3, 5);
@@ -1013,73 +1013,73 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 2, this.tileY].AddSprite(2, 6);
 				tile[this.tileX - 2, this.tileY].SetBlocked(true, true);
 				break;
-			case 42:
-				this.type = 0;
+			case BIGBUSH1_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(6, 5);
 				tile[this.tileX - 1, this.tileY].AddSprite(5, 5);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, true);
 				break;
-			case 43:
-				this.type = 0;
+			case BIGBUSH2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(8, 5);
 				tile[this.tileX - 1, this.tileY].AddSprite(7, 5);
 				tile[this.tileX - 1, this.tileY].SetBlocked(true, true);
 				break;
-			case 44:
-				this.type = 0;
+			case BUSH1_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(5, 6);
 				break;
-			case 45:
-				this.type = 8;
+			case DEADBUSH1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(6, 6);
 				break;
-			case 46:
-				this.type = 8;
+			case DEADBUSH2_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(7, 6);
 				break;
-			case 47:
-				this.type = 0;
+			case BUSH2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(8, 6);
 				break;
-			case 48:
-				this.type = 0;
+			case TREE1_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
 				// A tree anchor uses an Obstacle(6) with an over-sprite and stays walkable. Only
 				// the trunk tile to its left is blocked; the canopy tiles are overlay only.
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(2, 9);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(2, 8);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(1, 8);
@@ -1091,13 +1091,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 2].AddOverSprite(1, 7);
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(0, 7);
 				break;
-			case 49:
-				this.type = 0;
+			case TREE2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(5, 9);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(5, 8);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(4, 8);
@@ -1109,13 +1109,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 2].AddOverSprite(4, 7);
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(3, 7);
 				break;
-			case 50:
-				this.type = 8;
+			case DEADTREE1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(8, 9);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(8, 8);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
@@ -1134,13 +1134,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(6, 7);
 				tile[this.tileX - 2, this.tileY - 2].SetBlocked(false, true);
 				break;
-			case 51:
-				this.type = 8;
+			case DEADTREE2_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(11, 9);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(11, 8);
 				tile[this.tileX, this.tileY - 1].SetBlocked(false, true);
@@ -1159,13 +1159,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(9, 7);
 				tile[this.tileX - 2, this.tileY - 2].SetBlocked(false, true);
 				break;
-			case 52:
-				this.type = 0;
+			case TUNNEL_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = false;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(3, 15);
 				tile[this.tileX, this.tileY - 1].AddSprite(3, 14);
 				tile[this.tileX, this.tileY - 1].SetBlocked(true, false);
@@ -1194,13 +1194,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 3, this.tileY - 2].AddSprite(0, 13);
 				tile[this.tileX - 3, this.tileY - 2].SetBlocked(true, false);
 				break;
-			case 53:
-				this.type = 0;
+			case TREE3_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(2, 12);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(2, 11);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(1, 11);
@@ -1212,13 +1212,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 2].AddOverSprite(1, 10);
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(0, 10);
 				break;
-			case 54:
-				this.type = 0;
+			case TREE4_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(5, 12);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(5, 11);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(4, 11);
@@ -1230,13 +1230,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 2].AddOverSprite(4, 10);
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(3, 10);
 				break;
-			case 55:
-				this.type = 0;
+			case TALLTREE_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(15, 9);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(15, 8);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(14, 8);
@@ -1251,31 +1251,31 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 3].AddOverSprite(14, 6);
 				tile[this.tileX - 2, this.tileY - 3].AddOverSprite(13, 6);
 				break;
-			case 56:
-				this.type = 8;
+			case SLAB1_TERRAIN:
+				this.type = DIRT_TERRAIN;
 				this.baseGraphic.cellX = 0;
 				this.baseGraphic.cellY = 6;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(14, 0);
 				break;
-			case 57:
-				this.type = 0;
+			case SLAB2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = true;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.SetSprite(15, 0);
 				break;
-			case 58:
-				this.type = 0;
+			case HUGETREE1_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(9, 13);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(9, 12);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(8, 12);
@@ -1294,13 +1294,13 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 3, this.tileY - 2].AddOverSprite(6, 11);
 				tile[this.tileX - 3, this.tileY - 3].AddOverSprite(6, 10);
 				break;
-			case 59:
-				this.type = 0;
+			case HUGETREE2_TERRAIN:
+				this.type = GRASS_TERRAIN;
 				this.baseGraphic.cellX = 5;
 				this.baseGraphic.cellY = 0;
 				this.blocked = false;
 				this.passBullet = true;
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 				this.obstacle.SetOverSprite(13, 13);
 				tile[this.tileX, this.tileY - 1].AddOverSprite(13, 12);
 				tile[this.tileX - 1, this.tileY - 1].AddOverSprite(12, 12);
@@ -1376,11 +1376,11 @@ namespace Deadweed.Gameplay
 				}
 				// Soil and farm ground count each other as the same kind, so plowed plots blend
 				// into the field. Wet ground also counts grass as the same kind.
-				if (this.type == 1)
+				if (this.type == SOIL_TERRAIN)
 				{
-					if ((tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == 3) && (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == 3))
+					if ((tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == FARM_TERRAIN) && (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == FARM_TERRAIN))
 					{
-						if (tile[sideX, sideY].GetBaseType() == this.type || (tile[sideX, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, sideY].GetBaseType() == 3)
+						if (tile[sideX, sideY].GetBaseType() == this.type || (tile[sideX, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, sideY].GetBaseType() == FARM_TERRAIN)
 						{
 							// offsetX picks one of the COMBINATIONS_PER_TILE columns: 0 for
 							// interior, 2 when both sides match but the diagonal does not, 4 when
@@ -1394,11 +1394,11 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetX[i] = 2;
 						}
 					}
-					else if (tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == 3)
+					else if (tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == FARM_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 4;
 					}
-					else if (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == 3)
+					else if (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == FARM_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 3;
 					}
@@ -1407,11 +1407,11 @@ namespace Deadweed.Gameplay
 						this.baseGraphic.offsetX[i] = 1;
 					}
 				}
-				else if (this.type == 3)
+				else if (this.type == FARM_TERRAIN)
 				{
-					if ((tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == 1) && (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == 1))
+					if ((tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == SOIL_TERRAIN) && (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == SOIL_TERRAIN))
 					{
-						if (tile[sideX, sideY].GetBaseType() == this.type || (tile[sideX, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, sideY].GetBaseType() == 1)
+						if (tile[sideX, sideY].GetBaseType() == this.type || (tile[sideX, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, sideY].GetBaseType() == SOIL_TERRAIN)
 						{
 							this.baseGraphic.offsetX[i] = 0;
 						}
@@ -1420,11 +1420,11 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetX[i] = 2;
 						}
 					}
-					else if (tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == 1)
+					else if (tile[sideX, y].GetBaseType() == this.type || (tile[sideX, y].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[sideX, y].GetBaseType() == SOIL_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 4;
 					}
-					else if (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == 0 && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == 1)
+					else if (tile[x, sideY].GetBaseType() == this.type || (tile[x, sideY].GetBaseType() == GRASS_TERRAIN && this.MatchesGrassMoisture()) || tile[x, sideY].GetBaseType() == SOIL_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 3;
 					}
@@ -1433,11 +1433,11 @@ namespace Deadweed.Gameplay
 						this.baseGraphic.offsetX[i] = 1;
 					}
 				}
-				else if (this.type == 0)
+				else if (this.type == GRASS_TERRAIN)
 				{
-					if ((tile[sideX, y].GetBaseType() == this.type || tile[sideX, y].GetBaseType() == 11) && (tile[x, sideY].GetBaseType() == this.type || tile[x, sideY].GetBaseType() == 11))
+					if ((tile[sideX, y].GetBaseType() == this.type || tile[sideX, y].GetBaseType() == FENCE_TERRAIN) && (tile[x, sideY].GetBaseType() == this.type || tile[x, sideY].GetBaseType() == FENCE_TERRAIN))
 					{
-						if (tile[sideX, sideY].GetBaseType() == this.type || tile[sideX, sideY].GetBaseType() == 11)
+						if (tile[sideX, sideY].GetBaseType() == this.type || tile[sideX, sideY].GetBaseType() == FENCE_TERRAIN)
 						{
 							this.baseGraphic.offsetX[i] = 0;
 						}
@@ -1446,11 +1446,11 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetX[i] = 2;
 						}
 					}
-					else if (tile[sideX, y].GetBaseType() == this.type || tile[sideX, y].GetBaseType() == 11)
+					else if (tile[sideX, y].GetBaseType() == this.type || tile[sideX, y].GetBaseType() == FENCE_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 4;
 					}
-					else if (tile[x, sideY].GetBaseType() == this.type || tile[x, sideY].GetBaseType() == 11)
+					else if (tile[x, sideY].GetBaseType() == this.type || tile[x, sideY].GetBaseType() == FENCE_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 3;
 					}
@@ -1461,7 +1461,7 @@ namespace Deadweed.Gameplay
 					// A grass corner next to soil or farm ground moves 1 row down to a transition
 					// row, or 2 rows down during drought states 1 and 2. The border-column choice
 					// above still applies.
-					if (tile[sideX, y].GetBaseType() == 1 || tile[sideX, y].GetBaseType() == 2 || tile[sideX, y].GetBaseType() == 3 || tile[sideX, y].GetBaseType() == 4)
+					if (tile[sideX, y].GetBaseType() == SOIL_TERRAIN || tile[sideX, y].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[sideX, y].GetBaseType() == FARM_TERRAIN || tile[sideX, y].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
 						if (World.GetDrought() == 1 || World.GetDrought() == 2)
 						{
@@ -1472,7 +1472,7 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetY[i] = 1;
 						}
 					}
-					else if (tile[x, sideY].GetBaseType() == 1 || tile[x, sideY].GetBaseType() == 2 || tile[x, sideY].GetBaseType() == 3 || tile[x, sideY].GetBaseType() == 4)
+					else if (tile[x, sideY].GetBaseType() == SOIL_TERRAIN || tile[x, sideY].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[x, sideY].GetBaseType() == FARM_TERRAIN || tile[x, sideY].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
 						if (World.GetDrought() == 1 || World.GetDrought() == 2)
 						{
@@ -1483,7 +1483,7 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetY[i] = 1;
 						}
 					}
-					else if (tile[sideX, sideY].GetBaseType() == 1 || tile[sideX, sideY].GetBaseType() == 2 || tile[sideX, sideY].GetBaseType() == 3 || tile[sideX, sideY].GetBaseType() == 4)
+					else if (tile[sideX, sideY].GetBaseType() == SOIL_TERRAIN || tile[sideX, sideY].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[sideX, sideY].GetBaseType() == FARM_TERRAIN || tile[sideX, sideY].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
 						if (World.GetDrought() == 1 || World.GetDrought() == 2)
 						{
@@ -1497,21 +1497,21 @@ namespace Deadweed.Gameplay
 					// River edges override the soil transition: 4 for a wet river and 5 for a dry
 					// one. A river to the side does not count when the vertical neighbour is a
 					// road.
-					if ((tile[sideX, y].GetBaseType() == 5 && tile[x, sideY].GetBaseType() != 7) || tile[x, sideY].GetBaseType() == 5 || tile[sideX, sideY].GetBaseType() == 5)
+					if ((tile[sideX, y].GetBaseType() == RIVER_TERRAIN && tile[x, sideY].GetBaseType() != ROAD_TERRAIN) || tile[x, sideY].GetBaseType() == RIVER_TERRAIN || tile[sideX, sideY].GetBaseType() == RIVER_TERRAIN)
 					{
 						this.baseGraphic.offsetY[i] = 4;
 					}
-					if ((tile[sideX, y].GetBaseType() == 6 && tile[x, sideY].GetBaseType() != 7) || tile[x, sideY].GetBaseType() == 6 || tile[sideX, sideY].GetBaseType() == 6)
+					if ((tile[sideX, y].GetBaseType() == PARCHED_RIVER_TERRAIN && tile[x, sideY].GetBaseType() != ROAD_TERRAIN) || tile[x, sideY].GetBaseType() == PARCHED_RIVER_TERRAIN || tile[sideX, sideY].GetBaseType() == PARCHED_RIVER_TERRAIN)
 					{
 						this.baseGraphic.offsetY[i] = 5;
 					}
 				}
-				else if (this.type == 12 || this.type == 13)
+				else if (this.type == PLANK_TERRAIN || this.type == DARK_PLANK_TERRAIN)
 				{
 					// Plank and dark plank blend as one kind.
-					if ((tile[sideX, y].GetBaseType() == 12 || tile[sideX, y].GetBaseType() == 13) && (tile[x, sideY].GetBaseType() == 12 || tile[x, sideY].GetBaseType() == 13))
+					if ((tile[sideX, y].GetBaseType() == PLANK_TERRAIN || tile[sideX, y].GetBaseType() == DARK_PLANK_TERRAIN) && (tile[x, sideY].GetBaseType() == PLANK_TERRAIN || tile[x, sideY].GetBaseType() == DARK_PLANK_TERRAIN))
 					{
-						if (tile[sideX, sideY].GetBaseType() == 12 || tile[sideX, sideY].GetBaseType() == 13)
+						if (tile[sideX, sideY].GetBaseType() == PLANK_TERRAIN || tile[sideX, sideY].GetBaseType() == DARK_PLANK_TERRAIN)
 						{
 							this.baseGraphic.offsetX[i] = 0;
 						}
@@ -1520,11 +1520,11 @@ namespace Deadweed.Gameplay
 							this.baseGraphic.offsetX[i] = 2;
 						}
 					}
-					else if (tile[sideX, y].GetBaseType() == 12 || tile[sideX, y].GetBaseType() == 13)
+					else if (tile[sideX, y].GetBaseType() == PLANK_TERRAIN || tile[sideX, y].GetBaseType() == DARK_PLANK_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 4;
 					}
-					else if (tile[x, sideY].GetBaseType() == 12 || tile[x, sideY].GetBaseType() == 13)
+					else if (tile[x, sideY].GetBaseType() == PLANK_TERRAIN || tile[x, sideY].GetBaseType() == DARK_PLANK_TERRAIN)
 					{
 						this.baseGraphic.offsetX[i] = 3;
 					}
@@ -1579,10 +1579,10 @@ namespace Deadweed.Gameplay
 		{
 			if (this.obstacle == null || !this.obstacle.HasPlant())
 			{
-				if (this.type == 1 || this.type == 2)
+				if (this.type == SOIL_TERRAIN || this.type == PARCHED_SOIL_TERRAIN)
 				{
 					this.plowFlip = 0;
-					if (this.type == 1)
+					if (this.type == SOIL_TERRAIN)
 					{
 						this.SetTerrain(3, tile);
 					}
@@ -1612,7 +1612,7 @@ namespace Deadweed.Gameplay
 
 		public void DryRiver(Tile[,] tile)
 		{
-			if (this.type == 5)
+			if (this.type == RIVER_TERRAIN)
 			{
 				this.SetTerrain(6, tile);
 			}
@@ -1620,7 +1620,7 @@ namespace Deadweed.Gameplay
 
 		public void WetRiver(Tile[,] tile)
 		{
-			if (this.type == 6)
+			if (this.type == PARCHED_RIVER_TERRAIN)
 			{
 				this.SetTerrain(5, tile);
 			}
@@ -1634,7 +1634,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.obstacle == null || (!this.obstacle.HasPlant() && !this.obstacle.HasDig()))
 			{
-				if ((plantType == 3 && this.type == 0 && World.GetCurrentMapType() == 0) || (World.GetCurrentMapType() == 1 && this.type == 3 && plantType != 3))
+				if ((plantType == 3 && this.type == GRASS_TERRAIN && World.GetCurrentMapType() == 0) || (World.GetCurrentMapType() == 1 && this.type == FARM_TERRAIN && plantType != 3))
 				{
 					if (this.obstacle == null)
 					{
@@ -1671,18 +1671,18 @@ namespace Deadweed.Gameplay
 				// 45000 ms ± 3% (43650 to 46350 ms), counted down in Update.
 				if (World.GetPlowGear() == 0)
 				{
-					if (this.type == 3)
+					if (this.type == FARM_TERRAIN)
 					{
 						this.SetTerrain(1, tile);
 					}
-					else if (this.type == 4)
+					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
 						this.SetTerrain(2, tile);
 					}
 				}
 				else if (World.GetPlowGear() == 1)
 				{
-					this.plowFlip = (int)(45000f * (Main.Dice.GetInt(97, 103) / 100f));
+					this.plowFlip = (int)(PLOW_FLIP_LENGTH * (Main.Dice.GetInt(97, 103) / 100f));
 				}
 			}
 			return result;
@@ -1690,12 +1690,12 @@ namespace Deadweed.Gameplay
 
 		public bool Sprinkle(Tile[,] tile)
 		{
-			if (this.type == 2)
+			if (this.type == PARCHED_SOIL_TERRAIN)
 			{
 				this.SetTerrain(1, tile);
 				return true;
 			}
-			if (this.type == 4)
+			if (this.type == PARCHED_FARM_TERRAIN)
 			{
 				this.SetTerrain(3, tile);
 				return true;
@@ -1719,7 +1719,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		private bool MatchesGrassMoisture()
 		{
-			return (this.type == 1 && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == 3 && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == 2 && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == 4 && World.GetDrought() != 1 && World.GetDrought() != 2);
+			return (this.type == SOIL_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == FARM_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == PARCHED_SOIL_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == PARCHED_FARM_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2);
 		}
 
 		public void Cleanup(Tile[,] tile)
@@ -1743,14 +1743,14 @@ namespace Deadweed.Gameplay
 			}
 			this.dig = 0;
 			// In gear 1 soil is turned into farm ground and given a fresh revert countdown.
-			if (World.GetPlowGear() == 0 && this.type == 3)
+			if (World.GetPlowGear() == 0 && this.type == FARM_TERRAIN)
 			{
 				this.SetTerrain(1, tile);
 			}
 			else if (World.GetPlowGear() == 1)
 			{
-				this.plowFlip = (int)(45000f * (Main.Dice.GetInt(97, 103) / 100f));
-				if (this.type == 1)
+				this.plowFlip = (int)(PLOW_FLIP_LENGTH * (Main.Dice.GetInt(97, 103) / 100f));
+				if (this.type == SOIL_TERRAIN)
 				{
 					this.SetTerrain(3, tile);
 				}
@@ -1770,11 +1770,11 @@ namespace Deadweed.Gameplay
 		{
 			// Only free, unblocked grass with no plant or object gets a flower. An existing
 			// obstacle receives a flower plant instead of being replaced.
-			if (this.type == 0 && Main.Dice.GetInt(0, 15) == 15 && !this.blocked && (this.obstacle == null || (!this.obstacle.HasPlant() && !this.obstacle.HasObject())))
+			if (this.type == GRASS_TERRAIN && Main.Dice.GetInt(0, FLOWER_CHANCE) == FLOWER_CHANCE && !this.blocked && (this.obstacle == null || (!this.obstacle.HasPlant() && !this.obstacle.HasObject())))
 			{
 				if (this.obstacle == null)
 				{
-					this.obstacle = new Obstacle(4);
+					this.obstacle = new Obstacle(Obstacle.FLOWER_TYPE);
 				}
 				else
 				{
@@ -1792,7 +1792,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.obstacle == null)
 			{
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 			}
 			this.obstacle.SetSprite(x, y);
 		}
@@ -1801,7 +1801,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.obstacle == null)
 			{
-				this.obstacle = new Obstacle(6);
+				this.obstacle = new Obstacle(Obstacle.OVERLAY_TYPE);
 			}
 			this.obstacle.SetOverSprite(x, y);
 		}
@@ -1818,7 +1818,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		public bool AddDigTime(int x, int y, int digTime)
 		{
-			if ((this.obstacle == null || this.obstacle.CanDig()) && (this.type == 0 || this.type == 8))
+			if ((this.obstacle == null || this.obstacle.CanDig()) && (this.type == GRASS_TERRAIN || this.type == DIRT_TERRAIN))
 			{
 				this.dig += digTime;
 				// Once the threshold is crossed, each further call rolls loot again and calls
@@ -1832,17 +1832,17 @@ namespace Deadweed.Gameplay
 						World.GetDashboard().AddInfamy(4);
 						if (Main.Dice.GetInt(0, 10) == 10)
 						{
-							World.AddEnemy(new Pickup(x, y, 9));
+							World.AddEnemy(new Pickup(x, y, Pickup.WEDDING_PICKUP_TYPE));
 						}
 						else
 						{
 							switch (Main.Dice.GetInt(0, 2))
 							{
 							case 0:
-								World.AddEnemy(new Pickup(x, y, 8));
+								World.AddEnemy(new Pickup(x, y, Pickup.RING_PICKUP_TYPE));
 								break;
 							case 1:
-								World.AddEnemy(new Pickup(x, y, 7));
+								World.AddEnemy(new Pickup(x, y, Pickup.TOOTH_PICKUP_TYPE));
 								break;
 							}
 						}
@@ -1852,7 +1852,7 @@ namespace Deadweed.Gameplay
 						int roll = Main.Dice.GetInt(0, 8);
 						if (roll == 8)
 						{
-							World.AddEnemy(new Pickup(x, y, 6));
+							World.AddEnemy(new Pickup(x, y, Pickup.COIN_PICKUP_TYPE));
 						}
 					}
 					if (this.obstacle == null)
@@ -1871,7 +1871,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		public void BlockDig()
 		{
-			this.obstacle = new Obstacle(5);
+			this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 		}
 
 		/// <summary>
@@ -1949,7 +1949,7 @@ namespace Deadweed.Gameplay
 			{
 				// The Obstacle(5) kind given here is only for construction; LoadObstacle restores
 				// the saved state.
-				this.obstacle = new Obstacle(5);
+				this.obstacle = new Obstacle(Obstacle.OBJECT_TYPE);
 				this.obstacle.LoadObstacle(binaryReader);
 			}
 		}
