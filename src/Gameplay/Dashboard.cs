@@ -300,7 +300,7 @@ namespace Deadweed.Gameplay
         /// </summary>
         public bool Update(GameTime gameTime, int timeMultiplier)
         {
-			if (World.GetCurrentMapType() == 2)
+			if (World.GetCurrentMapType() == Map.ROAD_MAP)
 			{
 				// The blink flips every BLINK_LENGTH ms, but only while the map type is 2.
 				blinkTime -= gameTime.ElapsedGameTime.Milliseconds;
@@ -433,9 +433,9 @@ namespace Deadweed.Gameplay
 			// "-1".
 			if (toolCount[toolActive] != UNLIMITED_USES)
 			{
-				Main.Text.SetFont(0);
+				Main.Text.SetFont(Main.Text.ARIAL_BOLD);
 				Main.Text.DrawText(spriteBatch, toolCount[toolActive].ToString(), (int)framePosition.X + 40, (int)framePosition.Y - 12, 1);
-				Main.Text.SetFont(1);
+				Main.Text.SetFont(Main.Text.PESCADERO);
 			}
 			Main.Text.SetColor(Color.White);
 			
@@ -449,9 +449,9 @@ namespace Deadweed.Gameplay
                 Main.Text.DrawText(spriteBatch, (money - addedMoney).ToString(), (int)moneyPosition.X + HUD_SIZE - 8, (int)moneyPosition.Y - 9, 0);
                 if (addedMoney > 0)
                 {
-                    Main.Text.SetFont(0);
+                    Main.Text.SetFont(Main.Text.ARIAL_BOLD);
                     Main.Text.DrawText(spriteBatch, "+ " + addedMoney.ToString(), (int)moneyPosition.X + HUD_SIZE - 8, (int)moneyPosition.Y - 11, 1);
-                    Main.Text.SetFont(1);
+                    Main.Text.SetFont(Main.Text.PESCADERO);
                 }
             }
             else if (moneyTime > 0.0f)
@@ -511,9 +511,9 @@ namespace Deadweed.Gameplay
 			
 			// Hearts stay visible whenever a life is lost or the map type is 2, even with the HUD
 			// hidden.
-			if ((life < MAXIMUM_LIFE) || menuMode || (lifeTime > DISPLAY_TIME_THRESHOLD) || (World.GetCurrentMapType() == 2) || (hideHUD == false))
+			if ((life < MAXIMUM_LIFE) || menuMode || (lifeTime > DISPLAY_TIME_THRESHOLD) || (World.GetCurrentMapType() == Map.ROAD_MAP) || (hideHUD == false))
 			{
-				if ((World.GetCurrentMapType() == 2) && blink)
+				if ((World.GetCurrentMapType() == Map.ROAD_MAP) && blink)
 				{
 					Menu.Widget.DrawTextbox(spriteBatch, (int)lifePosition.X - 2, (int)lifePosition.Y - 2, 7, 1, 0.5f);
 	                for (int index = 0; index < life; index++)
@@ -574,9 +574,9 @@ namespace Deadweed.Gameplay
 			}
 	        Main.Text.DrawText(spriteBatch, MONTH_LIST[currentMonth], (int)datePosition.X - 2, (int)datePosition.Y - 10, 0);
 			Main.Text.SetColor(Color.White);
-			Main.Text.SetFont(0);
+			Main.Text.SetFont(Main.Text.ARIAL_BOLD);
 	        Main.Text.DrawText(spriteBatch, year.ToString(), (int)datePosition.X, (int)datePosition.Y - 12, 1);
-			Main.Text.SetFont(1);
+			Main.Text.SetFont(Main.Text.PESCADERO);
 
 			spriteBatch.Draw(endFrameSprite, endFramePosition, frameSource, Color.White);
 			// The clock frame is the time into the current month divided by 5625. For example,

@@ -276,26 +276,26 @@ namespace Deadweed.Gameplay
 
 			//if player is off the screen, switch to a new map
 			//edge of current map = height * 32
-			if (mapBoundingBox.Top < 0 && World.GetCurrentMapType() != 2)
+			if (mapBoundingBox.Top < 0 && World.GetCurrentMapType() != Map.ROAD_MAP)
 			{
 				autoWalk = 0;
                 Transition.FadeOut(FADE_TIME);
 				return;
 			}
-            if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32 && World.GetCurrentMapType() != 2)
+            if (mapBoundingBox.Bottom >= World.GetCurrentMap().GetHeight() * 32 && World.GetCurrentMapType() != Map.ROAD_MAP)
             {
 				autoWalk = 2;
                 Transition.FadeOut(FADE_TIME);
 				return;
             }
-            if (mapBoundingBox.Left < 0 && World.GetCurrentMapType() != 2)
+            if (mapBoundingBox.Left < 0 && World.GetCurrentMapType() != Map.ROAD_MAP)
             {
                 autoWalk = 3;
                 Transition.FadeOut(FADE_TIME);
                 return;
             }
 
-            if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32 && World.GetCurrentMapType() == 2)
+            if (mapBoundingBox.Right >= World.GetCurrentMap().GetWidth() * 32 && World.GetCurrentMapType() == Map.ROAD_MAP)
             {
                 autoWalk = 1;
                 Transition.FadeOut(FADE_TIME);

@@ -455,7 +455,7 @@ namespace Deadweed.Gameplay
         /// </summary>
         public void Parch()
         {
-            if (World.GetWaterGear() == 2) // Full Hydration offers full protection for all tiles
+            if (World.GetWaterGear() == World.TOWER_WATER_GEAR) // Full Hydration offers full protection for all tiles
                 return;
 
             for (int y = 0; y < mapHeight; y++)

@@ -34,7 +34,7 @@ namespace Deadweed.Gameplay
             plowType = 0;
             // At plow tier 2 the narrower tractor sprite is used, shifted right, and the leftmost
             // blocked tile is freed to match its shorter width.
-            if (plowType == 0 && World.GetPlowGear() == 2)
+            if (plowType == 0 && World.GetPlowGear() == World.TRACTOR_PLOW_GEAR)
             {
                 plowType = 1;
 
@@ -55,7 +55,7 @@ namespace Deadweed.Gameplay
         {
             // Same swap as the constructor, so buying the tractor while the scene is loaded
             // updates it at once.
-            if (plowType == 0 && World.GetPlowGear() == 2)
+            if (plowType == 0 && World.GetPlowGear() == World.TRACTOR_PLOW_GEAR)
             {
                 plowType = 1;
                 spritePosition.X = mapPosition.X - 55;

@@ -291,7 +291,7 @@ namespace Deadweed.Gameplay
 			{
 				// Drought states 1 and 2 dry soil and farm ground; any other state re-wets it.
 				// Types other than these four only reset the timer.
-				if (World.GetDrought() == 2 || World.GetDrought() == 1)
+				if (World.GetDrought() == World.DROUGHT_ACTIVE || World.GetDrought() == World.DROUGHT_STARTING)
 				{
 					if (this.type == SOIL_TERRAIN)
 					{
@@ -319,7 +319,7 @@ namespace Deadweed.Gameplay
 			}
 			// Plowed ground reverts only in plow gear 1, and only while no plant stands on it. A
 			// plant pauses the countdown instead of resetting it.
-			if (this.plowFlip > 0 && World.GetPlowGear() == 1 && (this.type == FARM_TERRAIN || this.type == PARCHED_FARM_TERRAIN) && (this.obstacle == null || !this.obstacle.HasPlant()))
+			if (this.plowFlip > 0 && World.GetPlowGear() == World.HORSE_PLOW_GEAR && (this.type == FARM_TERRAIN || this.type == PARCHED_FARM_TERRAIN) && (this.obstacle == null || !this.obstacle.HasPlant()))
 			{
 				this.plowFlip -= gameTime.ElapsedGameTime.Milliseconds * timeMultiplier;
 				if (this.plowFlip <= 0)
@@ -346,7 +346,7 @@ namespace Deadweed.Gameplay
 			{
 				this.obstacle.Update(gameTime, timeMultiplier, this.fertility, false);
 			}
-			else if (this.obstacle != null && this.type == PARCHED_FARM_TERRAIN && this.obstacle.GetPlantType() == 1)
+			else if (this.obstacle != null && this.type == PARCHED_FARM_TERRAIN && this.obstacle.GetPlantType() == Obstacle.CORN_TYPE)
 			{
 				this.obstacle.Update(gameTime, timeMultiplier, this.fertility, true);
 			}
@@ -1463,7 +1463,7 @@ namespace Deadweed.Gameplay
 					// above still applies.
 					if (tile[sideX, y].GetBaseType() == SOIL_TERRAIN || tile[sideX, y].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[sideX, y].GetBaseType() == FARM_TERRAIN || tile[sideX, y].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
-						if (World.GetDrought() == 1 || World.GetDrought() == 2)
+						if (World.GetDrought() == World.DROUGHT_STARTING || World.GetDrought() == World.DROUGHT_ACTIVE)
 						{
 							this.baseGraphic.offsetY[i] = 2;
 						}
@@ -1474,7 +1474,7 @@ namespace Deadweed.Gameplay
 					}
 					else if (tile[x, sideY].GetBaseType() == SOIL_TERRAIN || tile[x, sideY].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[x, sideY].GetBaseType() == FARM_TERRAIN || tile[x, sideY].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
-						if (World.GetDrought() == 1 || World.GetDrought() == 2)
+						if (World.GetDrought() == World.DROUGHT_STARTING || World.GetDrought() == World.DROUGHT_ACTIVE)
 						{
 							this.baseGraphic.offsetY[i] = 2;
 						}
@@ -1485,7 +1485,7 @@ namespace Deadweed.Gameplay
 					}
 					else if (tile[sideX, sideY].GetBaseType() == SOIL_TERRAIN || tile[sideX, sideY].GetBaseType() == PARCHED_SOIL_TERRAIN || tile[sideX, sideY].GetBaseType() == FARM_TERRAIN || tile[sideX, sideY].GetBaseType() == PARCHED_FARM_TERRAIN)
 					{
-						if (World.GetDrought() == 1 || World.GetDrought() == 2)
+						if (World.GetDrought() == World.DROUGHT_STARTING || World.GetDrought() == World.DROUGHT_ACTIVE)
 						{
 							this.baseGraphic.offsetY[i] = 2;
 						}
@@ -1634,7 +1634,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.obstacle == null || (!this.obstacle.HasPlant() && !this.obstacle.HasDig()))
 			{
-				if ((plantType == 3 && this.type == GRASS_TERRAIN && World.GetCurrentMapType() == 0) || (World.GetCurrentMapType() == 1 && this.type == FARM_TERRAIN && plantType != 3))
+				if ((plantType == Obstacle.WEED_TYPE && this.type == GRASS_TERRAIN && World.GetCurrentMapType() == Map.PARK_MAP) || (World.GetCurrentMapType() == Map.TOWN_MAP && this.type == FARM_TERRAIN && plantType != Obstacle.WEED_TYPE))
 				{
 					if (this.obstacle == null)
 					{
@@ -1669,7 +1669,7 @@ namespace Deadweed.Gameplay
 				}
 				// In gear 0 the ground reverts to soil at once. In gear 1 it starts a countdown of
 				// 45000 ms ± 3% (43650 to 46350 ms), counted down in Update.
-				if (World.GetPlowGear() == 0)
+				if (World.GetPlowGear() == World.NO_PLOW_GEAR)
 				{
 					if (this.type == FARM_TERRAIN)
 					{
@@ -1680,7 +1680,7 @@ namespace Deadweed.Gameplay
 						this.SetTerrain(2, tile);
 					}
 				}
-				else if (World.GetPlowGear() == 1)
+				else if (World.GetPlowGear() == World.HORSE_PLOW_GEAR)
 				{
 					this.plowFlip = (int)(PLOW_FLIP_LENGTH * (Main.Dice.GetInt(97, 103) / 100f));
 				}
@@ -1704,7 +1704,7 @@ namespace Deadweed.Gameplay
 			// cancelled, so it stays wet.
 			if (this.moistureFlip > 0)
 			{
-				if (World.GetDrought() == 2 || World.GetDrought() == 1)
+				if (World.GetDrought() == World.DROUGHT_ACTIVE || World.GetDrought() == World.DROUGHT_STARTING)
 				{
 					this.moistureFlip = 0;
 					return true;
@@ -1719,7 +1719,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		private bool MatchesGrassMoisture()
 		{
-			return (this.type == SOIL_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == FARM_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == PARCHED_SOIL_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2) || (this.type == PARCHED_FARM_TERRAIN && World.GetDrought() != 1 && World.GetDrought() != 2);
+			return (this.type == SOIL_TERRAIN && World.GetDrought() != World.DROUGHT_STARTING && World.GetDrought() != World.DROUGHT_ACTIVE) || (this.type == FARM_TERRAIN && World.GetDrought() != World.DROUGHT_STARTING && World.GetDrought() != World.DROUGHT_ACTIVE) || (this.type == PARCHED_SOIL_TERRAIN && World.GetDrought() != World.DROUGHT_STARTING && World.GetDrought() != World.DROUGHT_ACTIVE) || (this.type == PARCHED_FARM_TERRAIN && World.GetDrought() != World.DROUGHT_STARTING && World.GetDrought() != World.DROUGHT_ACTIVE);
 		}
 
 		public void Cleanup(Tile[,] tile)
@@ -1743,11 +1743,11 @@ namespace Deadweed.Gameplay
 			}
 			this.dig = 0;
 			// In gear 1 soil is turned into farm ground and given a fresh revert countdown.
-			if (World.GetPlowGear() == 0 && this.type == FARM_TERRAIN)
+			if (World.GetPlowGear() == World.NO_PLOW_GEAR && this.type == FARM_TERRAIN)
 			{
 				this.SetTerrain(1, tile);
 			}
-			else if (World.GetPlowGear() == 1)
+			else if (World.GetPlowGear() == World.HORSE_PLOW_GEAR)
 			{
 				this.plowFlip = (int)(PLOW_FLIP_LENGTH * (Main.Dice.GetInt(97, 103) / 100f));
 				if (this.type == SOIL_TERRAIN)

@@ -55,7 +55,7 @@ namespace Deadweed.Gameplay
             
             // The two upgrade steps run in order, so a truck owner passes through the carriage
             // step first. That gives a total shift of -96 - 32 = -128 px.
-            if (vehicleType < 1 && World.GetVehicle() >= 1)
+            if (vehicleType < 1 && World.GetVehicle() >= World.CARRIAGE_VEHICLE)
             {
                 mapPosition.X -= 96;
                 mapBoundingBox.X = mapPosition.X + carriageMapBox.Left;
@@ -130,7 +130,7 @@ namespace Deadweed.Gameplay
         {
             // The same upgrade runs each frame, so buying a vehicle mid-session reshapes the
             // existing one. The vehicleType guards keep each step from running twice.
-            if (vehicleType < 1 && World.GetVehicle() >= 1)
+            if (vehicleType < 1 && World.GetVehicle() >= World.CARRIAGE_VEHICLE)
             {
                 mapPosition.X -= 96;
                 mapBoundingBox.X = mapPosition.X + carriageMapBox.Left;
@@ -203,7 +203,7 @@ namespace Deadweed.Gameplay
                 }
                 else
                 {
-                    if (Main.Control.GetPressed() == 4 || Main.Control.GetPressed() == 8)
+                    if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
                     {
                         // Confirm only leaves the vehicle while it is parked at its starting X.
                         if (spritePosition.X >= initialX)

@@ -186,7 +186,7 @@ namespace Deadweed.Main
 
 			// The shimmer phase only advances during a drought or on map type 2. It is wrapped
 			// into [0, 2*3.14); for example 7.0 becomes about 0.72.
-			if (World.IsDrought() || World.GetCurrentMapType() == 2)
+			if (World.IsDrought() || World.GetCurrentMapType() == Map.ROAD_MAP)
 			{
                 sineTime += gameTime.ElapsedGameTime.Milliseconds/300f;
                 while (sineTime >= 2 * 3.14f)
@@ -228,10 +228,10 @@ namespace Deadweed.Main
 		protected override void Draw(GameTime gameTime)
 		{
 			base.Draw(gameTime);
-			Text.SetFont(1);
+			Text.SetFont(Text.PESCADERO);
 
 			//special cases for rendering transitions in sepia for desert
-			if ((controlState == MENU_STATE || controlState == GAME_STATE) && (World.IsDrought() || World.GetCurrentMapType() == 2))
+			if ((controlState == MENU_STATE || controlState == GAME_STATE) && (World.IsDrought() || World.GetCurrentMapType() == Map.ROAD_MAP))
 			{
 				GraphicsDevice.SetRenderTarget(0, prePostTarget);
 			}
@@ -263,7 +263,7 @@ namespace Deadweed.Main
 
 				case MENU_STATE:
 					World.Draw(spriteBatch, graphics, true);
-					if (World.IsDrought() || World.GetCurrentMapType() == 2)
+					if (World.IsDrought() || World.GetCurrentMapType() == Map.ROAD_MAP)
 					{
 						// The batch has to end before the render target changes, or the sprites
 						// queued so far land on the wrong surface.
@@ -282,7 +282,7 @@ namespace Deadweed.Main
 						// Begin screen space rendering
 						spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 						graphics.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.None;
-						if (World.GetCurrentMapType() == 2)
+						if (World.GetCurrentMapType() == Map.ROAD_MAP)
 						{
 							// Map type 2 uses a fixed strength of 0.2; a drought scales with its
 							// elapsed time divided by 5.
@@ -304,7 +304,7 @@ namespace Deadweed.Main
 
 				case GAME_STATE:
 					World.Draw(spriteBatch, graphics, false);
-					if (World.IsDrought() || World.GetCurrentMapType() == 2)
+					if (World.IsDrought() || World.GetCurrentMapType() == Map.ROAD_MAP)
 					{
 						spriteBatch.End();
 
@@ -321,7 +321,7 @@ namespace Deadweed.Main
 						// Begin screen space rendering
 						spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 						graphics.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.None;
-						if (World.GetCurrentMapType() == 2)
+						if (World.GetCurrentMapType() == Map.ROAD_MAP)
 						{
 							Transition.DrawDrought(spriteBatch, graphics, prePostTarget, GraphicsDevice.PresentationParameters.BackBufferWidth, GraphicsDevice.PresentationParameters.BackBufferHeight, 0.2f, sineTime);
 						}

@@ -147,7 +147,7 @@ namespace Deadweed.Menu
                 {
                     // Either of these two control codes closes the window. Setting active to false
                     // hands the exit over to the check above.
-                    if (Main.Control.GetPressed() == 4 || Main.Control.GetPressed() == 8)
+                    if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY)
                     {
                         Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                         Main.Transition.FadeOut(500);

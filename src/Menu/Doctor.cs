@@ -70,12 +70,12 @@ namespace Deadweed.Menu
             }
             else
             {
-                if (Main.Control.GetPressed() == 5)
+                if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY)
                 {
                     Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                     this.transitionState = TRANSITION_OUT;
                 }
-                else if ((Main.Control.GetPressed() == 4) || (Main.Control.GetPressed() == 8))
+                else if ((Main.Control.GetPressed() == Main.Control.ACTION_KEY) || (Main.Control.GetPressed() == Main.Control.USE_KEY))
                 {
                     switch (this.selection)
                     {
@@ -99,7 +99,7 @@ namespace Deadweed.Menu
                             break;
                     }
                 }
-                else if (Main.Control.GetPressed() == 0)
+                else if (Main.Control.GetPressed() == Main.Control.UP_KEY)
                 {
                     // The selection is clamped between HEAL_SELECTION and EXIT_SELECTION, and
                     // moving past either end plays no sound.
@@ -109,7 +109,7 @@ namespace Deadweed.Menu
                         --selection;
                     }
                 }
-                else if (Main.Control.GetPressed() == 2)
+                else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY)
                 {
                     if (this.selection < EXIT_SELECTION)
                     {

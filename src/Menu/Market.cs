@@ -52,7 +52,7 @@ namespace Deadweed.Menu {
             transitionState = TRANSITION_IN;
             chosenSelection = NO_SELECTION;
             // Market sale needs a vehicle, so with the sack the cursor starts on local sale.
-            if (World.GetVehicle() == 0) {
+            if (World.GetVehicle() == World.NO_VEHICLE) {
                 selection = LOCAL_SELECTION;
             }
             else {
@@ -89,12 +89,12 @@ namespace Deadweed.Menu {
                     return;
                 }
 
-                if (Main.Control.GetPressed() == 5) {
+                if (Main.Control.GetPressed() == Main.Control.CANCEL_KEY) {
                     Main.Sound.PlaySound(Main.Sound.CANCEL_SOUND);
                     transitionState = TRANSITION_OUT;
                     return;
                 }
-                else if (Main.Control.GetPressed() == 4 || Main.Control.GetPressed() == 8) {
+                else if (Main.Control.GetPressed() == Main.Control.ACTION_KEY || Main.Control.GetPressed() == Main.Control.USE_KEY) {
                     switch (selection) {
                         case MARKET_SELECTION:
                             // Items 0, 1, 2 and 4 are the crops counted for sale; with none, an
@@ -107,7 +107,7 @@ namespace Deadweed.Menu {
                                     World.GetFarmer().FadeOut();
                                     // A horse trip sets multiplier 4; the truck leaves the
                                     // multiplier as is.
-                                    if (World.GetVehicle() == 1) {
+                                    if (World.GetVehicle() == World.CARRIAGE_VEHICLE) {
                                         World.SetMultiplier(4);
                                     }
                                     transitionState = TRANSITION_OUT;
@@ -134,11 +134,11 @@ namespace Deadweed.Menu {
                             break;
                     }
                 }
-                else if (Main.Control.GetPressed() == 0 && ((selection > 0 && World.GetVehicle() > 0) || (selection > 1))) {
+                else if (Main.Control.GetPressed() == Main.Control.UP_KEY && ((selection > 0 && World.GetVehicle() > World.NO_VEHICLE) || (selection > 1))) {
                     Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                     selection--;
                 }
-                else if (Main.Control.GetPressed() == 2 && selection < EXIT_SELECTION) {
+                else if (Main.Control.GetPressed() == Main.Control.DOWN_KEY && selection < EXIT_SELECTION) {
                     Main.Sound.PlaySound(Main.Sound.CURSOR_SOUND);
                     selection++;
                 }
@@ -156,7 +156,7 @@ namespace Deadweed.Menu {
 
             // Draw main window.
             int width, height;
-            if (World.GetVehicle() == 0) {
+            if (World.GetVehicle() == World.NO_VEHICLE) {
                 if (transitionState != NO_TRANSITION) {
                     if (transitionState == TRANSITION_IN) {
                         // The sack menu grows to BUY_WINDOW_HEIGHT rows, matching its shorter box
@@ -229,22 +229,22 @@ namespace Deadweed.Menu {
             // Beneath the menu, a second box previews the crops at local or market prices for the
             // highlighted option.
             if (selection == LOCAL_SELECTION) {
-                if (World.GetVehicle() > 0) {
+                if (World.GetVehicle() > World.NO_VEHICLE) {
                     DrawTextbox(spriteBatch, MAIN_WINDOW_X, 280, MAIN_WINDOW_WIDTH, BUY_WINDOW_HEIGHT, 0.75F);
                 }
                 else {
                     DrawTextbox(spriteBatch, BUY_WINDOW_X, BUY_WINDOW_Y, BUY_WINDOW_WIDTH, BUY_WINDOW_HEIGHT, 0.75F);
                 }
-                World.GetDashboard().DrawCrops(spriteBatch, (World.GetVehicle() > 0), true);
+                World.GetDashboard().DrawCrops(spriteBatch, (World.GetVehicle() > World.NO_VEHICLE), true);
             }
             else if (selection == MARKET_SELECTION) {
-                if (World.GetVehicle() > 0) {
+                if (World.GetVehicle() > World.NO_VEHICLE) {
                     DrawTextbox(spriteBatch, MAIN_WINDOW_X, 280, MAIN_WINDOW_WIDTH, BUY_WINDOW_HEIGHT, 0.75F);
                 }
                 else {
                     DrawTextbox(spriteBatch, BUY_WINDOW_X, BUY_WINDOW_Y, BUY_WINDOW_WIDTH, BUY_WINDOW_HEIGHT, 0.75F);
                 }
-                World.GetDashboard().DrawCrops(spriteBatch, (World.GetVehicle() > 0), false);
+                World.GetDashboard().DrawCrops(spriteBatch, (World.GetVehicle() > World.NO_VEHICLE), false);
             }
 
         }

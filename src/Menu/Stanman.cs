@@ -116,7 +116,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= HORSE_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetPlowGear(1);
+                                        World.SetPlowGear(World.HORSE_PLOW_GEAR);
                                         World.GetDashboard().AddMoney(-HORSE_COST);
                                     }
                                     else
@@ -126,7 +126,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= TRACTOR_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetPlowGear(2);
+                                        World.SetPlowGear(World.TRACTOR_PLOW_GEAR);
                                         World.GetDashboard().AddMoney(-TRACTOR_COST);
                                     }
                                     else
@@ -146,7 +146,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= WELL_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetWaterGear(1);
+                                        World.SetWaterGear(World.WELL_WATER_GEAR);
                                         World.GetDashboard().AddMoney(-WELL_COST);
                                     }
                                     else
@@ -156,7 +156,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= TOWER_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetWaterGear(2);
+                                        World.SetWaterGear(World.TOWER_WATER_GEAR);
                                         World.GetDashboard().AddMoney(-TOWER_COST);
                                     }
                                     else
@@ -174,7 +174,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= CARRIAGE_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetVehicle(1);
+                                        World.SetVehicle(World.CARRIAGE_VEHICLE);
                                         World.GetDashboard().AddMoney(-CARRIAGE_COST);
                                     }
                                     else
@@ -184,7 +184,7 @@ namespace Deadweed.Menu
                                     if (World.GetDashboard().GetMoney() >= TRUCK_COST)
                                     {
                                         Sound.PlaySound(Sound.CASH_SOUND);
-                                        World.SetVehicle(2);
+                                        World.SetVehicle(World.TRUCK_VEHICLE);
                                         World.GetDashboard().AddMoney(-TRUCK_COST);
                                     }
                                     else

@@ -94,7 +94,7 @@ namespace Deadweed.Menu
                     inputDelay -= gameTime.ElapsedGameTime.Milliseconds;
                     return;
                 }
-                if ((Main.Control.GetPressed() == 4) || (Main.Control.GetPressed() == 8))
+                if ((Main.Control.GetPressed() == Main.Control.ACTION_KEY) || (Main.Control.GetPressed() == Main.Control.USE_KEY))
                 {
                     Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                     transitionState = TRANSITION_OUT;

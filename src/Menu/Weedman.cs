@@ -108,13 +108,13 @@ namespace Deadweed.Menu
       else if (chosenSelection != NO_SELECTION)
       {
         // ASK QUANTITY, NUMBER OF REEFER TO BUY/SELL
-        if (Deadweed.Main.Control.GetPressed() == 5)
+        if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.CANCEL_KEY)
         {
           // Goback.
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CANCEL_SOUND);
           chosenSelection = NO_SELECTION;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 4 || Deadweed.Main.Control.GetPressed() == 8)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.ACTION_KEY || Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.USE_KEY)
         {
           // Attempt transaction.
           if (quantity == 0)
@@ -142,24 +142,24 @@ namespace Deadweed.Menu
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CASH_SOUND);
           chosenSelection = NO_SELECTION;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 1)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.RIGHT_KEY)
         {
           // Increment 1
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity++;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 3)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.LEFT_KEY)
         {
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity--;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 0)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.UP_KEY)
         {
           // Increment 10+
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           quantity += 10;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 2)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.DOWN_KEY)
         {
           // Decrement 10+
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
@@ -226,12 +226,12 @@ namespace Deadweed.Menu
           // Delay menu input.
           inputDelay -= gameTime.ElapsedGameTime.Milliseconds;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 5)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.CANCEL_KEY)
         {
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CANCEL_SOUND);
           transitionState = TRANSITION_OUT;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 4 || Deadweed.Main.Control.GetPressed() == 8)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.ACTION_KEY || Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.USE_KEY)
         {
           switch (selection)
           {
@@ -272,12 +272,12 @@ namespace Deadweed.Menu
               break;
           }
         }
-        else if (Deadweed.Main.Control.GetPressed() == 0 && selection > BUY_SELECTION)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.UP_KEY && selection > BUY_SELECTION)
         {
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           selection--;
         }
-        else if (Deadweed.Main.Control.GetPressed() == 2 && selection < EXIT_SELECTION)
+        else if (Deadweed.Main.Control.GetPressed() == Deadweed.Main.Control.DOWN_KEY && selection < EXIT_SELECTION)
         {
           Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.CURSOR_SOUND);
           selection++;
