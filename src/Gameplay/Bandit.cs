@@ -390,15 +390,15 @@ namespace Deadweed.Gameplay {
                     if (Main.Dice.GetInt(0, 4) > 1) {
                         // Which of pickup kinds 1 and 2 drops depends on whether tool 9 has
                         // quantity -1.
-                        if (World.GetDashboard().GetToolQuantity(9) == -1) {
-                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 1));
+                        if (World.GetDashboard().GetToolQuantity(Dashboard.SHOTGUN_TOOL) == Dashboard.UNAVAILABLE_USES) {
+                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, Pickup.BULLET_PICKUP_TYPE));
                         }
                         else {
-                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 2));
+                            World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, Pickup.SHELL_PICKUP_TYPE));
                         }
                     }
                     else {
-                        World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 5));
+                        World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, Pickup.DOLLAR_PICKUP_TYPE));
                     }
                 }
 

@@ -347,7 +347,7 @@ namespace Deadweed.Gameplay
                 World.DecrementBear();
                 for (int i = 0; i < GORE_COUNT; i++)
                     World.AddParticle(new Gore(mapPosition.X + 33, mapPosition.Y + 33));
-                World.AddEnemy(new Pickup(mapPosition.X + 33, mapPosition.Y + 33, 4));
+                World.AddEnemy(new Pickup(mapPosition.X + 33, mapPosition.Y + 33, Pickup.ASS_PICKUP_TYPE));
                 dead = true;
             }
             else

@@ -623,12 +623,12 @@ namespace Deadweed.Gameplay
         {
             if (World.GetDashboard().GetActiveItem() == 6)
             {
-                if ((World.GetDashboard().GetToolQuantity(6) < 40) && (!World.IsDrought()))
+                if ((World.GetDashboard().GetToolQuantity(Dashboard.WATER_CAN_TOOL) < Dashboard.MAXIMUM_WATER) && (!World.IsDrought()))
                 {
                     if (tile[(x >> 5), (y >> 5)].GetBaseType() == 5)
                     {
                         Main.Sound.PlaySound(Main.Sound.REFILL_SOUND);
-                        World.GetDashboard().AddTool(6, 40);
+                        World.GetDashboard().AddTool(Dashboard.WATER_CAN_TOOL, Dashboard.MAXIMUM_WATER);
                         return true;
                     }
                 }

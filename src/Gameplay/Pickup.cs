@@ -182,7 +182,7 @@ namespace Deadweed.Gameplay
 				switch (pickupType)
 				{
 					case WEED_PICKUP_TYPE:
-						World.GetDashboard().AddTool(4, 5);
+						World.GetDashboard().AddTool(Dashboard.WEED_SEED_TOOL, 5);
 						break;
 
 					case COIN_PICKUP_TYPE:
@@ -194,14 +194,14 @@ namespace Deadweed.Gameplay
 						World.GetDashboard().AddInfamy(3);
 						break;
 
-					// Gives money instead of item 5 once the player already holds one or affection
+					// Gives money instead of a RING_ITEM once the player already holds one or affection
 					// has reached 100.
 					case WEDDING_PICKUP_TYPE:
-						if (World.GetDashboard().GetItemQuantity(5) != 0 ||
+						if (World.GetDashboard().GetItemQuantity(Dashboard.RING_ITEM) != 0 ||
 							World.GetAffection() >= 100)
 							World.GetDashboard().AddMoney(175);
 						else
-							World.GetDashboard().AddInventory(5, 1);
+							World.GetDashboard().AddInventory(Dashboard.RING_ITEM, 1);
 						break;
 
 					case RING_PICKUP_TYPE:
@@ -213,18 +213,18 @@ namespace Deadweed.Gameplay
 						break;
 
 					case SHOTGUN_PICKUP_TYPE:
-						// Upgrades the gun only while tool 9 reports -1. Otherwise the pickup is
+						// Upgrades the gun only while SHOTGUN_TOOL reports UNAVAILABLE_USES. Otherwise the pickup is
 						// spent with no effect.
-						if (World.GetDashboard().GetToolQuantity(9) == -1)
+						if (World.GetDashboard().GetToolQuantity(Dashboard.SHOTGUN_TOOL) == Dashboard.UNAVAILABLE_USES)
 							World.GetDashboard().UpgradeGun();
 						break;
 
 					case BULLET_PICKUP_TYPE:
-						World.GetDashboard().AddTool(8, 5);
+						World.GetDashboard().AddTool(Dashboard.REVOLVER_TOOL, 5);
 						break;
 
 					case SHELL_PICKUP_TYPE:
-						World.GetDashboard().AddTool(9, 5);
+						World.GetDashboard().AddTool(Dashboard.SHOTGUN_TOOL, 5);
 						break;
 
 					case DOLLAR_PICKUP_TYPE:

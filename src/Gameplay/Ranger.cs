@@ -422,8 +422,8 @@ namespace Deadweed.Gameplay
           World.AddParticle(new Gore(mapPosition.X + 17, mapPosition.Y + 49));
 
         // Drops a pickup on 3 of the 5 rolls, and only while tool 9 has quantity -1.
-        if (Deadweed.Main.Dice.GetInt(0, 4) > 1 && World.GetDashboard().GetToolQuantity(9) == -1)
-          World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, 3));
+        if (Deadweed.Main.Dice.GetInt(0, 4) > 1 && World.GetDashboard().GetToolQuantity(Dashboard.SHOTGUN_TOOL) == Dashboard.UNAVAILABLE_USES)
+          World.AddEnemy(new Pickup(mapPosition.X + 16, mapPosition.Y + 33, Pickup.SHOTGUN_PICKUP_TYPE));
 
         dead = true;
       }

@@ -99,10 +99,10 @@ namespace Deadweed.Menu {
                         case MARKET_SELECTION:
                             // Items 0, 1, 2 and 4 are the crops counted for sale; with none, an
                             // error sound plays and nothing sells.
-                            if (World.GetDashboard().GetItemQuantity(0) +
-                                World.GetDashboard().GetItemQuantity(1) +
-                                World.GetDashboard().GetItemQuantity(2) +
-                                World.GetDashboard().GetItemQuantity(4) > 0) {
+                            if (World.GetDashboard().GetItemQuantity(Dashboard.COTTON_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.CORN_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM) > 0) {
                                     Main.Sound.PlaySound(Main.Sound.DECISION_SOUND);
                                     World.GetFarmer().FadeOut();
                                     // A horse trip sets multiplier 4; the truck leaves the
@@ -117,10 +117,10 @@ namespace Deadweed.Menu {
                             }
                             break;
                         case LOCAL_SELECTION:
-                            if (World.GetDashboard().GetItemQuantity(0) +
-                                World.GetDashboard().GetItemQuantity(1) +
-                                World.GetDashboard().GetItemQuantity(2) +
-                                World.GetDashboard().GetItemQuantity(4) > 0) {
+                            if (World.GetDashboard().GetItemQuantity(Dashboard.COTTON_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.CORN_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.ROSE_ITEM) +
+                                World.GetDashboard().GetItemQuantity(Dashboard.FLOWER_ITEM) > 0) {
                                     Main.Sound.PlaySound(Main.Sound.CASH_SOUND);
                                     World.GetDashboard().CashIn(true);
                             }

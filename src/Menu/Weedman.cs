@@ -127,14 +127,14 @@ namespace Deadweed.Menu
           if (chosenSelection == BUY_SELECTION)
           {
             // Buying reefer seeds.
-            World.GetDashboard().AddTool(4, quantity);
+            World.GetDashboard().AddTool(Dashboard.WEED_SEED_TOOL, quantity);
             // Seeds cost 50 each and harvest sells for 80, so selling 3 gives 240.
             World.GetDashboard().AddMoney(quantity * -WEED_SEED_COST);
           }
           else
           {
             // Selling reefer.
-            World.GetDashboard().AddInventory(3, -quantity);
+            World.GetDashboard().AddInventory(Dashboard.WEED_ITEM, -quantity);
             World.GetDashboard().AddMoney(quantity * WEED_COST);
           }
 
@@ -205,8 +205,8 @@ namespace Deadweed.Menu
         if (chosenSelection == BUY_SELECTION)
         {
           // Check if quantity valid.
-          if (quantity > Dashboard.ITEM_MAX[World.GetVehicle()] - World.GetDashboard().GetToolQuantity(4))
-            quantity = Dashboard.ITEM_MAX[World.GetVehicle()] - World.GetDashboard().GetToolQuantity(4);
+          if (quantity > Dashboard.ITEM_MAX[World.GetVehicle()] - World.GetDashboard().GetToolQuantity(Dashboard.WEED_SEED_TOOL))
+            quantity = Dashboard.ITEM_MAX[World.GetVehicle()] - World.GetDashboard().GetToolQuantity(Dashboard.WEED_SEED_TOOL);
 
           // Check if enough money.
           if (quantity * WEED_SEED_COST > World.GetDashboard().GetMoney())
@@ -215,8 +215,8 @@ namespace Deadweed.Menu
         else
         {
           // Check if quantity valid.
-          if (quantity > World.GetDashboard().GetItemQuantity(3))
-            quantity = World.GetDashboard().GetItemQuantity(3);
+          if (quantity > World.GetDashboard().GetItemQuantity(Dashboard.WEED_ITEM))
+            quantity = World.GetDashboard().GetItemQuantity(Dashboard.WEED_ITEM);
         }
       }
       else
@@ -237,7 +237,7 @@ namespace Deadweed.Menu
           {
             case BUY_SELECTION:
               // Buy seeds.
-              if (World.GetDashboard().GetMoney() >= WEED_SEED_COST && World.GetDashboard().GetToolQuantity(4) < Dashboard.ITEM_MAX[World.GetVehicle()])
+              if (World.GetDashboard().GetMoney() >= WEED_SEED_COST && World.GetDashboard().GetToolQuantity(Dashboard.WEED_SEED_TOOL) < Dashboard.ITEM_MAX[World.GetVehicle()])
               {
                 // Enough money and storage space.
                 Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.DECISION_SOUND);
@@ -252,7 +252,7 @@ namespace Deadweed.Menu
 
             case SELL_SELECTION:
               // Sell greenery.
-              if (World.GetDashboard().GetItemQuantity(3) > 0)
+              if (World.GetDashboard().GetItemQuantity(Dashboard.WEED_ITEM) > 0)
               {
                 // Player has greenery.
                 Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.DECISION_SOUND);
@@ -318,8 +318,8 @@ namespace Deadweed.Menu
         Deadweed.Main.Text.DrawText(spriteBatch, "seeds in the grass in the park,", MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
         Deadweed.Main.Text.DrawText(spriteBatch, "and I'll buy the weeds from ya.", MAIN_WINDOW_X, MAIN_WINDOW_Y, 3);
 
-        Deadweed.Main.Text.DrawText(spriteBatch, "Buy reefer seed (you have " + World.GetDashboard().GetToolQuantity(4).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
-        Deadweed.Main.Text.DrawText(spriteBatch, "Sell reefer (you have " + World.GetDashboard().GetItemQuantity(3).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 6);
+        Deadweed.Main.Text.DrawText(spriteBatch, "Buy reefer seed (you have " + World.GetDashboard().GetToolQuantity(Dashboard.WEED_SEED_TOOL).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 5);
+        Deadweed.Main.Text.DrawText(spriteBatch, "Sell reefer (you have " + World.GetDashboard().GetItemQuantity(Dashboard.WEED_ITEM).ToString() + ")", MAIN_WINDOW_X, MAIN_WINDOW_Y, 6);
         Deadweed.Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X, MAIN_WINDOW_Y, 7);
 
         if (chosenSelection == NO_SELECTION)
