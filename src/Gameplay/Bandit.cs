@@ -88,12 +88,12 @@ namespace Deadweed.Gameplay {
             muzzleX = farmerMuzzleX;
             muzzleY = farmerMuzzleY;
             health = 3;
-            knockbackDirection = -1;
+            knockbackDirection = NO_DIRECTION;
             knockbackTime = 0;
             blink = -1;
             pursuit = false;
             pursuitCooldown = 0;
-            wanderDirection = -1;
+            wanderDirection = NO_DIRECTION;
             wanderTime = Main.Dice.GetInt(MINIMUM_BEAR_WANDER, MAXIMUM_BEAR_WANDER);
             // The first shot delay starts anywhere from 0, not MINIMUM_SHOOT, so freshly spawned
             // bandits do not fire in step.
@@ -132,11 +132,11 @@ namespace Deadweed.Gameplay {
             }
 
             // Knockback.
-            if (knockbackDirection != -1) {
+            if (knockbackDirection != NO_DIRECTION) {
                 Move(knockbackDirection, gameTime.ElapsedGameTime.Milliseconds * KNOCKBACK_SPEED);
                 knockbackTime -= gameTime.ElapsedGameTime.Milliseconds;
                 if (knockbackTime <= 0) {
-                    knockbackDirection = -1;
+                    knockbackDirection = NO_DIRECTION;
                 }
             }
             else if (pursuit) {
@@ -152,43 +152,43 @@ namespace Deadweed.Gameplay {
 
                 // Scan direction.
                 switch (orientation) {
-                    case 0: // Up
+                    case DIRECTION_UP: // Up
                         if (World.GetFarmerY() > GetMuzzleY() + 6 || mapBoundingBox.Top <= 0) {
                             if (World.GetFarmerX() > GetMuzzleX() + 8) {
-                                orientation = 1;
+                                orientation = DIRECTION_RIGHT;
                             }
                             else {
-                                orientation = 3;
+                                orientation = DIRECTION_LEFT;
                             }
                         }
                         break;
-                    case 1: // Right
+                    case DIRECTION_RIGHT: // Right
                         if (World.GetFarmerX() < GetMuzzleX() - 16 || mapBoundingBox.Right + 1 >= World.GetCurrentMap().GetWidth() * 32) {
                             if (World.GetFarmerY() > GetMuzzleY() + 8) {
-                                orientation = 2;
+                                orientation = DIRECTION_DOWN;
                             }
                             else {
-                                orientation = 0;
+                                orientation = DIRECTION_UP;
                             }
                         }
                         break;
-                    case 2: // Down
+                    case DIRECTION_DOWN: // Down
                         if (World.GetFarmerY() < GetMuzzleY() - 28 || mapBoundingBox.Bottom + 1 >= World.GetCurrentMap().GetHeight() * 32) {
                             if (World.GetFarmerX() > GetMuzzleX() + 8) {
-                                orientation = 1;
+                                orientation = DIRECTION_RIGHT;
                             }
                             else {
-                                orientation = 3;
+                                orientation = DIRECTION_LEFT;
                             }
                         }
                         break;
-                    case 3: // Left
+                    case DIRECTION_LEFT: // Left
                         if (World.GetFarmerX() > GetMuzzleX() + 16 || mapBoundingBox.Left <= 0) {
                             if (World.GetFarmerY() > GetMuzzleY() + 8) {
-                                orientation = 2;
+                                orientation = DIRECTION_DOWN;
                             }
                             else {
-                                orientation = 0;
+                                orientation = DIRECTION_UP;
                             }
                         }
                         break;
@@ -238,7 +238,7 @@ namespace Deadweed.Gameplay {
                         orientation = wanderDirection = Main.Dice.GetInt(0, 3);
                     }
                     else {
-                        wanderDirection = -1;
+                        wanderDirection = NO_DIRECTION;
                         if (animation == 1) {
                             animation = animationFrame = 0;
                             offsetX = offsetY = 0.5F;
@@ -247,7 +247,7 @@ namespace Deadweed.Gameplay {
 
                 }
 
-                if (wanderDirection != -1) {
+                if (wanderDirection != NO_DIRECTION) {
 
                     // Change orientation to wander diretion first.
                     orientation = wanderDirection;
@@ -282,7 +282,7 @@ namespace Deadweed.Gameplay {
                 mapPosition.Y = -banditMapBox.Top;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -292,7 +292,7 @@ namespace Deadweed.Gameplay {
                 mapPosition.Y = World.GetCurrentMap().GetHeight() * 32 - banditMapBox.Bottom - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -302,7 +302,7 @@ namespace Deadweed.Gameplay {
                 mapPosition.X = -banditMapBox.Left;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -312,7 +312,7 @@ namespace Deadweed.Gameplay {
                 mapPosition.X = World.GetCurrentMap().GetWidth() * 32 - banditMapBox.Right - 1;
                 animation = animationFrame = 0;
                 offsetX = offsetY = 0.5F;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + banditMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + banditMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -424,17 +424,17 @@ namespace Deadweed.Gameplay {
                     // (mapPosition.Y + 49); otherwise face up or down toward him.
                     if (Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49) {
                         if (World.GetFarmerX() > mapPosition.X) {
-                            orientation = 1;
+                            orientation = DIRECTION_RIGHT;
                         }
                         else {
-                            orientation = 3;
+                            orientation = DIRECTION_LEFT;
                         }
                     }
                     else if (World.GetFarmerY() > mapPosition.Y + 49) {
-                        orientation = 2;
+                        orientation = DIRECTION_DOWN;
                     }
                     else {
-                        orientation = 0;
+                        orientation = DIRECTION_UP;
                     }
                 }
 
@@ -455,7 +455,7 @@ namespace Deadweed.Gameplay {
 
             pursuit = false;
             pursuitCooldown = PURSUIT_COOLDOWN;
-            if (wanderDirection == -1) {
+            if (wanderDirection == NO_DIRECTION) {
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5F;
@@ -500,22 +500,22 @@ namespace Deadweed.Gameplay {
         private bool CanShoot() {
 
             switch (orientation) {
-                case 0:
+                case DIRECTION_UP:
                     if (GetMuzzleX() >= World.GetFarmerX() - 8 && GetMuzzleX() <= World.GetFarmerX() + 6) {
                         return true;
                     }
                     break;
-                case 1:
+                case DIRECTION_RIGHT:
                     if (GetMuzzleY() >= World.GetFarmerY() - 8 && GetMuzzleY() <= World.GetFarmerY() + 6) {
                         return true;
                     }
                     break;
-                case 2:
+                case DIRECTION_DOWN:
                     if (GetMuzzleX() >= World.GetFarmerX() - 8 && GetMuzzleX() <= World.GetFarmerX() + 6) {
                         return true;
                     }
                     break;
-                case 3:
+                case DIRECTION_LEFT:
                     if (GetMuzzleY() >= World.GetFarmerY() - 8 && GetMuzzleY() <= World.GetFarmerY() + 6) {
                         return true;
                     }
@@ -532,18 +532,18 @@ namespace Deadweed.Gameplay {
             // bullet leaves toward him.
             if (GetMuzzleX() >= World.GetFarmerX() - 10 && GetMuzzleX() <= World.GetFarmerX() + 10) {
                 if (World.GetFarmerY() > mapPosition.Y + 49) {
-                    orientation = 2;
+                    orientation = DIRECTION_DOWN;
                 }
                 else {
-                    orientation = 0;
+                    orientation = DIRECTION_UP;
                 }
             }
             else if (GetMuzzleY() >= World.GetFarmerY() - 10 && GetMuzzleY() <= World.GetFarmerY() + 10) {
                 if (World.GetFarmerX() > mapPosition.X + 16) {
-                    orientation = 1;
+                    orientation = DIRECTION_RIGHT;
                 }
                 else {
-                    orientation = 3;
+                    orientation = DIRECTION_LEFT;
                 }
             }
 
@@ -570,18 +570,18 @@ namespace Deadweed.Gameplay {
 
             if (diffY > diffX) {
                 if (World.GetFarmerY() - 48 < mapPosition.Y) {
-                    orientation = 0;
+                    orientation = DIRECTION_UP;
                 }
                 else {
-                    orientation = 2;
+                    orientation = DIRECTION_DOWN;
                 }
             }
             else {
                 if (World.GetFarmerX() - 16 < mapPosition.X) {
-                    orientation = 3;
+                    orientation = DIRECTION_LEFT;
                 }
                 else {
-                    orientation = 1;
+                    orientation = DIRECTION_RIGHT;
                 }
             }
 

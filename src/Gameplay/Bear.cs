@@ -28,7 +28,7 @@ namespace Deadweed.Gameplay
         const float PURSUIT_COOLDOWN = 1200.0f;
         const int MINIMUM_BEAR_WANDER = 2000;
         const int MAXIMUM_BEAR_WANDER = 4000;
-        int wanderDirection = -1;
+        int wanderDirection = NO_DIRECTION;
         float wanderTime;
         public const int GORE_COUNT = 14;
 
@@ -50,7 +50,7 @@ namespace Deadweed.Gameplay
             orientation = direction;
 
             health = 3;
-            knockbackDirection = -1;
+            knockbackDirection = NO_DIRECTION;
             knockbackTime = 0;
 
             blink = -1;
@@ -58,7 +58,7 @@ namespace Deadweed.Gameplay
             pursuit = false;
             pursuitCooldown = 0;
 
-            wanderDirection = -1;
+            wanderDirection = NO_DIRECTION;
             wanderTime = Deadweed.Main.Dice.GetInt(MINIMUM_BEAR_WANDER, MAXIMUM_BEAR_WANDER);
         }
 
@@ -106,12 +106,12 @@ namespace Deadweed.Gameplay
             // Knockback overrides both pursuit and wandering. It lasts at least KNOCKBACK_LENGTH
             // ms at KNOCKBACK_SPEED per ms, so about 15 × 2 = 30 units, and more if the last frame
             // overshoots.
-            if (knockbackDirection != -1)
+            if (knockbackDirection != NO_DIRECTION)
             {
                 Move(knockbackDirection, gameTime.ElapsedGameTime.Milliseconds * KNOCKBACK_SPEED);
                 knockbackTime -= gameTime.ElapsedGameTime.Milliseconds;
                 if (knockbackTime <= 0)
-                    knockbackDirection = -1;
+                    knockbackDirection = NO_DIRECTION;
             }
             else if (pursuit)
             {
@@ -193,7 +193,7 @@ namespace Deadweed.Gameplay
                         orientation = wanderDirection = Deadweed.Main.Dice.GetInt(0, 3);
                     else
                     {
-                        wanderDirection = -1;
+                        wanderDirection = NO_DIRECTION;
                         if (animation == 1)
                         {
                             animation = 0;
@@ -203,7 +203,7 @@ namespace Deadweed.Gameplay
                     }
                 }
 
-                if (wanderDirection != -1)
+                if (wanderDirection != NO_DIRECTION)
                 {
                     orientation = wanderDirection;
                     if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * BEAR_WALKING_SPEED))
@@ -234,7 +234,7 @@ namespace Deadweed.Gameplay
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -248,7 +248,7 @@ namespace Deadweed.Gameplay
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -260,7 +260,7 @@ namespace Deadweed.Gameplay
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -273,7 +273,7 @@ namespace Deadweed.Gameplay
                 animation = 0;
                 animationFrame = 0;
                 offsetX = offsetY = 0.5f;
-                wanderDirection = -1;
+                wanderDirection = NO_DIRECTION;
                 mapBoundingBox.X = mapPosition.X + bearMapBox.Left;
                 mapBoundingBox.Y = mapPosition.Y + bearMapBox.Top;
                 spritePosition.X = mapPosition.X;
@@ -392,7 +392,7 @@ namespace Deadweed.Gameplay
             pursuit = false;
             pursuitCooldown = PURSUIT_COOLDOWN;
 
-            if (wanderDirection == -1)
+            if (wanderDirection == NO_DIRECTION)
             {
                 animation = 0;
                 animationFrame = 0;

@@ -66,7 +66,7 @@ namespace Deadweed.Gameplay
 			spritePosition.Y = mapPosition.Y;
 			orientation = direction;
 
-			knockbackDirection = -1;
+			knockbackDirection = NO_DIRECTION;
 			knockbackTime = 0;
 			
 			invulnerable = 0;
@@ -178,13 +178,13 @@ namespace Deadweed.Gameplay
             }
 
 			//if hit
-			if (knockbackDirection != -1)
+			if (knockbackDirection != NO_DIRECTION)
 			{
 				Move(knockbackDirection, gameTime.ElapsedGameTime.Milliseconds*KNOCKBACK_SPEED);
 				knockbackTime -= gameTime.ElapsedGameTime.Milliseconds;
 				if (knockbackTime <= 0)
 				{
-					knockbackDirection = -1;
+					knockbackDirection = NO_DIRECTION;
 				}
 			}
 			else
@@ -344,7 +344,7 @@ namespace Deadweed.Gameplay
 			if (invulnerable <= 0)
 			{
 				World.GetDashboard().AddHealth(-damage);
-				if (direction != -1)
+				if (direction != NO_DIRECTION)
 				{
 					knockbackDirection = direction;
 					knockbackTime = KNOCKBACK_LENGTH;

@@ -95,7 +95,7 @@ namespace Deadweed.Gameplay
       muzzleY = farmerMuzzleY;
 
       health = 3;
-      knockbackDirection = -1;
+      knockbackDirection = NO_DIRECTION;
       knockbackTime = 0;
 
       blink = -1;
@@ -104,7 +104,7 @@ namespace Deadweed.Gameplay
       grudge = false;
       pursuitCooldown = 0;
 
-      wanderDirection = -1;
+      wanderDirection = NO_DIRECTION;
       // The first wander decision comes 2 to 4 seconds after spawning.
       wanderTime = Deadweed.Main.Dice.GetInt(MINIMUM_BEAR_WANDER, MAXIMUM_BEAR_WANDER);
 
@@ -138,14 +138,14 @@ namespace Deadweed.Gameplay
 
       // Knockback overrides both chase and wander: at 2 pixels per ms for 15 ms the ranger slides
       // roughly 30 pixels.
-      if (knockbackDirection != -1)
+      if (knockbackDirection != NO_DIRECTION)
       {
         // Knock back from last gun hit.
         Move(knockbackDirection, gameTime.ElapsedGameTime.Milliseconds * KNOCKBACK_SPEED);
 
         knockbackTime -= gameTime.ElapsedGameTime.Milliseconds;
         if (knockbackTime <= 0)
-          knockbackDirection = -1;
+          knockbackDirection = NO_DIRECTION;
       }
       else if (pursuit)
       {
@@ -160,46 +160,46 @@ namespace Deadweed.Gameplay
 
         switch (orientation)
         {
-          case 0: // Going north.
+          case DIRECTION_UP: // Going north.
             // Turns once the farmer is behind it on this axis or the map edge is reached, then
             // heads toward the farmer on the other axis; the thresholds differ per side because
             // the muzzle sits at a different offset in each facing.
             if (World.GetFarmerY() > GetMuzzleY() + 6 || mapBoundingBox.Top <= 0)
             {
               if (World.GetFarmerX() > GetMuzzleX() + 8)
-                orientation = 1;
+                orientation = DIRECTION_RIGHT;
               else
-                orientation = 3;
+                orientation = DIRECTION_LEFT;
             }
             break;
 
-          case 1: // Going east.
+          case DIRECTION_RIGHT: // Going east.
             if (World.GetFarmerX() < GetMuzzleX() - 16 || mapBoundingBox.Right + 1 >= World.GetCurrentMap().GetWidth() * 32)
             {
               if (World.GetFarmerY() > GetMuzzleY() + 8)
-                orientation = 2;
+                orientation = DIRECTION_DOWN;
               else
-                orientation = 0;
+                orientation = DIRECTION_UP;
             }
             break;
 
-          case 2: // Going south.
+          case DIRECTION_DOWN: // Going south.
             if (World.GetFarmerY() < GetMuzzleY() - 28 || mapBoundingBox.Bottom + 1 >= World.GetCurrentMap().GetHeight() * 32)
             {
               if (World.GetFarmerX() > GetMuzzleX() + 8)
-                orientation = 1;
+                orientation = DIRECTION_RIGHT;
               else
-                orientation = 3;
+                orientation = DIRECTION_LEFT;
             }
             break;
 
-          case 3: // Going west.
+          case DIRECTION_LEFT: // Going west.
             if (World.GetFarmerX() > GetMuzzleX() + 16 || mapBoundingBox.Left <= 0)
             {
               if (World.GetFarmerY() > GetMuzzleY() + 8)
-                orientation = 2;
+                orientation = DIRECTION_DOWN;
               else
-                orientation = 0;
+                orientation = DIRECTION_UP;
             }
             break;
         }
@@ -256,7 +256,7 @@ namespace Deadweed.Gameplay
           else
           {
             // Stop waddle.
-            wanderDirection = -1;
+            wanderDirection = NO_DIRECTION;
 
             if (animation == 1)
             {
@@ -268,7 +268,7 @@ namespace Deadweed.Gameplay
           }
         }
 
-        if (wanderDirection != -1)
+        if (wanderDirection != NO_DIRECTION)
         {
           orientation = wanderDirection;
           if (Move(wanderDirection, gameTime.ElapsedGameTime.Milliseconds * RANGER_WALKING_SPEED))
@@ -306,7 +306,7 @@ namespace Deadweed.Gameplay
 
         offsetX = offsetY = 0.5F;
 
-        wanderDirection = -1;
+        wanderDirection = NO_DIRECTION;
 
         mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
         mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
@@ -324,7 +324,7 @@ namespace Deadweed.Gameplay
 
         offsetX = offsetY = 0.5F;
 
-        wanderDirection = -1;
+        wanderDirection = NO_DIRECTION;
 
         mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
         mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
@@ -341,7 +341,7 @@ namespace Deadweed.Gameplay
 
         offsetX = offsetY = 0.5F;
 
-        wanderDirection = -1;
+        wanderDirection = NO_DIRECTION;
 
         mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
         mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
@@ -358,7 +358,7 @@ namespace Deadweed.Gameplay
 
         offsetX = offsetY = 0.5F;
 
-        wanderDirection = -1;
+        wanderDirection = NO_DIRECTION;
 
         mapBoundingBox.X = mapPosition.X + rangerMapBox.Left;
         mapBoundingBox.Y = mapPosition.Y + rangerMapBox.Top;
@@ -447,16 +447,16 @@ namespace Deadweed.Gameplay
           if (Deadweed.Main.Dice.GetInt(0, 1) == 0 || World.GetFarmerY() == mapPosition.Y + 49)
           {
             if (World.GetFarmerX() > mapPosition.X)
-              orientation = 1;
+              orientation = DIRECTION_RIGHT;
             else
-              orientation = 3;
+              orientation = DIRECTION_LEFT;
           }
           else
           {
             if (World.GetFarmerY() > mapPosition.Y + 49)
-              orientation = 2;
+              orientation = DIRECTION_DOWN;
             else
-              orientation = 0;
+              orientation = DIRECTION_UP;
           }
         }
       }
@@ -475,7 +475,7 @@ namespace Deadweed.Gameplay
         pursuitCooldown = PURSUIT_COOLDOWN;
 
         // The pose is reset only when not wandering; a wanderer keeps walking.
-        if (wanderDirection == -1)
+        if (wanderDirection == NO_DIRECTION)
         {
           animation = 0;
           animationFrame = 0;
@@ -520,22 +520,22 @@ namespace Deadweed.Gameplay
     {
       switch (orientation)
       {
-        case 0: // Going north.
+        case DIRECTION_UP: // Going north.
           if (GetMuzzleX() >= World.GetFarmerX() - 8 && GetMuzzleX() <= World.GetFarmerX() + 6)
             return (true);
           break;
 
-        case 1: // Going east.
+        case DIRECTION_RIGHT: // Going east.
           if (GetMuzzleY() >= World.GetFarmerY() - 8 && GetMuzzleY() <= World.GetFarmerY() + 6)
             return (true);
           break;
 
-        case 2: // Going south.
+        case DIRECTION_DOWN: // Going south.
           if (GetMuzzleX() >= World.GetFarmerX() - 8 && GetMuzzleX() <= World.GetFarmerX() + 6)
             return (true);
           break;
 
-        case 3: // Going west.
+        case DIRECTION_LEFT: // Going west.
           if (GetMuzzleY() >= World.GetFarmerY() - 8 && GetMuzzleY() <= World.GetFarmerY() + 6)
             return (true);
           break;
@@ -552,17 +552,17 @@ namespace Deadweed.Gameplay
       {
         // Aiming vertically.
         if (World.GetFarmerY() > mapPosition.Y + 49)
-          orientation = 2;
+          orientation = DIRECTION_DOWN;
         else
-          orientation = 0;
+          orientation = DIRECTION_UP;
       }
       else if (GetMuzzleY() >= World.GetFarmerY() - 10 && GetMuzzleY() <= World.GetFarmerY() + 10)
       {
         // Aiming horizontally.
         if (World.GetFarmerX() > mapPosition.X + 16)
-          orientation = 1;
+          orientation = DIRECTION_RIGHT;
         else
-          orientation = 3;
+          orientation = DIRECTION_LEFT;
       }
 
       Deadweed.Main.Sound.PlaySound(Deadweed.Main.Sound.SHOTGUN_SOUND);
@@ -591,17 +591,17 @@ namespace Deadweed.Gameplay
       {
         // North and South.
         if (World.GetFarmerY() - 48 < mapPosition.Y)
-          orientation = 0;
+          orientation = DIRECTION_UP;
         else
-          orientation = 2;
+          orientation = DIRECTION_DOWN;
       }
       else
       {
         // East and West.
         if (World.GetFarmerX() - 16 < mapPosition.X)
-          orientation = 3;
+          orientation = DIRECTION_LEFT;
         else
-          orientation = 1;
+          orientation = DIRECTION_RIGHT;
       }
 
       // Reset switch up timer.
