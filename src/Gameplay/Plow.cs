@@ -26,7 +26,7 @@ namespace Deadweed.Gameplay
             mapBoundingBox.Height = 0;
 
             spritePosition.X = mapPosition.X - 99;
-            spritePosition.Y = mapPosition.Y - (8 << 2);
+            spritePosition.Y = mapPosition.Y - 32;
 
             for (int i = x - 3; i <= x; i++)
                 World.BlockTile(i, y, 1, true);

@@ -12,7 +12,7 @@ namespace Deadweed.Gameplay
     {
         private static Texture2D[] towerSprite;
 
-        private static Rectangle[] towerSource = new Rectangle[]{new Rectangle(0, 0, 16 << 3, 229), new Rectangle(0, 0, 24 << 3, 253)};
+        private static Rectangle[] towerSource = new Rectangle[]{new Rectangle(0, 0, 128, 229), new Rectangle(0, 0, 192, 253)};
 
         private int towerType;
 
@@ -23,7 +23,7 @@ namespace Deadweed.Gameplay
             mapBoundingBox.Width = 0;
             mapBoundingBox.Height = 0;
 
-            spritePosition.X = mapPosition.X - (40 << 2);
+            spritePosition.X = mapPosition.X - 160;
             spritePosition.Y = mapPosition.Y - 229;
 
             for (int j = y - 3; j <= y; j++)
@@ -48,7 +48,7 @@ namespace Deadweed.Gameplay
             if (towerType == 0)
             {
                 towerType = 1;
-                spritePosition.X = mapPosition.X - (40 << 2);
+                spritePosition.X = mapPosition.X - 160;
                 spritePosition.Y = mapPosition.Y - 229;
             }
         }

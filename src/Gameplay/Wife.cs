@@ -15,7 +15,7 @@ namespace Deadweed.Gameplay
     {
         private static Texture2D wifeSprite;
 
-        private static Rectangle wifeMapBox = new Rectangle(0, 16 << 1, 31, 31);
+        private static Rectangle wifeMapBox = new Rectangle(0, 32, 31, 31);
 
         private bool alreadyMarried;
 

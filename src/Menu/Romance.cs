@@ -415,7 +415,7 @@ namespace Deadweed.Menu
                     else
                     {
                         mainWidth = (int)(MAIN_WINDOW_WIDTH * (1 - (transitionTime / TRANSITION_LENGTH)));
-                        mainHeight = (int)((15) * (1 - (transitionTime / TRANSITION_LENGTH)));
+                        mainHeight = (int)(15 * (1 - (transitionTime / TRANSITION_LENGTH)));
                     }
                     // The "+ 3" matches the 15-row height, so the growing box stays centred on the
                     // taller window.
