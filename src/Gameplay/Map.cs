@@ -285,7 +285,7 @@ namespace Deadweed.Gameplay
                 // Hydrolac
                 for (int y = 46; y < 50; y++)
                     for (int x = 44; x < 48; x++)
-                        tile[x, y].SetTerrain(99, tile);
+                        tile[x, y].SetTerrain(Tile.BLANK_TERRAIN, tile);
 
                 tile[44, 46].SetBlocked(false, true);
                 tile[47, 46].SetBlocked(false, true);
@@ -326,10 +326,10 @@ namespace Deadweed.Gameplay
                 tile[46, 39].SetBlocked(true, false);
                 tile[47, 39].SetBlocked(true, false);
 
-                tile[44, 43].SetTerrain(99, tile);
-                tile[45, 43].SetTerrain(99, tile);
-                tile[46, 43].SetTerrain(99, tile);
-                tile[47, 43].SetTerrain(99, tile);
+                tile[44, 43].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[45, 43].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[46, 43].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[47, 43].SetTerrain(Tile.BLANK_TERRAIN, tile);
 
             }
             else if (mapType == PARK_MAP)
@@ -356,15 +356,15 @@ namespace Deadweed.Gameplay
                 tile[42, TILES_PER_COLUMN].SetBlocked(true, false);
                 tile[43, TILES_PER_COLUMN].SetBlocked(true, true);
 
-                tile[31, 67].SetTerrain(99, tile);
-                tile[32, 67].SetTerrain(99, tile);
-                tile[33, 67].SetTerrain(99, tile);
-                tile[34, 67].SetTerrain(99, tile);
+                tile[31, 67].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[32, 67].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[33, 67].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[34, 67].SetTerrain(Tile.BLANK_TERRAIN, tile);
 
-                tile[40, 19].SetTerrain(99, tile);
-                tile[41, 19].SetTerrain(99, tile);
-                tile[42, 19].SetTerrain(99, tile);
-                tile[43, 19].SetTerrain(99, tile);
+                tile[40, 19].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[41, 19].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[42, 19].SetTerrain(Tile.BLANK_TERRAIN, tile);
+                tile[43, 19].SetTerrain(Tile.BLANK_TERRAIN, tile);
 
                 tile[32, 67].SetBlocked(true, false);
                 tile[33, 67].SetBlocked(true, false);
@@ -625,7 +625,7 @@ namespace Deadweed.Gameplay
             {
                 if ((World.GetDashboard().GetToolQuantity(Dashboard.WATER_CAN_TOOL) < Dashboard.MAXIMUM_WATER) && (!World.IsDrought()))
                 {
-                    if (tile[(x >> 5), (y >> 5)].GetBaseType() == 5)
+                    if (tile[(x >> 5), (y >> 5)].GetBaseType() == Tile.RIVER_TERRAIN)
                     {
                         Main.Sound.PlaySound(Main.Sound.REFILL_SOUND);
                         World.GetDashboard().AddTool(Dashboard.WATER_CAN_TOOL, Dashboard.MAXIMUM_WATER);

@@ -295,11 +295,11 @@ namespace Deadweed.Gameplay
 				{
 					if (this.type == SOIL_TERRAIN)
 					{
-						this.SetTerrain(2, tile);
+						this.SetTerrain(PARCHED_SOIL_TERRAIN, tile);
 					}
 					else if (this.type == FARM_TERRAIN)
 					{
-						this.SetTerrain(4, tile);
+						this.SetTerrain(PARCHED_FARM_TERRAIN, tile);
 					}
 					result = true;
 				}
@@ -307,11 +307,11 @@ namespace Deadweed.Gameplay
 				{
 					if (this.type == PARCHED_SOIL_TERRAIN)
 					{
-						this.SetTerrain(1, tile);
+						this.SetTerrain(SOIL_TERRAIN, tile);
 					}
 					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
-						this.SetTerrain(3, tile);
+						this.SetTerrain(FARM_TERRAIN, tile);
 					}
 					result = true;
 				}
@@ -326,11 +326,11 @@ namespace Deadweed.Gameplay
 				{
 					if (this.type == FARM_TERRAIN)
 					{
-						this.SetTerrain(1, tile);
+						this.SetTerrain(SOIL_TERRAIN, tile);
 					}
 					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
-						this.SetTerrain(2, tile);
+						this.SetTerrain(PARCHED_SOIL_TERRAIN, tile);
 					}
 					result = true;
 				}
@@ -1177,14 +1177,14 @@ namespace Deadweed.Gameplay
 				tile[this.tileX - 1, this.tileY - 1].SetBlocked(false, true);
 				// These tiles become blank, so the object's over-sprite is the only thing drawn
 				// there. Their type stays whatever it was before.
-				tile[this.tileX - 1, this.tileY - 2].SetTerrain(99, tile);
+				tile[this.tileX - 1, this.tileY - 2].SetTerrain(BLANK_TERRAIN, tile);
 				tile[this.tileX - 1, this.tileY - 2].AddOverSprite(2, 13);
 				tile[this.tileX - 1, this.tileY - 2].SetBlocked(true, true);
 				tile[this.tileX - 2, this.tileY].AddSprite(2, 4);
 				tile[this.tileX - 2, this.tileY].SetBlocked(false, true);
 				tile[this.tileX - 2, this.tileY - 1].AddSprite(2, 3);
 				tile[this.tileX - 2, this.tileY - 1].SetBlocked(false, true);
-				tile[this.tileX - 2, this.tileY - 2].SetTerrain(99, tile);
+				tile[this.tileX - 2, this.tileY - 2].SetTerrain(BLANK_TERRAIN, tile);
 				tile[this.tileX - 2, this.tileY - 2].AddOverSprite(1, 13);
 				tile[this.tileX - 2, this.tileY - 2].SetBlocked(true, true);
 				tile[this.tileX - 3, this.tileY].AddSprite(0, 15);
@@ -1584,11 +1584,11 @@ namespace Deadweed.Gameplay
 					this.plowFlip = 0;
 					if (this.type == SOIL_TERRAIN)
 					{
-						this.SetTerrain(3, tile);
+						this.SetTerrain(FARM_TERRAIN, tile);
 					}
 					else
 					{
-						this.SetTerrain(4, tile);
+						this.SetTerrain(PARCHED_FARM_TERRAIN, tile);
 					}
 					return true;
 				}
@@ -1614,7 +1614,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.type == RIVER_TERRAIN)
 			{
-				this.SetTerrain(6, tile);
+				this.SetTerrain(PARCHED_RIVER_TERRAIN, tile);
 			}
 		}
 
@@ -1622,7 +1622,7 @@ namespace Deadweed.Gameplay
 		{
 			if (this.type == PARCHED_RIVER_TERRAIN)
 			{
-				this.SetTerrain(5, tile);
+				this.SetTerrain(RIVER_TERRAIN, tile);
 			}
 		}
 
@@ -1673,11 +1673,11 @@ namespace Deadweed.Gameplay
 				{
 					if (this.type == FARM_TERRAIN)
 					{
-						this.SetTerrain(1, tile);
+						this.SetTerrain(SOIL_TERRAIN, tile);
 					}
 					else if (this.type == PARCHED_FARM_TERRAIN)
 					{
-						this.SetTerrain(2, tile);
+						this.SetTerrain(PARCHED_SOIL_TERRAIN, tile);
 					}
 				}
 				else if (World.GetPlowGear() == World.HORSE_PLOW_GEAR)
@@ -1692,12 +1692,12 @@ namespace Deadweed.Gameplay
 		{
 			if (this.type == PARCHED_SOIL_TERRAIN)
 			{
-				this.SetTerrain(1, tile);
+				this.SetTerrain(SOIL_TERRAIN, tile);
 				return true;
 			}
 			if (this.type == PARCHED_FARM_TERRAIN)
 			{
-				this.SetTerrain(3, tile);
+				this.SetTerrain(FARM_TERRAIN, tile);
 				return true;
 			}
 			// A tile already soil or farm with a pending timer during drought has the timer
@@ -1745,14 +1745,14 @@ namespace Deadweed.Gameplay
 			// In gear 1 soil is turned into farm ground and given a fresh revert countdown.
 			if (World.GetPlowGear() == World.NO_PLOW_GEAR && this.type == FARM_TERRAIN)
 			{
-				this.SetTerrain(1, tile);
+				this.SetTerrain(SOIL_TERRAIN, tile);
 			}
 			else if (World.GetPlowGear() == World.HORSE_PLOW_GEAR)
 			{
 				this.plowFlip = (int)(PLOW_FLIP_LENGTH * (Main.Dice.GetInt(97, 103) / 100f));
 				if (this.type == SOIL_TERRAIN)
 				{
-					this.SetTerrain(3, tile);
+					this.SetTerrain(FARM_TERRAIN, tile);
 				}
 			}
 			for (int i = 0; i < 5; i++)
