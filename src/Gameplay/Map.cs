@@ -106,7 +106,7 @@ namespace Deadweed.Gameplay
                 {
                     drawPosition.X = drawPosition.X - 32;
                 }
-                drawPosition.X = drawPosition.X - Map.PIXELS_PER_ROW;
+                drawPosition.X = drawPosition.X - PIXELS_PER_ROW;
                 drawPosition.Y = drawPosition.Y + 32;
             }
 
@@ -157,7 +157,7 @@ namespace Deadweed.Gameplay
                 {
                     drawPosition.X = drawPosition.X - 32;
                 }
-                drawPosition.X = drawPosition.X - Map.PIXELS_PER_ROW;
+                drawPosition.X = drawPosition.X - PIXELS_PER_ROW;
                 drawPosition.Y = drawPosition.Y + 32;
             }
         }
@@ -193,7 +193,7 @@ namespace Deadweed.Gameplay
                 {
                     drawPosition.X = drawPosition.X - 32;
                 }
-                drawPosition.X = drawPosition.X - Map.PIXELS_PER_ROW;
+                drawPosition.X = drawPosition.X - PIXELS_PER_ROW;
                 drawPosition.Y = drawPosition.Y + 32;
             }
         }

@@ -183,7 +183,7 @@ namespace Deadweed.Gameplay
 
 		private int tileY;
 
-		private Tile.TileGraphic baseGraphic;
+		private TileGraphic baseGraphic;
 
 		private Obstacle obstacle;
 
@@ -220,7 +220,7 @@ namespace Deadweed.Gameplay
 			// SaveTile and LoadTile.
 			for (int i = 0; i < 5; i++)
 			{
-				this.fertility[i] = Tile.MAX_FERTILITY;
+				this.fertility[i] = MAX_FERTILITY;
 			}
 			this.tileX = x;
 			this.tileY = y;
@@ -232,7 +232,7 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		public static void Initialize()
 		{
-			Tile.sources = new Rectangle[10, 10, 4];
+			sources = new Rectangle[10, 10, 4];
 			for (int i = 0; i < 4; i++)
 			{
 				int pixelX;
@@ -261,7 +261,7 @@ namespace Deadweed.Gameplay
 					{
 						// Example: column 5, row 0, corner 3 gives the rectangle (5*32+16,
 						// 0*32+16, 16, 16) = (176, 16, 16, 16).
-						Tile.sources[k, j, i] = new Rectangle(k * 32 + pixelX, j * 32 + pixelY, 16, 16);
+						sources[k, j, i] = new Rectangle(k * 32 + pixelX, j * 32 + pixelY, 16, 16);
 					}
 				}
 			}
@@ -269,7 +269,7 @@ namespace Deadweed.Gameplay
 
 		public static void LoadContent(ContentManager contentManager)
 		{
-			Tile.tileSprite = contentManager.Load<Texture2D>("Graphics/Tile");
+			tileSprite = contentManager.Load<Texture2D>("Graphics/Tile");
 		}
 
 		/// <summary>
@@ -336,7 +336,7 @@ namespace Deadweed.Gameplay
 				}
 			}
 			// Only a partly dug hole fades back. A finished dig (dig >= DIG_THRESHOLD) stays.
-			if (this.dig < Tile.DIG_THRESHOLD && this.dig > 0)
+			if (this.dig < DIG_THRESHOLD && this.dig > 0)
 			{
 				this.dig -= gameTime.ElapsedGameTime.Milliseconds * timeMultiplier;
 			}
@@ -395,19 +395,19 @@ namespace Deadweed.Gameplay
 				{
 					for (int i = 0; i < 4; i++)
 					{
-						Vector2 cornerPosition = position + Tile.tileOffset[i];
+						Vector2 cornerPosition = position + tileOffset[i];
 						// A dry river uses row 5, and row - 1 (row 4) is the wet river. A wet
 						// river uses row 4, and row + 1 is the dry one. These row offsets depend
 						// on rows 4 and 5 staying adjacent in SetTerrain.
 						if (this.type == PARCHED_RIVER_TERRAIN)
 						{
-							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i], i]), new Color(1f, 1f, 1f, World.GetDroughtTime()));
-							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i] - 1, i]), new Color(1f, 1f, 1f, 1f - World.GetDroughtTime()));
+							spriteBatch.Draw(tileSprite, cornerPosition, new Rectangle?(sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i], i]), new Color(1f, 1f, 1f, World.GetDroughtTime()));
+							spriteBatch.Draw(tileSprite, cornerPosition, new Rectangle?(sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i] - 1, i]), new Color(1f, 1f, 1f, 1f - World.GetDroughtTime()));
 						}
 						else
 						{
-							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i], i]), new Color(1f, 1f, 1f, 1f - World.GetDroughtTime()));
-							spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i] + 1, i]), new Color(1f, 1f, 1f, World.GetDroughtTime()));
+							spriteBatch.Draw(tileSprite, cornerPosition, new Rectangle?(sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i], i]), new Color(1f, 1f, 1f, 1f - World.GetDroughtTime()));
+							spriteBatch.Draw(tileSprite, cornerPosition, new Rectangle?(sources[this.baseGraphic.cellX + this.baseGraphic.offsetX[i], this.baseGraphic.cellY + this.baseGraphic.offsetY[i] + 1, i]), new Color(1f, 1f, 1f, World.GetDroughtTime()));
 						}
 					}
 				}
@@ -426,7 +426,7 @@ namespace Deadweed.Gameplay
 		/// The column is cellX + offsetX[i] and the row is cellY + offsetY[i]. Both must stay
 		/// inside the 10x10 sources table or the lookup throws.
 		/// </summary>
-		public void DrawGraphic(SpriteBatch spriteBatch, Vector2 position, Tile.TileGraphic graphic)
+		public void DrawGraphic(SpriteBatch spriteBatch, Vector2 position, TileGraphic graphic)
 		{
 			if (this.blank)
 			{
@@ -434,8 +434,8 @@ namespace Deadweed.Gameplay
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				Vector2 cornerPosition = position + Tile.tileOffset[i];
-				spriteBatch.Draw(Tile.tileSprite, cornerPosition, new Rectangle?(Tile.sources[graphic.cellX + graphic.offsetX[i], graphic.cellY + graphic.offsetY[i], i]), Color.White);
+				Vector2 cornerPosition = position + tileOffset[i];
+				spriteBatch.Draw(tileSprite, cornerPosition, new Rectangle?(sources[graphic.cellX + graphic.offsetX[i], graphic.cellY + graphic.offsetY[i], i]), Color.White);
 			}
 		}
 
@@ -448,11 +448,11 @@ namespace Deadweed.Gameplay
 		{
 			// BLANK_TERRAIN keeps the previous type, so a blanked tile still reports its old
 			// ground to its neighbours' border checks.
-			if (terrain != Tile.BLANK_TERRAIN)
+			if (terrain != BLANK_TERRAIN)
 			{
 				this.type = terrain;
 			}
-			this.baseGraphic = new Tile.TileGraphic();
+			this.baseGraphic = new TileGraphic();
 			this.baseGraphic.offsetX = new int[4];
 			this.baseGraphic.offsetY = new int[4];
 			// Any terrain change throws away digging progress.
@@ -1602,12 +1602,12 @@ namespace Deadweed.Gameplay
 		/// </summary>
 		public void Parch()
 		{
-			this.moistureFlip = Main.Dice.GetInt(1, Tile.DIG_THRESHOLD);
+			this.moistureFlip = Main.Dice.GetInt(1, DIG_THRESHOLD);
 		}
 
 		public void UnParch()
 		{
-			this.moistureFlip = Main.Dice.GetInt(1, Tile.DIG_THRESHOLD);
+			this.moistureFlip = Main.Dice.GetInt(1, DIG_THRESHOLD);
 		}
 
 		public void DryRiver(Tile[,] tile)
@@ -1759,9 +1759,9 @@ namespace Deadweed.Gameplay
 			{
 				// Fertility recovers by 20 per slot, capped. Example: 90 becomes 100, not 110.
 				this.fertility[i] += 20;
-				if (this.fertility[i] > Tile.MAX_FERTILITY)
+				if (this.fertility[i] > MAX_FERTILITY)
 				{
-					this.fertility[i] = Tile.MAX_FERTILITY;
+					this.fertility[i] = MAX_FERTILITY;
 				}
 			}
 		}
@@ -1823,7 +1823,7 @@ namespace Deadweed.Gameplay
 				this.dig += digTime;
 				// Once the threshold is crossed, each further call rolls loot again and calls
 				// SetDig again, as long as CanDig still allows it.
-				if (this.dig >= Tile.DIG_THRESHOLD)
+				if (this.dig >= DIG_THRESHOLD)
 				{
 					// A special dig always adds 4 infamy and then drops one of the pickup kinds 9,
 					// 8 or 7 by dice roll. An ordinary dig drops pickup 6 on one roll value only.
@@ -1932,7 +1932,7 @@ namespace Deadweed.Gameplay
 			{
 				this.fertility[i] = binaryReader.ReadInt32();
 			}
-			this.baseGraphic = new Tile.TileGraphic();
+			this.baseGraphic = new TileGraphic();
 			this.baseGraphic.cellX = binaryReader.ReadInt32();
 			this.baseGraphic.cellY = binaryReader.ReadInt32();
 			this.baseGraphic.offsetX = new int[4];

@@ -149,24 +149,24 @@ namespace Deadweed.Menu
                 // The box stays anchored at its full-size bottom-right corner and grows toward the
                 // top-left, at 4 pixels per size unit. At 100 ms into opening, xAmount is 22, so x
                 // is 132 + 23*4 = 224.
-                Widget.DrawTextbox(spriteBatch, Doctor.MAIN_WINDOW_X + (Doctor.MAIN_WINDOW_WIDTH - xAmount) * 4,
-                        Doctor.MAIN_WINDOW_Y + (Doctor.MAIN_WINDOW_HEIGHT - yAmount) * 4, xAmount, yAmount, 0.75f);
+                Widget.DrawTextbox(spriteBatch, MAIN_WINDOW_X + (MAIN_WINDOW_WIDTH - xAmount) * 4,
+                        MAIN_WINDOW_Y + (MAIN_WINDOW_HEIGHT - yAmount) * 4, xAmount, yAmount, 0.75f);
             }
             else
             {
-                Widget.DrawTextbox(spriteBatch, Doctor.MAIN_WINDOW_X, Doctor.MAIN_WINDOW_Y,
-                        Doctor.MAIN_WINDOW_WIDTH, Doctor.MAIN_WINDOW_HEIGHT, 0.75f);
+                Widget.DrawTextbox(spriteBatch, MAIN_WINDOW_X, MAIN_WINDOW_Y,
+                        MAIN_WINDOW_WIDTH, MAIN_WINDOW_HEIGHT, 0.75f);
                 Main.Text.DrawText(spriteBatch, "Welcome to the surgeon's clinic!",
-                        Doctor.MAIN_WINDOW_X,
-                        Doctor.MAIN_WINDOW_Y, 0);
+                        MAIN_WINDOW_X,
+                        MAIN_WINDOW_Y, 0);
                 Main.Text.DrawText(spriteBatch, "Restore one heart ($" + HEAL_COST +")",
-                        Doctor.MAIN_WINDOW_X, Doctor.MAIN_WINDOW_Y, 2);
-                Main.Text.DrawText(spriteBatch, "Exit", Doctor.MAIN_WINDOW_X,
-                        Doctor.MAIN_WINDOW_Y, 3);
+                        MAIN_WINDOW_X, MAIN_WINDOW_Y, 2);
+                Main.Text.DrawText(spriteBatch, "Exit", MAIN_WINDOW_X,
+                        MAIN_WINDOW_Y, 3);
 
                 // The pointer sits 24 pixels per row, so HEAL_SELECTION (2) puts it at Y+52 and
                 // EXIT_SELECTION (3) at Y+76.
-                Widget.DrawPointer(spriteBatch, Doctor.MAIN_WINDOW_X + 4, Doctor.MAIN_WINDOW_Y + 4 + selection * 24);
+                Widget.DrawPointer(spriteBatch, MAIN_WINDOW_X + 4, MAIN_WINDOW_Y + 4 + selection * 24);
             }
         }
 
